@@ -87,10 +87,10 @@ namespace QXPF
             // Integer division drops the remainder. For example, height 100 with 3 children gives
             // rows of 33, and 1 pixel stays unused.
             int hInc = bounds.Height / Children.Count;
-            int yInc = 0;
+            int yInc = bounds.Top;
             foreach (Visual visual in Children)
             {
-                visual.Box = new Rectangle(0, yInc, bounds.Width, hInc);
+                visual.Box = new Rectangle(bounds.Left, yInc, bounds.Width, hInc);
                 visual.Layout(gp, visual.Box);
                 yInc += hInc;
             }
@@ -105,7 +105,7 @@ namespace QXPF
             // Equal column widths; for example, width 100 with 3 children gives columns of 33, and
             // the last pixel stays empty.
             int wInc = bounds.Width / Children.Count;
-            int xInc = 0;
+            int xInc = bounds.Left;
             foreach (Visual visual in Children)
             {
                 visual.Box = new Rectangle(xInc, bounds.Top, wInc, bounds.Height);
