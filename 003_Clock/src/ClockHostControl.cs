@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using GSC.QX.Plugin;
+using TORVORIO.QX.Plugin;
 using IQLib;
 
 namespace Clock

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
-using GSC.QX.Plugin;
-using GSC.QX.Plugin.Settings;
+using TORVORIO.QX.Plugin;
+using TORVORIO.QX.Plugin.Settings;
 using IQLib;
 
 namespace Clock

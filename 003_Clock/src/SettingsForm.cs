@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using GSC.QX.Plugin;
+using TORVORIO.QX.Plugin;
 using IQLib;
 
 namespace Clock

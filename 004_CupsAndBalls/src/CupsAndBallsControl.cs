@@ -10,7 +10,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using AxUnityWebPlayerAXLib;
-using GSC.QX.Plugin;
+using TORVORIO.QX.Plugin;
 using IQLib;
 
 namespace CupsAndBalls

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-using GSC.QX.Plugin;
+using TORVORIO.QX.Plugin;
 using System.Drawing;
 
 namespace Horserace

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using GSC.QX.Plugin;
+using TORVORIO.QX.Plugin;
 using IQLib;
-using GSC.QX.Plugin.Settings;
+using TORVORIO.QX.Plugin.Settings;
 
 namespace Horserace
 {

@@ -1,6 +1,6 @@
 using System.Drawing;
 using System.Linq;
-using GSC.QX.Plugin;
+using TORVORIO.QX.Plugin;
 
 namespace Horserace
 {
@@ -42,7 +42,7 @@ namespace Horserace
         /// </summary>
         public int ShowMiniMap;
 
-        public static Settings FromBag(GSC.QX.Plugin.Settings.PropertyBag _propertyBag, IPluginSink sink)
+        public static Settings FromBag(TORVORIO.QX.Plugin.Settings.PropertyBag _propertyBag, IPluginSink sink)
         {
             var _settings = new Settings();
             // An empty bag means nothing has been saved yet, so defaults are used. Otherwise every
@@ -116,7 +116,7 @@ namespace Horserace
         /// Writes under the same keys that FromBag reads. Titles are stored as "label1" to "label6"
         /// and NumberOfHorses as "NumHorses", so renaming a key on one side loses saved settings.
         /// </summary>
-        public void ToBag(GSC.QX.Plugin.Settings.PropertyBag _propertyBag)
+        public void ToBag(TORVORIO.QX.Plugin.Settings.PropertyBag _propertyBag)
         {
             _propertyBag.SaveImage(BackgroundImage, "backgroundimage", true);
             _propertyBag.SaveImage(BillBoard1, "billboard1", true);

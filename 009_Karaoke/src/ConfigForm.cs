@@ -2,7 +2,7 @@ using System;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Drawing;
-using GSC.QX.Plugin;
+using TORVORIO.QX.Plugin;
 using IQLib;
 using System.IO;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using GSC.QX.Plugin;
+using TORVORIO.QX.Plugin;
 using System.Threading;
 using System.Linq;
 
@@ -23,7 +23,7 @@ namespace Karaoke
         private Font _digitFont;
         private Font _pointsFont;
         private Font _timeFont;
-        private List<GSC.QX.Plugin.IPlayer> _selectedPlayers;
+        private List<TORVORIO.QX.Plugin.IPlayer> _selectedPlayers;
         private Bitmap _playersIcon;
         private Bitmap _pointsIcon;
 
@@ -55,14 +55,14 @@ namespace Karaoke
 
         #endregion
 
-        public List<GSC.QX.Plugin.IPlayer> SelectedPlayers
+        public List<TORVORIO.QX.Plugin.IPlayer> SelectedPlayers
         {
             get { return _selectedPlayers; }
             set { _selectedPlayers = value;
                   _headerDirty = true;
             }
         }
-        public KaraokeControl(Settings settings, IPluginSink sink, List<GSC.QX.Plugin.IPlayer> selected, bool qxl)
+        public KaraokeControl(Settings settings, IPluginSink sink, List<TORVORIO.QX.Plugin.IPlayer> selected, bool qxl)
         {
             InitializeComponent();
 

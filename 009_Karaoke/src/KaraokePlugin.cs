@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 
-using GSC.QX.Plugin;
-using GSC.QX.Plugin.Settings;
+using TORVORIO.QX.Plugin;
+using TORVORIO.QX.Plugin.Settings;
 using IQLib;
 
 namespace Karaoke

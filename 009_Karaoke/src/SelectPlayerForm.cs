@@ -1,4 +1,4 @@
-using GSC.QX.Plugin;
+using TORVORIO.QX.Plugin;
 using System;
 using System.Collections.Generic;
 using System.Linq;

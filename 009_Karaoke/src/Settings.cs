@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Linq;
-using GSC.QX.Plugin;
-using GSC.QX.Plugin.Settings;
+using TORVORIO.QX.Plugin;
+using TORVORIO.QX.Plugin.Settings;
 
 namespace Karaoke
 {

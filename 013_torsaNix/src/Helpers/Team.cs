@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 
 using avatArt.sound13D;
-using GSC.QX.Plugin;
+using TORVORIO.QX.Plugin;
 using iQSettings;
 
 namespace torsaNix.Helpers
