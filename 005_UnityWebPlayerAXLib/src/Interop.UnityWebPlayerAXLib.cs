@@ -166,6 +166,9 @@ namespace UnityWebPlayerAXLib {
     ]
     public class UnityWebPlayerClass : UnityWebPlayerAXLib._DUnityWebPlayerAX, UnityWebPlayerAXLib.UnityWebPlayer, UnityWebPlayerAXLib._DUnityWebPlayerAXEvents_Event {
 
+        public virtual extern event _DUnityWebPlayerAXEvents_ReadyStateChangeEventHandler ReadyStateChange;
+        public virtual extern event _DUnityWebPlayerAXEvents_OnExternalCallEventHandler OnExternalCall;
+
         /// <summary>
         /// These DispIds must equal the ones in _DUnityWebPlayerAX, because calls are dispatched by
         /// id.
