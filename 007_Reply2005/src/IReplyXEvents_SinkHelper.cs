@@ -5,7 +5,7 @@ namespace Reply2005 {
     /// it. Every forwarding method checks for null, so an event that has no subscriber is dropped
     /// instead of throwing back into the COM caller.
     /// </summary>
-    [global::System.Runtime.InteropServices.TypeLib(global::System.Runtime.InteropServices.TypeLibTypeFlags.FHidden)]
+    [global::System.Runtime.InteropServices.TypeLibType(global::System.Runtime.InteropServices.TypeLibTypeFlags.FHidden)]
     [global::System.Runtime.InteropServices.ClassInterface(global::System.Runtime.InteropServices.ClassInterfaceType.None)]
     public sealed class IReplyXEvents_SinkHelper : Reply2005.IReplyXEvents {
 

@@ -552,12 +552,12 @@ namespace Reply2005
         }
 
         /// <summary>
-        /// SuppressFinalize comes after the explicit Finalize call, so cleanup runs once and is not
+        /// SuppressFinalize comes after the explicit cleanup call, so cleanup runs once and is not
         /// repeated by the finalizer.
         /// </summary>
         public void Dispose()
         {
-            Finalize();
+            ReleaseConnections();
             System.GC.SuppressFinalize(this);
         }
     }

@@ -21,6 +21,10 @@ namespace Reply2005
 		public virtual extern event IReplyXEvents_OnKeypadNotificationEventHandler OnKeypadNotification;
 		public virtual extern event IReplyXEvents_OnKeypadTimestampEventHandler OnKeypadTimestamp;
 		public virtual extern event IReplyXEvents_OnLowBatteryWarningEventHandler OnLowBatteryWarning;
+		public virtual extern event IReplyXEvents_OnDebugEventHandler OnDebug;
+		public virtual extern event IReplyXEvents_OnErrorEventHandler OnError;
+		public virtual extern event IReplyXEvents_OnSoftkeyDataReceivedEventHandler OnSoftkeyDataReceived;
+		public virtual extern event IReplyXEvents_OnKeypadSerialNumberEventHandler OnKeypadSerialNumber;
 
 		// Methods
 		[MethodImpl(MethodImplOptions.InternalCall), DispId(3)]
