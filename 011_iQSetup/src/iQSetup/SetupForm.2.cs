@@ -46,8 +46,6 @@ namespace iQSetup
         private System.Collections.Generic.Dictionary<string, int> _nameToIndexMap = new System.Collections.Generic.Dictionary<string, int>();
         private System.Collections.Generic.Dictionary<int, string> _itemToFilemap = new System.Collections.Generic.Dictionary<int, string>();
         private TeamsOrGroupsStatus _teamOrGroupsVisible = TeamsOrGroupsStatus.TeamsVisible;
-        private int WM_KEYDOWN = 256;
-        private int WM_KEYUP = 257;
 
         /// <summary>
         /// Accepts a keypad string only if it yields at least one device id and every id it yields

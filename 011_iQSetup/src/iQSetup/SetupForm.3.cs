@@ -5,8 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Collections.Generic;
 using DevAge.Drawing;
-using IQAudio;
-using IQAudioSource;
 
 using System.Threading;
 

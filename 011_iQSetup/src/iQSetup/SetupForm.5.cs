@@ -9,15 +9,11 @@ namespace iQSetup
     using System.Drawing;
     using System.IO;
     using System.Windows.Forms;
-    using DevAge.Drawing.GraphicsPath;
-    using Miletor;
     using OfficeOpenXml;
     using SourceGrid;
     using SourceGrid.Cells;
     using SourceGrid.Cells.Controllers;
     using SourceGrid.Cells.Editors;
-    using SourceGrid.Columns;
-    using SourceGrid.Enums;
     using System.Collections.Specialized;
     using Transitions;
 
@@ -521,9 +517,9 @@ namespace iQSetup
                     {
                         // The empty-cell check and the grid-size check together end the import.
                         // Blank cells in the middle of the list therefore cut the import short.
-                        if (string.IsNullOrEmpty(sheet.Cell(row, 1).Value) || row >= this.gridNamedTeams.RowsCount)
+                        if (string.IsNullOrEmpty(sheet.Cells[row, 1].Text) || row >= this.gridNamedTeams.RowsCount)
                             break;
-                        var celltext = sheet.Cell(row, 1).Value;
+                        var celltext = sheet.Cells[row, 1].Text;
                         if (!added.Contains(celltext))
                         {
                             added.Add(celltext);

@@ -13,7 +13,6 @@ using SourceGrid;
 using SourceGrid.Cells;
 using SourceGrid.Cells.Controllers;
 using SourceGrid.Cells.Views;
-using Buzzer;
 using System.IO;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
@@ -103,7 +102,7 @@ namespace iQSetup
 
         private void textBoxRandomizePercentage_Validating(object sender, CancelEventArgs e)
         {
-            TextBox textBox = sender as TextBox;
+            Control textBox = sender as Control;
             bool valid = false;
             try
             {

@@ -7,7 +7,6 @@ using System.Security;
 using System.Timers;
 using Microsoft.Win32;
 
-using QNote;
 using DirectShowLib;
 
 using SourceGrid;
@@ -16,12 +15,8 @@ using SourceGrid.Cells.Controllers;
 
 using DevComponents.DotNetBar;
 
-using iQSettingsClass;
-using QuizStructures;
 using LibQXC;
 
-using AristocratCommon;
-using ExcelPackage;
 
 using IQLib;
 
