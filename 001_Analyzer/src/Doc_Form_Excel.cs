@@ -109,7 +109,7 @@ namespace Analyzer
             }
 
             FileInfo NewFile = new FileInfo(@file);
-            using (ExcelPackage xlPackage = new ExcelPackage(NewFile, false))
+            using (ExcelPackage xlPackage = new ExcelPackage(NewFile))
             {
                 ExportScoreSheet(docForm.XmlDocument, xlPackage);
                 ExportResponseSheet(docForm.XmlDocument, xlPackage);
