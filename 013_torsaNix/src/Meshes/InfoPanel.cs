@@ -605,7 +605,7 @@ namespace torsaNix.Meshes
 				case Helpers.InfoPanelSkin.ClockEnum.Default:
 					this._clockPlate = torsaNix.Properties.Resources.clock;
 					break;
-				case Helpers.InfoPanelSkin.ClockEnum.IxraVo:
+				case Helpers.InfoPanelSkin.ClockEnum.MrBright:
 					this._clockPlate = torsaNix.Properties.Resources.ixravoclock;
 					break;
 				case Helpers.InfoPanelSkin.ClockEnum.QuizXpress:

@@ -6,7 +6,7 @@ namespace torsaNix.Screens
 	class TeamControlPanelTestScreen: IScreen, torsaNix.Helpers.IKeyboardListener
 	{
 		private QuizForm _engine;
-    private torsaNix.TeamControlPanel _panel;
+    private torsaNix.Screens.TeamControlPanel _panel;
 
     Brume.BrumeSphereTextured _room;
 
@@ -23,9 +23,9 @@ namespace torsaNix.Screens
 
       _room = Helpers.ScreenHelpers.CreateRoom();
 
-      _panel = new torsaNix.TeamControlPanel(_engine);        
+      _panel = new torsaNix.Screens.TeamControlPanel(_engine);        
       _panel.UseTestData = true;
-      _panel.Close += new torsaNix.TeamControlPanel.CloseEventHandler(_panel_Close);
+      _panel.Close += new torsaNix.Screens.TeamControlPanel.CloseEventHandler(_panel_Close);
 
       AddScreenComponent(_panel);
 		}

@@ -3,7 +3,7 @@ using Brume;
 using torsaNix.Helpers;
 using IQLib;
 using IQLib.ConfigurationData;
-using IQLib.Slide;
+using static IQLib.Slide;
 
 namespace torsaNix.SequencerTasks
 {

@@ -1,0 +1,1 @@
+// Placeholder: the slide blur effect of the quiz screen (not rendered by the headless engine).

@@ -1,0 +1,1 @@
+// Placeholder: the engine default outline effect (not rendered by the headless engine).
