@@ -244,6 +244,7 @@ namespace Analyzer
                 lvQuestions.Items.Add(lvi);
             }
             Utils.AutoSizeListView(lvQuestions);
+            lvQuestions.MultiSelect = false;
             lvQuestions.SelectedIndexChanged += (s, e) =>
             {
                 if (lvQuestions.SelectedItems.Count > 0)
