@@ -92,13 +92,25 @@ namespace iQSettings
         {
             AcceptFirstOnly,               // This is pre 4.0 behaviour
             AcceptAllAndSum,
-            AcceptAllAndAverage
+            AcceptAllAndAverage,
+            // Names setup and the quiz use: equal to the modes above where they mean the same,
+            // appended where they are new
+            FirstOnly = AcceptFirstOnly,
+            ModeGroupCommitWhenAllHaveVoted = AcceptFirstOnly,
+            CoordinatedVotes = AcceptFirstOnly,
+            AcceptAllAndAvarage = AcceptAllAndAverage,
+            ModeAverageAllVotes = AcceptAllAndAverage,
+            full = 3,
+            WAGER = 4
         };
 
         public enum GroupedKeypadsFastestFingerModeType
         {
             GroupLockout,            // If team "A" answers, all devices that have team "A" are locked out
-            GroupNoLockout       // Only lock out the device that answered, no lockout by group
+            GroupNoLockout,      // Only lock out the device that answered, no lockout by group
+            LockoutOtherKeypadsInGroup = GroupLockout,
+            CoordinatedAnswers = GroupLockout,
+            NoLockout = GroupNoLockout
         } ;
 
         private static GroupedKeypadsVotingModeType _groupedKeypadsVotingMode = GroupedKeypadsVotingModeType.AcceptAllAndSum;   // see enum above
@@ -228,7 +240,7 @@ namespace iQSettings
         {
             get
             {
-                string application_data_path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), String.Format(@"QuizXpress\{0}", DefaultSettingsFileName));
+                string application_data_path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "QuizXpress", DefaultSettingsFileName);
                 return application_data_path;
             }
         }
@@ -469,7 +481,7 @@ namespace iQSettings
         {
             get
             {
-                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"QuizXpress\Scores");
+                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "QuizXpress", "Scores");
             }
         }
 
@@ -899,28 +911,28 @@ namespace iQSettings
                 _settingsFile = file;
 				string dir = Path.GetDirectoryName(file);
                 // Sounds directory - The default Data directory
-                _correctSoundsDir = appPath + @"\Data\IQ\default\iqsounds\correctanswer";
+                _correctSoundsDir = Path.Combine(appPath, "Data", "IQ", "default", "iqsounds", "correctanswer");
                 if (!Directory.Exists(_correctSoundsDir))
                 {
-                    _correctSoundsDir = appPath + @"\..\..\..\Data\IQ\default\iqsounds\correctanswer";
+                    _correctSoundsDir = Path.Combine(appPath, "..", "..", "..", "Data", "IQ", "default", "iqsounds", "correctanswer");
                 }
 
-                _incorrectSoundsDir = appPath + @"\Data\IQ\default\iqsounds\wronganswer";
+                _incorrectSoundsDir = Path.Combine(appPath, "Data", "IQ", "default", "iqsounds", "wronganswer");
                 if (!Directory.Exists(_incorrectSoundsDir))
                 {
-                    _incorrectSoundsDir = appPath + @"\..\..\..\Data\IQ\default\iqsounds\wronganswer";
+                    _incorrectSoundsDir = Path.Combine(appPath, "..", "..", "..", "Data", "IQ", "default", "iqsounds", "wronganswer");
                 }
 
-                _buttonHitSoundsDir = appPath + @"\Data\IQ\default\iqsounds\buttonhit";
+                _buttonHitSoundsDir = Path.Combine(appPath, "Data", "IQ", "default", "iqsounds", "buttonhit");
                 if (!Directory.Exists(_buttonHitSoundsDir))
                 {
-                    _buttonHitSoundsDir = appPath + @"\..\..\..\Data\IQ\default\iqsounds\buttonhit";
+                    _buttonHitSoundsDir = Path.Combine(appPath, "..", "..", "..", "Data", "IQ", "default", "iqsounds", "buttonhit");
                 }
 
-                _countdownTune = Path.Combine(appPath, @"Data\IQ\default\iqsounds\countdown\QX Countdown.mp3");
+                _countdownTune = Path.Combine(appPath, "Data", "IQ", "default", "iqsounds", "countdown", "QX Countdown.mp3");
                 if (!File.Exists(_countdownTune))
                 {
-                    _countdownTune = Path.Combine(appPath, @"..\..\..\Data\IQ\default\iqsounds\countdown\QX Countdown.mp3");
+                    _countdownTune = Path.Combine(appPath, "..", "..", "..", "Data", "IQ", "default", "iqsounds", "countdown", "QX Countdown.mp3");
                 }
 
                 // Set to system language as default, setup code adjusts this if a different language is chosen
@@ -1112,12 +1124,12 @@ namespace iQSettings
                                     string source = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
                                     // Default directories
-                                    _slideShowDir = Path.Combine(source, @"Data\IQ\Slideshow");
-                                    _startTune = Path.Combine(source, @"Data\IQ\default\iqsounds\iqTheme.mp3");
-                                    _endTune = Path.Combine(source, @"Data\IQ\default\iqsounds\ScoreTheme.mp3");
-                                    _welcomeMovie = Path.Combine(source, @"Data\IQ\iq.wmv");
-                                    _countdownTune = Path.Combine(source, @"Data\IQ\default\iqsounds\countdown\QX Countdown.mp3");
-                                    _avatarDir = Path.Combine(source, @"Data\IQ\Avatars");
+                                    _slideShowDir = Path.Combine(source, "Data", "IQ", "Slideshow");
+                                    _startTune = Path.Combine(source, "Data", "IQ", "default", "iqsounds", "iqTheme.mp3");
+                                    _endTune = Path.Combine(source, "Data", "IQ", "default", "iqsounds", "ScoreTheme.mp3");
+                                    _welcomeMovie = Path.Combine(source, "Data", "IQ", "iq.wmv");
+                                    _countdownTune = Path.Combine(source, "Data", "IQ", "default", "iqsounds", "countdown", "QX Countdown.mp3");
+                                    _avatarDir = Path.Combine(source, "Data", "IQ", "Avatars");
                                 }
                             }
 
@@ -1224,34 +1236,34 @@ namespace iQSettings
 			int numRead = LoadButtonHitSounds(0, _buttonHitSoundsDir);
 			LoadButtonHitSounds(numRead, UserBuzzerSoundsDir);
 
-			_slideShowDir = Path.Combine(appPath, @"Data\IQ\Slideshow");
+			_slideShowDir = Path.Combine(appPath, "Data", "IQ", "Slideshow");
             if (!Directory.Exists(_slideShowDir))
             {
-                _slideShowDir = Path.Combine(appPath, @"..\..\..\Data\IQ\Slideshow");
+                _slideShowDir = Path.Combine(appPath, "..", "..", "..", "Data", "IQ", "Slideshow");
             }
 
-			_startTune = Path.Combine(appPath, @"Data\IQ\default\iqsounds\iqTheme.mp3");
+			_startTune = Path.Combine(appPath, "Data", "IQ", "default", "iqsounds", "iqTheme.mp3");
             if (!File.Exists(_startTune))
             {
-                _startTune = Path.Combine(appPath, @"..\..\..\Data\IQ\default\iqsounds\iqTheme.mp3");
+                _startTune = Path.Combine(appPath, "..", "..", "..", "Data", "IQ", "default", "iqsounds", "iqTheme.mp3");
             }
 
-            _endTune = Path.Combine(appPath, @"Data\IQ\default\iqsounds\ScoreTheme.mp3");
+            _endTune = Path.Combine(appPath, "Data", "IQ", "default", "iqsounds", "ScoreTheme.mp3");
             if (!File.Exists(_endTune))
             {
-                _endTune = Path.Combine(appPath, @"..\..\..\Data\IQ\default\iqsounds\ScoreTheme.mp3");
+                _endTune = Path.Combine(appPath, "..", "..", "..", "Data", "IQ", "default", "iqsounds", "ScoreTheme.mp3");
             }
 
-            _countdownTune = Path.Combine(appPath, @"Data\IQ\default\iqsounds\countdown\QX Countdown.mp3");
+            _countdownTune = Path.Combine(appPath, "Data", "IQ", "default", "iqsounds", "countdown", "QX Countdown.mp3");
             if (!File.Exists(_countdownTune))
             {
-                _countdownTune = Path.Combine(appPath, @"..\..\..\Data\IQ\default\iqsounds\countdown\QX Countdown.mp3");
+                _countdownTune = Path.Combine(appPath, "..", "..", "..", "Data", "IQ", "default", "iqsounds", "countdown", "QX Countdown.mp3");
             }
 
-            _welcomeMovie = Path.Combine(appPath, @"Data\IQ\iq.wmv");
+            _welcomeMovie = Path.Combine(appPath, "Data", "IQ", "iq.wmv");
             if (!File.Exists(_welcomeMovie))
             {
-                _welcomeMovie = Path.Combine(appPath, @"..\..\..\Data\IQ\iq.wmv");
+                _welcomeMovie = Path.Combine(appPath, "..", "..", "..", "Data", "IQ", "iq.wmv");
             }
 
             _autoShowTopThree = true;
@@ -1278,7 +1290,7 @@ namespace iQSettings
 				_scores.Add("0");
 
 			// Settings are saved in the users application data folder
-			_scoreFileDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"QuizXpress\Scores");
+			_scoreFileDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "QuizXpress", "Scores");
 			_buzzerSystem = Device.None;
             _showQuizmasterHelp = true;
 
@@ -1308,10 +1320,10 @@ namespace iQSettings
 
 		private static void LoadAvatars(string appPath)
 		{
-			_avatarDir = Path.Combine(appPath, @"Data\IQ\avatars");
+			_avatarDir = Path.Combine(appPath, "Data", "IQ", "avatars");
             if (!Directory.Exists(_avatarDir))
             {
-                _avatarDir = Path.Combine(appPath, @"..\..\..\Data\IQ\avatars");
+                _avatarDir = Path.Combine(appPath, "..", "..", "..", "Data", "IQ", "avatars");
             }
 			string[] fileNames = Directory.GetFiles(_avatarDir);
 			int num_moved = 0;
