@@ -115,7 +115,14 @@ namespace IQLib
     {
       return type.GetProperties(BindingFlags.Instance | BindingFlags.Public)
         .Where(p => p.CanRead && p.GetSetMethod() != null && p.GetIndexParameters().Length == 0
-          && !p.IsDefined(typeof(QxIgnoreAttribute), true));
+          && !p.IsDefined(typeof(QxIgnoreAttribute), true) && IsKeptType(p.PropertyType));
+    }
+
+    private static bool IsKeptType(Type type)
+    {
+      return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(Color) || type == typeof(Rectangle)
+        || type == typeof(Font) || type == typeof(TimeSpan) || type == typeof(DateTime) || type == typeof(Version)
+        || typeof(Image).IsAssignableFrom(type) || type == typeof(GradientFill);
     }
 
     private static XElement WriteObject(string name, object value)

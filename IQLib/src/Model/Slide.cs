@@ -503,6 +503,7 @@ namespace IQLib
       get { return DelayBeforeAnswer > 0; }
     }
 
+    [QxIgnore]
     public Category SelectedCategory
     {
       get { return SlideStore == null ? null : SlideStore.Masters.OfType<Category>().FirstOrDefault(c => c.Name == Category); }

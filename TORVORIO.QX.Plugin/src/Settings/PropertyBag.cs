@@ -150,7 +150,13 @@ namespace TORVORIO.QX.Plugin.Settings
 
     public List<System.Windows.Media.Imaging.BitmapImage> LoadAsWpfImages(string name)
     {
-      return LoadImages(name).Select(x => (System.Windows.Media.Imaging.BitmapImage)WpfUtils.ImageToBitmapSource(x)).ToList();
+      // A loop, not a lambda: the lambda's cached delegate would make every use of the bag load WPF.
+      var images = new List<System.Windows.Media.Imaging.BitmapImage>();
+      foreach (var image in LoadImages(name))
+      {
+        images.Add((System.Windows.Media.Imaging.BitmapImage)WpfUtils.ImageToBitmapSource(image));
+      }
+      return images;
     }
 
     /// <summary>
