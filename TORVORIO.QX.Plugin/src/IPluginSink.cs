@@ -14,6 +14,7 @@ namespace TORVORIO.QX.Plugin
   {
     Form PresentationForm { get; }
     Form DirectorForm { get; }
+    BuzzerHAL.IBuzzerHAL BuzzerHAL { get; }
     List<IPlayer> Players { get; }
     PropertyBag LoadProperties(IPlugin plugin);
     void SaveProperties(IPlugin plugin, PropertyBag properties);
