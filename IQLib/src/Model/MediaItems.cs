@@ -260,6 +260,7 @@ namespace IQLib
     [NonSerialized]
     private Image _icon;
 
+    [field: NonSerialized]
     public event MediaItemFinishedDelegate MediaItemFinishedEvent;
 
     internal SoundItem(Slide slide)
@@ -419,7 +420,6 @@ namespace IQLib
       MediaPlayerLibrary
     }
 
-    [NonSerialized]
     private Image _image;
     [NonSerialized]
     private object _mediaPlayer;

@@ -38,7 +38,9 @@ namespace IQLib
     private byte[] _backup;
     private int _step = TransformSteps;
 
+    [field: NonSerialized]
     public event TransformStepDelegate TransformStepEvent;
+    [field: NonSerialized]
     public event TransformFinishedDelegate TransformFinishedEvent;
 
     public Picture(Question question)
