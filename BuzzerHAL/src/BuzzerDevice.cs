@@ -81,11 +81,16 @@ namespace BuzzerHAL
             return state.Red;
         }
 
+        /// <summary>A handset of the keypad string that has not been removed.</summary>
+        protected bool IsKeypad(int nKeyPad)
+        {
+            return _keypads.Contains(nKeyPad) && !_removedKeypads.Contains(nKeyPad);
+        }
+
         /// <summary>Passes a buzz on, unless the handset or key may not buzz now.</summary>
         protected void RaiseBuzz(int nKeyPad, ButtonStates state)
         {
-            if (!Connected || !_keypads.Contains(nKeyPad) || _removedKeypads.Contains(nKeyPad)
-                || _allKeysLocked || _lockedKeys.Contains(state.AsInt()))
+            if (!Connected || !IsKeypad(nKeyPad) || _allKeysLocked || _lockedKeys.Contains(state.AsInt()))
             {
                 return;
             }

@@ -4,7 +4,8 @@ namespace BuzzerHAL
 {
     /// <summary>
     /// The keyboard as buzzers: digit keys 1..9 and 0 buzz (red) for handsets 1..10, and NumPad1..7
-    /// answer A..G for the handset that buzzed last. Keys are read from the owner form.
+    /// answer A..G for the handset that buzzed last. Digits of handsets outside the keypad string
+    /// or removed are ignored. Keys are read from the owner form.
     /// </summary>
     internal class KeyboardDevice : BuzzerDevice
     {
@@ -43,10 +44,11 @@ namespace BuzzerHAL
 
         private void Owner_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode >= Keys.D0 && e.KeyCode <= Keys.D9)
+            int handset = e.KeyCode == Keys.D0 ? 10 : e.KeyCode - Keys.D0;
+            if (e.KeyCode >= Keys.D0 && e.KeyCode <= Keys.D9 && IsKeypad(handset))
             {
-                _lastHandset = e.KeyCode == Keys.D0 ? 10 : e.KeyCode - Keys.D0;
-                RaiseBuzz(_lastHandset, new ButtonStates { Red = true });
+                _lastHandset = handset;
+                RaiseBuzz(handset, new ButtonStates { Red = true });
             }
             else if (e.KeyCode >= Keys.NumPad1 && e.KeyCode <= Keys.NumPad7 && _lastHandset > 0)
             {
