@@ -55,6 +55,7 @@ namespace ReplySvr
             numKeypadEnd.Visible = false;
             numKeypadStart.Visible = false;
             numSeconds.Visible = false;
+            m_simTimer.Tick += new EventHandler(m_simTimer_Tick);
         }
 
 		private void HiddenForm_Load(object sender, System.EventArgs e)
@@ -368,6 +369,14 @@ namespace ReplySvr
         }
         private void buttonStart_Click(object sender, EventArgs e)
         {
+            // every keypad of the range buzzes once, spread over the given seconds
+            m_keypadList.Clear();
+            for (int n = (int)numKeypadStart.Value; n <= (int)numKeypadEnd.Value; n++)
+            {
+                m_keypadList.Enqueue(n);
+            }
+            m_simTimer.Interval = Math.Max(1, (int)numSeconds.Value * 1000 / Math.Max(1, m_keypadList.Count));
+            m_simTimer.Start();
         }
 
         void m_simTimer_Tick(object sender, EventArgs e)
