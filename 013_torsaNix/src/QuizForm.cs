@@ -253,11 +253,11 @@ namespace torsaNix
 
         /// <summary>
         /// Textures, sounds and data are looked up in the skin folder first, then in the default
-        /// folder, both under Data\iq beside the program.
+        /// folder, both under Data\IQ beside the program.
         /// </summary>
         private void RegisterDataFolders()
         {
-            string dataDir = Path.Combine(Application.StartupPath, "Data", "iq");
+            string dataDir = Path.Combine(Application.StartupPath, "Data", "IQ");
             List<string> folders = new List<string>();
             string skinDir = SkinManager.Instance.SkinDir;
             if (!string.IsNullOrEmpty(skinDir))
