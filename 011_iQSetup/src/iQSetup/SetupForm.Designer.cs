@@ -66,9 +66,9 @@ namespace iQSetup
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.tabPageBuzzers = new System.Windows.Forms.TabPage();
             this.groupBox5 = new System.Windows.Forms.GroupBox();
-            this.radioBuzzerReplyCRS940 = new System.Windows.Forms.RadioButton();
-            this.radioBuzzerSonyWireless = new System.Windows.Forms.RadioButton();
-            this.radioBuzzerSonyWired = new System.Windows.Forms.RadioButton();
+            this.radioBuzzerReplyCRS940 = new iQSetup.ManualRadioButton();
+            this.radioBuzzerSonyWireless = new iQSetup.ManualRadioButton();
+            this.radioBuzzerSonyWired = new iQSetup.ManualRadioButton();
             this.groupBoxCBRS940 = new System.Windows.Forms.GroupBox();
             this.labelKeypadFormat = new System.Windows.Forms.Label();
             this.textBoxKeypadString = new System.Windows.Forms.TextBox();
@@ -120,7 +120,7 @@ namespace iQSetup
             this.checkBoxUseRemote = new System.Windows.Forms.CheckBox();
             this.checkBoxFullscreenSlides = new System.Windows.Forms.CheckBox();
             this.checkBoxShowCorrectAnswer = new System.Windows.Forms.CheckBox();
-            this.radioBuzzerGamePort = new System.Windows.Forms.RadioButton();
+            this.radioBuzzerGamePort = new iQSetup.ManualRadioButton();
             this.buttonReset = new System.Windows.Forms.Button();
             this.groupBox10 = new System.Windows.Forms.GroupBox();
             this.radioFullscreenExclusive = new System.Windows.Forms.RadioButton();
@@ -138,8 +138,8 @@ namespace iQSetup
             this.labelDeviceNumbers = new System.Windows.Forms.Label();
             this.checkBoxRandomize = new System.Windows.Forms.CheckBox();
             this.labelRandomizePercentage = new System.Windows.Forms.Label();
-            this.radioBuzzerNone = new System.Windows.Forms.RadioButton();
-            this.radioBuzzerKeyboard = new System.Windows.Forms.RadioButton();
+            this.radioBuzzerNone = new iQSetup.ManualRadioButton();
+            this.radioBuzzerKeyboard = new iQSetup.ManualRadioButton();
             this.tt = new System.Windows.Forms.ToolTip(this.components);
             this.buttonGenerateNames = new System.Windows.Forms.Button();
             this.namePrefix = new System.Windows.Forms.TextBox();
@@ -151,7 +151,7 @@ namespace iQSetup
             this.buttonRemoveGroup = new System.Windows.Forms.Button();
             this.buttonAddGroup = new System.Windows.Forms.Button();
             this.checkBoxShowHelp = new System.Windows.Forms.CheckBox();
-            this.radioBuzzerRF217 = new System.Windows.Forms.RadioButton();
+            this.radioBuzzerRF217 = new iQSetup.ManualRadioButton();
             this.textBoxRandomizePercentage = new System.Windows.Forms.NumericUpDown();
             this.groupBox12 = new System.Windows.Forms.GroupBox();
             this.buttonNoBackgroundMusic = new System.Windows.Forms.Button();
@@ -174,8 +174,8 @@ namespace iQSetup
             this.radioButtonVoteAcceptAllAndAvarage = new System.Windows.Forms.RadioButton();
             this.radioButtonVoteAcceptAllAndSum = new System.Windows.Forms.RadioButton();
             this.radioButtonVoteFirstOnly = new System.Windows.Forms.RadioButton();
-            this.radioBuzzerVirtualKeypads = new System.Windows.Forms.RadioButton();
-            this.radioBuzzerRF317 = new System.Windows.Forms.RadioButton();
+            this.radioBuzzerVirtualKeypads = new iQSetup.ManualRadioButton();
+            this.radioBuzzerRF317 = new iQSetup.ManualRadioButton();
             this.checkBoxAutoAdvance = new System.Windows.Forms.CheckBox();
             this.numericUpDownAutoAdvanceDelay = new System.Windows.Forms.NumericUpDown();
             this.splitContainer2 = new System.Windows.Forms.SplitContainer();
@@ -186,7 +186,7 @@ namespace iQSetup
             this.activateToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.deleteToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.renameToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.radioBuzzerRF215 = new System.Windows.Forms.RadioButton();
+            this.radioBuzzerRF215 = new iQSetup.ManualRadioButton();
             this.checkBoxAutoRegisterKeypads = new System.Windows.Forms.CheckBox();
             this.labelAutoAdvanceDelay = new System.Windows.Forms.Label();
             this.panelSonyTip = new System.Windows.Forms.Panel();
@@ -252,8 +252,8 @@ namespace iQSetup
             this.tabPageEndOfQuestion.Text = "End of question";
             this.tabControl1.Controls.AddRange(new System.Windows.Forms.Control[] { this.tabPageBuzzers, this.tabPageTeamsBuzz, this.tabPageNamedReply, this.tabPageSound, this.tabPageScreens, this.tabPageAdvanced, this.tabPageEndOfQuestion });
 
-            // Buzzer system. The radio buttons do not check themselves: handleRadioClick does,
-            // so that a No to its warning keeps the previous system. The device picture slides
+            // Buzzer system. The radio buttons do not check themselves (ManualRadioButton):
+            // handleRadioClick does, so that a No to its warning keeps the previous system. The device picture slides
             // beside them from the RF217 row (slot 0) to the None row (slot 11).
             Place(this.groupBox5, this.tabPageBuzzers, "Buzzer system", 10, 10, 460, 520);
             System.Windows.Forms.RadioButton[] buzzerRadios = { this.radioBuzzerRF217, this.radioBuzzerRF215, this.radioBuzzerRF317, this.radioBuzzerReplyCRS940, this.radioBuzzerSonyWireless, this.radioBuzzerSonyWired, this.radioBuzzerGamePort, null, null, this.radioBuzzerVirtualKeypads, this.radioBuzzerKeyboard, this.radioBuzzerNone };
@@ -262,7 +262,6 @@ namespace iQSetup
             {
                 if (buzzerRadios[slot] != null)
                 {
-                    buzzerRadios[slot].AutoCheck = false;
                     Place(buzzerRadios[slot], this.groupBox5, buzzerTexts[slot], 15, 25 + 40 * slot, 250, 30);
                 }
             }

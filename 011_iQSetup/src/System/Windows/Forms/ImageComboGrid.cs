@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using SourceGrid;
 using SourceGrid.Cells;
 using SourceGrid.Cells.Editors;
-using SourceGrid.Cells.Models;
 
 namespace System.Windows.Forms
 {
@@ -43,7 +42,7 @@ namespace System.Windows.Forms
                 // instead.
                 fcolor = (item.ForeColor != Color.FromKnownColor(KnownColor.Transparent)) ? item.ForeColor : e.ForeColor;
                 // Marked items are drawn in bold.
-                fnt = (item.Mark == true) ? new Font(e.Font, FontStyle.Bold) : e.Font;
+                fnt = (item.Mark == true) ? new Font(e.Font, System.Drawing.FontStyle.Bold) : e.Font;
                 if (item.ImageIndex != -1)
                 {
                     // Text is always offset by the image width, even for items with no image, so
