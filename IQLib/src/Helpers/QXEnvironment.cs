@@ -48,8 +48,8 @@ namespace IQLib
     }
 
     public static string SettingsDir { get { return UserFolder("Settings"); } }
-    public static string ConfigFolder { get { return UserFolder("Configurations"); } }
-    public static string LogFolder { get { return UserFolder("Logs"); } }
+    public static string ConfigFolder { get { return UserFolder("Config"); } }
+    public static string LogFolder { get { return UserFolder("Logfiles"); } }
     public static string MediaFolder { get { return UserFolder("Media"); } }
     public static string StyleCacheFolder { get { return UserFolder("StyleCache"); } }
     public static string CustomBackgroundsFolder { get { return UserFolder("Backgrounds"); } }
