@@ -38,5 +38,35 @@ namespace Quiz.Tests.Setup
         Assert.False(run.Form.Dirty);
       }
     }
+
+    [Fact]
+    public void TeamsAreAddedRenamedAndRemovedWithAvatars()
+    {
+      using (var run = new SetupRun(SonyWired))
+      {
+        run.ShowPage("tabPageTeamsBuzz");
+        Grid teams = run.Get<Grid>("gridTeams");
+        run.Answer = form => { ((AddTeamDialog)form).TeamName = "Owls"; return DialogResult.OK; };
+        run.Get<Button>("buttonAddTeam").PerformClick();
+        Assert.Equal(10, teams.RowsCount);
+        Assert.Equal("Owls", teams[9, 1].Value);
+        Assert.IsType<ImageComboGrid>(teams[9, 3].Editor);
+
+        teams[1, 1].Value = "Lions";
+        var avatars = (ImageComboGrid)teams[1, 3].Editor;
+        avatars.Control.SelectedIndex = 4;
+        teams[1, 3].Value = avatars.GetEditedValue();
+
+        teams.Selection.SelectCell(new Position(2, 1), true);
+        run.Answer = form => DialogResult.Yes;
+        run.Get<Button>("buttonRemoveTeam").PerformClick();
+        run.Get<Button>("buttonSave").PerformClick();
+
+        iQSettings.Settings.Load(run.ActiveConfig, System.AppDomain.CurrentDomain.BaseDirectory);
+        Assert.Equal(new[] { "Lions", "Team 3", "Team 4", "Team 5", "Team 6", "Team 7", "Team 8", "Owls" }, iQSettings.Settings.TeamNames.Cast<string>());
+        Assert.Equal(avatars.Control.Items[4] + ".jpg", iQSettings.Settings.Avatars[0]);
+        Assert.Single(run.Messages);
+      }
+    }
   }
 }

@@ -72,6 +72,13 @@ namespace Quiz.Tests.Setup
       return (T)typeof(SetupForm).GetField(field, Members).GetValue(Form);
     }
 
+    /// <summary>Brings a tab page to the front, as a click on its tab does (its buttons work only then).</summary>
+    public void ShowPage(string page)
+    {
+      Get<TabControl>("tabControl1").SelectedTab = Get<TabPage>(page);
+      Application.DoEvents();
+    }
+
     /// <summary>Raises a control's event (e.g. "OnValidated") as the control itself would.</summary>
     public static void Raise(Control control, string onEvent)
     {
