@@ -7,7 +7,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
-using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -120,7 +119,8 @@ namespace Microsoft.Reporting.WinForms
         public void Reset()
         {
             LocalReport = new LocalReport();
-            _grid.DataSource = null;
+            _grid.Rows.Clear();
+            _grid.Columns.Clear();
             _logo.Image = null;
             _logo.Visible = false;
         }
@@ -136,7 +136,8 @@ namespace Microsoft.Reporting.WinForms
                 : LocalReport.DataSources.FirstOrDefault(d => d.Name == (string)table.Element(ns + "DataSetName"));
             List<object> rows = source == null || !(source.Value is IEnumerable) ? new List<object>() : ((IEnumerable)source.Value).Cast<object>().ToList();
 
-            DataTable data = new DataTable();
+            _grid.Rows.Clear();
+            _grid.Columns.Clear();
             List<string> fields = new List<string>();
             if (table != null)
             {
@@ -150,7 +151,7 @@ namespace Microsoft.Reporting.WinForms
                         continue;
                     string header = i < headers.Count ? headers[i].Descendants(ns + "Value").Select(v => v.Value).FirstOrDefault() : null;
                     Match field = Regex.Match(item.Element(ns + "Value").Value, @"Fields!(\w+)\.Value");
-                    AddColumn(data, string.IsNullOrEmpty(header) ? item.Attribute("Name").Value : header, item.Name.LocalName == "Image");
+                    AddColumn(string.IsNullOrEmpty(header) ? item.Attribute("Name").Value : header, item.Name.LocalName == "Image");
                     fields.Add(field.Success ? field.Groups[1].Value : null);
                 }
                 ShowLogo(definition, ns);
@@ -159,29 +160,30 @@ namespace Microsoft.Reporting.WinForms
             {
                 foreach (PropertyInfo property in rows[0].GetType().GetProperties())
                 {
-                    AddColumn(data, property.Name, property.PropertyType == typeof(byte[]));
+                    AddColumn(property.Name, property.PropertyType == typeof(byte[]));
                     fields.Add(property.Name);
                 }
             }
             foreach (object row in rows)
             {
-                DataRow dataRow = data.NewRow();
+                object[] values = new object[fields.Count];
                 for (int c = 0; c < fields.Count; c++)
                 {
                     object value = fields[c] == null ? null : row.GetType().GetProperty(fields[c])?.GetValue(row, null);
-                    dataRow[c] = data.Columns[c].DataType == typeof(Image) ? (object)ToImage(value as byte[]) ?? DBNull.Value : value ?? DBNull.Value;
+                    values[c] = _grid.Columns[c] is DataGridViewImageColumn ? ToImage(value as byte[]) : value;
                 }
-                data.Rows.Add(dataRow);
+                _grid.Rows.Add(values);
             }
-            _grid.DataSource = data;
         }
 
-        private static void AddColumn(DataTable data, string header, bool image)
+        private void AddColumn(string header, bool image)
         {
-            string name = header;
-            for (int n = 2; data.Columns.Contains(name); n++)
-                name = header + " " + n;
-            data.Columns.Add(name, image ? typeof(Image) : typeof(string));
+            DataGridViewColumn column = image ? (DataGridViewColumn)new DataGridViewImageColumn { ImageLayout = DataGridViewImageCellLayout.Zoom }
+                : new DataGridViewTextBoxColumn();
+            column.HeaderText = header;
+            if (image)
+                column.DefaultCellStyle.NullValue = null;
+            _grid.Columns.Add(column);
         }
 
         /// <summary>Evaluates "=Parameters!P.Value" or "=Not Parameters!P.Value" with the set or default value.</summary>
