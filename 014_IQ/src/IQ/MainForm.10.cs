@@ -18,6 +18,7 @@ namespace IQ
                 return slideEditorControl;
             }
         }
+#if false // repeat of ThumbNails in VELRATO/MainForm.cs, which returns thumbNailPanel1 (README: left out)
         public ThumbNailControl ThumbNails
         {
             get
@@ -25,6 +26,7 @@ namespace IQ
                 return thumbnailControl;
             }
         }
+#endif
 
         /// <summary>
         /// Bind commands with buttons from the context menus
@@ -244,7 +246,9 @@ namespace IQ
         }
 
 
+#if false // repeat of the delegate in MainForm.3.cs (README: left out)
         delegate void invalidateCallback();
+#endif
 
 
         /// <summary>

@@ -20,6 +20,7 @@ namespace IQ
     using IQLib.Helpers;
     using IQLib.Interfaces;
     using IQLib.UndoRedoInfra;
+    using Resources = IQ.Properties.Resources;
 
     public partial class MainForm : RibbonForm, IProgressNotify
     {

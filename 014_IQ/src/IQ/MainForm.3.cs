@@ -17,6 +17,7 @@ using DevComponents.DotNetBar;
 using IQ.Properties;
 using System.ComponentModel;
 using System.Reflection;
+using Resources = IQ.Properties.Resources;
 
 namespace IQ
 {

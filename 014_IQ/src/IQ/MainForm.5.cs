@@ -24,6 +24,7 @@ using System.Linq;
 using iQSettings;
 using System.Reflection;
 using Event = IQLib.Event;
+using Resources = IQ.Properties.Resources;
 namespace IQ
 {
     public partial class MainForm : DevComponents.DotNetBar.RibbonForm, IQLib.IProgressNotify

@@ -14,6 +14,7 @@ using Edanmo.OleStorage;
 using LibQXC;
 using System.Drawing.Printing;
 using VisioForge.Controls.WinForms;
+using Resources = IQ.Properties.Resources;
 
 namespace IQ
 {

@@ -19,6 +19,7 @@ using DevComponents.DotNetBar;
 using IQLib;
 using IQLib.Interfaces;
 using IQLib.Forms;
+using Resources = IQ.Properties.Resources;
 
 namespace IQ
 {

@@ -12,6 +12,7 @@ using SourceGrid.Cells.Editors;
 using SourceGrid.Cells.Controllers;
 using DevAge.Shell;
 using System.IO;
+using Resources = IQ.Properties.Resources;
 
 namespace IQ
 {

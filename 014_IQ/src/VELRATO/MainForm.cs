@@ -1,17 +1,18 @@
 using DevComponents.DotNetBar;
 using DevComponents.Editors;
-using VELRATO.Dialogs;
+using IQ.Dialogs;
 using IQLib;
-using iQSettings.Properties;
+using IQ.Properties;
 using SlideEditor;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-namespace VELRATO
+namespace IQ
 {
     public partial class MainForm : RibbonForm, IProgressNotify
     {
+#if false // repeats of the fields in MainForm.cs and of Editor in MainForm.10.cs (README: left out)
         private ButtonItem buttonItemQuizSetup;
         private ButtonItem buttonItemToolsAnalyzer;
         private ButtonItem buttonItemToolsBuzzerTest;
@@ -68,6 +69,7 @@ namespace VELRATO
                 return this.slideEditorControl;
             }
         }
+#endif
 
         public ThumbNailControl ThumbNails
         {
@@ -80,6 +82,6 @@ namespace VELRATO
         /// <summary>
         /// The table view of the slides. The shuffle handler updates it only when it is visible.
         /// </summary>
-        public SlideGridControl Grid { get; private set; }
+        public SlideGridControl Grid { get { return this.slideGridControl1; } }
     }
 }

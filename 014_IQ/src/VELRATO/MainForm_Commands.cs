@@ -4,15 +4,15 @@ using IQLib.Interfaces;
 using System.IO;
 using System.Linq;
 using System.Drawing;
-using VELRATO.Dialogs;
+using IQ.Dialogs;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.ComponentModel;
 using DevComponents.DotNetBar;
 using DevComponents.Editors;
-using iQSettings.Properties;
+using Resources = IQ.Properties.Resources;
 
-namespace VELRATO
+namespace IQ
 {
     partial class MainForm
     {
@@ -688,9 +688,9 @@ namespace VELRATO
 
                     // Copies the saved preference into the thumbnail panel, and repaints only when
                     // the value changed.
-                    if (this.ThumbNails.ShowThumbnailDetails != VELRATO.Properties.Settings.Default.ShowThumbnailDetails)
+                    if (this.ThumbNails.ShowThumbnailDetails != Properties.Settings.Default.ShowThumbnailDetails)
                     {
-                        this.ThumbNails.ShowThumbnailDetails = VELRATO.Properties.Settings.Default.ShowThumbnailDetails;
+                        this.ThumbNails.ShowThumbnailDetails = Properties.Settings.Default.ShowThumbnailDetails;
                         this.ThumbNails.Refresh();
                     }
                 }

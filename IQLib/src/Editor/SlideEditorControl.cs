@@ -484,7 +484,8 @@ namespace IQLib
       RaiseSelectionChanged();
     }
 
-    public void ForceSelection(SlideItem item)
+    /// <summary>Selects an item (a slide item, as the find and insert commands hand it).</summary>
+    public void ForceSelection(object item)
     {
       SetSelection(item);
     }

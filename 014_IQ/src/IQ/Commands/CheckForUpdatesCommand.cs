@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using IQ.Helpers;
 using IQLib;
+using Resources = IQ.Properties.Resources;
 
 namespace IQ.Commands
 {

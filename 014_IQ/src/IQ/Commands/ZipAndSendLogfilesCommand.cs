@@ -5,6 +5,7 @@ using IQLib;
 using IQ;
 using Ionic.Zip;
 using IQ.Helpers;
+using Resources = IQ.Properties.Resources;
 
 namespace IQ.Commands
 {

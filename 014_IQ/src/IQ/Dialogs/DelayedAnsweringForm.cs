@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
+using IQLib;
+using Resources = IQ.Properties.Resources;
 
 namespace IQ.Dialogs
 {

@@ -9,6 +9,7 @@ using SlideMaster = IQLib.Slide;
 using System.ComponentModel;
 using IQ.Properties;
 using System.Windows.Forms;
+using Resources = IQ.Properties.Resources;
 
 namespace IQ.Helpers {
     /// <summary>
@@ -465,11 +466,14 @@ namespace IQ.Helpers {
             }
         }
     }
+    }
+
+    static class RibbonTabItemExtensions {
 
     /// <summary>
     /// Enables every command on the tab.
     /// </summary>
-    internal static void EnableAllItems(RibbonTabItem ribbonTab) {
+    internal static void EnableAllItems(this RibbonTabItem ribbonTab) {
         EnableAllItems(ribbonTab, true);
     }
 
@@ -478,7 +482,7 @@ namespace IQ.Helpers {
     /// other item sharing that command elsewhere is enabled or disabled too. Items without a
     /// command keep their state.
     /// </summary>
-    internal static void EnableAllItems(RibbonTabItem ribbonTab, bool enable) {
+    internal static void EnableAllItems(this RibbonTabItem ribbonTab, bool enable) {
         RibbonPanel mainPanel = ribbonTab.Panel;
         foreach (var control in mainPanel.Controls) {
             RibbonBar group = control as RibbonBar;

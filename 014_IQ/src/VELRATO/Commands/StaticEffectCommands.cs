@@ -2,7 +2,7 @@ using Pinta.ImageManipulation.Effects;
 using System.Drawing;
 using Pinta.ImageManipulation;
 
-namespace VELRATO.Commands
+namespace IQ.Commands
 {
     class StaticEffectCommands
     {
