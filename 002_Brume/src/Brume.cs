@@ -29,7 +29,6 @@ namespace Brume
         protected float lastPhysicsTimeMs = 0.0f;
         protected bool paused = false;
         protected bool doStats = false;
-        private bool pause = false;
 
         public BrumeStatistics Statistics = new BrumeStatistics();
         public BrumeStatistics CurrentStatistics = new BrumeStatistics();
@@ -194,8 +193,8 @@ namespace Brume
             // The form renders into itself unless ControlToRender is replaced before BrumeInit.
             ControlToRender = this;
             GraphicApi = new DirectX9GraphicApi(this);
-            GlobalRenderer = new BrumeMainRenderer(this);
-            InternalRenderer = new BrumeAlphaLastSortedRenderer(this);
+            GlobalRenderer = new BrumeSimpleRenderer(this);
+            InternalRenderer = new BrumeAlphaLastRenderer(this);
             physicsWorld = new BrumePhysics(this);
         }
         protected Brume(BrumeInitStates initStates) : this()
@@ -437,7 +436,7 @@ namespace Brume
             }
             BrumeVideo.Destroy();
 
-            base.OnClosed(e);
+            base.OnClosing(e);
         }
         private bool IsAppStillIdle()
         {
@@ -449,8 +448,25 @@ namespace Brume
 
             // Flags 0 is PM_NOREMOVE: the message is only inspected and stays in the queue for
             // Application.Run to dispatch. IntPtr.Zero checks every window of this thread.
-            return !PeekMessage(out msg, IntPtr.Zero, 0, 0, 0);
+            if (idleTimer == null)
+            {
+                try
+                {
+                    return !PeekMessage(out msg, IntPtr.Zero, 0, 0, 0);
+                }
+                catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
+                {
+                    // No user32 (Mono): one frame per Idle event, and a timer keeps Idle events coming.
+                    idleTimer = new Timer();
+                    idleTimer.Interval = 10;
+                    idleTimer.Start();
+                }
+            }
+            idleFrameDue = !idleFrameDue;
+            return idleFrameDue;
         }
+        private Timer idleTimer;
+        private bool idleFrameDue;
         public static void SetStyle(IntPtr window, WindowStyles newStyle)
         {
             // -16 is GWL_STYLE, the window-style slot.
@@ -1260,7 +1276,8 @@ namespace Brume
 
         protected override void OnResize(EventArgs e)
         {
-            pause = (WindowState == FormWindowState.Minimized || !Visible);
+            paused = (WindowState == FormWindowState.Minimized || !Visible);
+            base.OnResize(e);
         }
         protected override void OnActivated(EventArgs e)
         {
@@ -1271,6 +1288,7 @@ namespace Brume
             {
                 this.DebugConsole.EvtActivated(e);
             }
+            base.OnActivated(e);
         }
         protected override void OnDeactivate(EventArgs e)
         {
@@ -1283,6 +1301,7 @@ namespace Brume
             {
                 this.DebugConsole.EvtDeactivate(e);
             }
+            base.OnDeactivate(e);
         }
         private void ProcessMouseMove(object sender, MouseEventArgs e)
         {

@@ -80,7 +80,7 @@ namespace Brume
 			}
 
 			// We do not want alpha testing for further object.
-			brume.GraphicApi.SetAlphaTest(false);
+			brume.GraphicApi.SetAlphaTesting(BrumeRenderParams.ALPHATESTING_NO, 0);
 		}
 	}
 }

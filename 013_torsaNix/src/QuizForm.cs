@@ -295,7 +295,7 @@ namespace torsaNix
                     exclusive = false;
                 }
             }
-            InitStates.Mode = exclusive ? BrumeInitParams.enumInitMode.FULLSCREEN : BrumeInitParams.enumInitMode.WINDOWED;
+            InitStates.Mode = exclusive ? BRUME_FULLSCREEN : BRUME_WINDOWED;
 
             string monitor = string.IsNullOrEmpty(CommandLineOptions.Screen) ? Settings.Monitor : CommandLineOptions.Screen;
             Screen screen = Screen.PrimaryScreen;

@@ -13,7 +13,7 @@ namespace Ode
     /// Representation of a vector.
     /// </summary>
     /// <remarks>Type: column-vector.</remarks>
-    public struct Vector3
+    public partial struct Vector3
     {
         private dxVector4 _data;
     }
@@ -28,7 +28,7 @@ namespace Ode
     /// <summary>
     /// Representation of a 3x3 matrix.
     /// </summary>
-    public struct Matrix3 {
+    public partial struct Matrix3 {
         private dxMatrix3 _data;
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace Ode
     /// Representation of a quaternion.
     /// </summary>
     /// <remarks>Not initialized automatically.</remarks>
-    public struct Quaternion {
+    public partial struct Quaternion {
         private dxVector4 _data;
 
         /// <summary>

@@ -823,7 +823,7 @@ namespace torsaNix.Screens
             // The start button is hidden in fullscreen when the director is configured to show, or
             // whenever the director is open. In single-user mode it is never created.
             bool doit = true;
-            if (_engine.InitStates.Mode == BrumeInitParams.enumInitMode.FULLSCREEN)
+            if (_engine.InitStates.Mode == Brume.Brume.BRUME_FULLSCREEN)
             {
                 doit = !iQSettings.Settings.ShowDirector;
             }
