@@ -90,7 +90,20 @@ namespace DevComponents.DotNetBar
             Executed?.Invoke((object)commandSource ?? this, EventArgs.Empty);
         }
 
-        internal void Attach(ICommandSource source)
+        /// <summary>Moves the source from its old command to the new one; returns the new one.</summary>
+        internal static Command Rebind(Command old, Command value, ICommandSource source)
+        {
+            if (old != value)
+            {
+                if (old != null)
+                    old._sources.Remove(source);
+                if (value != null)
+                    value.Attach(source);
+            }
+            return value;
+        }
+
+        private void Attach(ICommandSource source)
         {
             if (!_sources.Contains(source))
                 _sources.Add(source);
@@ -102,11 +115,6 @@ namespace DevComponents.DotNetBar
                 if (!string.IsNullOrEmpty(_text))
                     target.SetTextFromCommand(_text);
             }
-        }
-
-        internal void Detach(ICommandSource source)
-        {
-            _sources.Remove(source);
         }
 
         private IEnumerable<ICommandTarget> Targets()

@@ -144,16 +144,7 @@ namespace DevComponents.DotNetBar
         public Command Command
         {
             get { return _command; }
-            set
-            {
-                if (_command == value)
-                    return;
-                if (_command != null)
-                    _command.Detach(this);
-                _command = value;
-                if (_command != null)
-                    _command.Attach(this);
-            }
+            set { _command = Command.Rebind(_command, value, this); }
         }
 
         public object CommandParameter { get; set; }
