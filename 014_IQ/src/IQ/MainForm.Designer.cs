@@ -848,6 +848,7 @@ namespace IQ
             this.ribbonBar2.Text = "Clipboard";
             this.ribbonBar2.Dock = System.Windows.Forms.DockStyle.Left;
             this.galleryContainerDesignTemplates.Name = "galleryContainerDesignTemplates";
+            this.galleryContainerDesignTemplates.Text = "New slide";
             this.ribbonBarSlides.Items.AddRange(new DevComponents.DotNetBar.BaseItem[] { this.galleryContainerDesignTemplates });
             this.ribbonBarSlides.Name = "ribbonBarSlides";
             this.ribbonBarSlides.Text = "Quiz slides";
@@ -991,11 +992,13 @@ namespace IQ
             this.ribbonTabItemInsert.Text = "&Insert";
             // ribbonTabItemDesign
             this.galleryContainerChangeLayout.Name = "galleryContainerChangeLayout";
+            this.galleryContainerChangeLayout.Text = "Change layout";
             this.ribbonBarChangeLayout.Items.AddRange(new DevComponents.DotNetBar.BaseItem[] { this.galleryContainerChangeLayout });
             this.ribbonBarChangeLayout.Name = "ribbonBarChangeLayout";
             this.ribbonBarChangeLayout.Text = "Layout";
             this.ribbonBarChangeLayout.Dock = System.Windows.Forms.DockStyle.Left;
             this.galleryContainerStyles.Name = "galleryContainerStyles";
+            this.galleryContainerStyles.Text = "Slide style";
             this.ribbonBarStyle.Items.AddRange(new DevComponents.DotNetBar.BaseItem[] { this.galleryContainerStyles });
             this.ribbonBarStyle.Name = "ribbonBarStyle";
             this.ribbonBarStyle.Text = "Style";
@@ -1298,6 +1301,7 @@ namespace IQ
             this.ribbonBar12.Text = "Frame";
             this.ribbonBar12.Dock = System.Windows.Forms.DockStyle.Left;
             this.galleryContainer1.Name = "galleryContainer1";
+            this.galleryContainer1.Text = "Effect";
             this.galleryContainer1.SubItems.AddRange(new DevComponents.DotNetBar.BaseItem[] { this.buttonItemEffectNone, this.buttonItemEffectBlur, this.buttonItemEffectMosaic, this.buttonItemEffectTwist, this.buttonItemEffectSpotlight, this.buttonItemEffectWater, this.buttonItemEffectTile, this.buttonItemEffectCheckerboard, this.buttonItemEffectPuzzle });
             this.buttonItemEffectNone.Name = "buttonItemEffectNone";
             this.buttonItemEffectNone.Text = "None";
@@ -1398,6 +1402,7 @@ namespace IQ
             this.ribbonBar8.Text = "Play";
             this.ribbonBar8.Dock = System.Windows.Forms.DockStyle.Left;
             this.galleryContainer2.Name = "galleryContainer2";
+            this.galleryContainer2.Text = "Effect";
             this.galleryContainer2.SubItems.AddRange(new DevComponents.DotNetBar.BaseItem[] { this.buttonItemVideoEffectNone, this.buttonItemVideoEffectMosaic, this.buttonItemVideoEffectBlur, this.buttonItemVideoEffectPosterize, this.buttonItemVideoEffectFadeIn });
             this.buttonItemVideoEffectNone.Name = "buttonItemVideoEffectNone";
             this.buttonItemVideoEffectNone.Text = "None";

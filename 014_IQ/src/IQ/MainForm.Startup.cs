@@ -71,6 +71,12 @@ namespace IQ
             UpdateScreenMode();
             SetGuiStyle();
 
+        }
+
+        /// <summary>Once the window shows, starts a new quiz in the view last chosen, or opens the startup file.</summary>
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
             // FileNew shows the graphical view, which stores itself as the chosen view.
             int selectedTab = Properties.Settings.Default.SelectedTab;
             FileNew();

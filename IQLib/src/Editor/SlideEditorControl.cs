@@ -100,6 +100,7 @@ namespace IQLib
       }
       var slide = new Question(store, store.SourceDeviceRect);
       slide.format(new OneQuestionFourAnswersSlideFormatter());
+      SlidePainterFactory.painterForSlide(slide, null).PreFormat(slide);
       store.Slides.Add(slide);
       SetStore(store);
       _fileName = string.Empty;

@@ -84,6 +84,7 @@ namespace IQLib
       PointsLow = 10;
       StyleName = string.Empty;
       DemographicGroup = string.Empty;
+      GradientFill = new GradientFill(Color.FromArgb(20, 40, 110), Color.FromArgb(5, 10, 40), GradientFill.GradientType.Vertical);
     }
 
     [QxIgnore]
