@@ -134,7 +134,11 @@ namespace IQLib.Plugin
   using System.Reflection;
   using TORVORIO.QX.Plugin;
 
-  /// <summary>Finds the plug-ins: every non-abstract IPlugin class in Plugins/*.dll beside the program.</summary>
+  /// <summary>
+  /// Finds the plug-ins: every non-abstract IPlugin class in Plugins/*.dll beside the program. The
+  /// interface is asked first: under Mono, asking IsClass of a type whose field type cannot load
+  /// (a WPF host control) also spoils the plug-in class that holds that control.
+  /// </summary>
   public static class PluginLoader
   {
     public static List<IPlugin> LoadPlugins()
@@ -152,12 +156,17 @@ namespace IQLib.Plugin
         {
           types = Assembly.LoadFrom(file).GetTypes();
         }
+        catch (ReflectionTypeLoadException ex)
+        {
+          // A plug-in whose WPF screen cannot load here (Mono) still offers its other types.
+          types = ex.Types.Where(t => t != null).ToArray();
+        }
         catch (Exception ex)
         {
           Utils.LogException(ex);
           continue;
         }
-        foreach (var type in types.Where(t => t.IsClass && !t.IsAbstract && typeof(IPlugin).IsAssignableFrom(t)))
+        foreach (var type in types.Where(t => t.GetInterfaces().Contains(typeof(IPlugin)) && t.IsClass && !t.IsAbstract))
         {
           try
           {
