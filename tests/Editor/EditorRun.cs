@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using IQ;
+
+namespace Quiz.Tests.Editor
+{
+  /// <summary>
+  /// The editor as Program.Main starts it (optionally with a quiz file), on fresh per-user folders
+  /// (XDG_CONFIG_HOME and XDG_DATA_HOME under Mono). The test answers the message boxes; their texts
+  /// are kept in order.
+  /// </summary>
+  internal sealed class EditorRun : IDisposable
+  {
+    private const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+    private static readonly string[] Homes = { "XDG_CONFIG_HOME", "XDG_DATA_HOME" };
+    private readonly Dictionary<string, string> _oldHomes = Homes.ToDictionary(h => h, Environment.GetEnvironmentVariable);
+    private readonly Timer _watcher = new Timer { Interval = 20 };
+    private readonly HashSet<Form> _answered = new HashSet<Form>();
+
+    /// <summary>A folder of the run, removed afterwards; quizzes of the test go here.</summary>
+    public readonly string Folder = Path.Combine(Path.GetTempPath(), "quiz-editor-" + Guid.NewGuid().ToString("N"));
+
+    public readonly List<string> Messages = new List<string>();
+
+    /// <summary>Answers a message box; the default presses OK.</summary>
+    public Func<string, DialogResult> Answer = text => DialogResult.OK;
+
+    public MainForm Form;
+
+    /// <summary>Starts the editor with the quiz <paramref name="quizFile"/> makes in the run's folder (null: none).</summary>
+    public EditorRun(Func<string, string> quizFile = null)
+    {
+      foreach (var home in Homes)
+      {
+        Environment.SetEnvironmentVariable(home, Directory.CreateDirectory(Path.Combine(Folder, home)).FullName);
+      }
+      _watcher.Tick += Watch;
+      _watcher.Start();
+      Form = new MainForm(quizFile == null ? null : quizFile(Folder));
+      Form.Show();
+      Application.DoEvents();
+    }
+
+    private void Watch(object sender, EventArgs e)
+    {
+      foreach (Form form in Application.OpenForms.OfType<Form>().ToList())
+      {
+        FieldInfo text = form.GetType().GetField("msgbox_text", Members);
+        if (text == null || !form.Visible || _answered.Contains(form))
+          continue;
+        _answered.Add(form);
+        Messages.Add((string)text.GetValue(form));
+        form.DialogResult = Answer(Messages.Last());
+      }
+    }
+
+    public T Get<T>(string field)
+    {
+      return (T)typeof(MainForm).GetField(field, Members).GetValue(Form);
+    }
+
+    public object Call(string method, params object[] arguments)
+    {
+      return typeof(MainForm).GetMethods(Members).Single(m => m.Name == method && m.GetParameters().Length == arguments.Length).Invoke(Form, arguments);
+    }
+
+    public void Dispose()
+    {
+      if (!Form.IsDisposed)
+      {
+        Form.Editor.Dirty = false;
+        Form.Close();
+        Form.Dispose();
+      }
+      _watcher.Dispose();
+      foreach (var home in Homes)
+      {
+        Environment.SetEnvironmentVariable(home, _oldHomes[home]);
+      }
+      Directory.Delete(Folder, true);
+    }
+  }
+}
