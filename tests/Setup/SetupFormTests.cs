@@ -21,7 +21,7 @@ namespace Quiz.Tests.Setup
     private static void Keyboard()
     {
       iQSettings.Settings.BuzzerSystem = Device.Keyboard;
-      iQSettings.Settings.KeypadString = "1,2,3,4,5,6,7,8,9,10";
+      iQSettings.Settings.KeypadString = "1,2,3,4,5,6,7,8";
     }
 
     [Fact]
@@ -36,6 +36,7 @@ namespace Quiz.Tests.Setup
         Assert.Contains(run.Get<TabPage>("tabPageTeamsBuzz"), run.Get<TabControl>("tabControl1").TabPages.Cast<TabPage>());
         Assert.Equal(Path.GetFileName(run.ActiveConfig), run.Get<ListView>("listViewFiles").Items[0].Text);
         Assert.False(run.Form.Dirty);
+        Assert.Empty(run.Messages);
       }
     }
 
@@ -66,6 +67,68 @@ namespace Quiz.Tests.Setup
         Assert.Equal(new[] { "Lions", "Team 3", "Team 4", "Team 5", "Team 6", "Team 7", "Team 8", "Owls" }, iQSettings.Settings.TeamNames.Cast<string>());
         Assert.Equal(avatars.Control.Items[4] + ".jpg", iQSettings.Settings.Avatars[0]);
         Assert.Single(run.Messages);
+      }
+    }
+
+    [Fact]
+    public void NamedKeypadsGetGeneratedAndImportedNamesAndGroups()
+    {
+      using (var run = new SetupRun(Keyboard))
+      {
+        run.ShowPage("tabPageNamedReply");
+        Grid keypads = run.Get<Grid>("gridNamedTeams");
+        run.Get<TextBox>("namePrefix").Text = "Desk";
+        run.Get<Button>("buttonGenerateNames").PerformClick();
+        Assert.Equal("Desk 8", keypads[8, 1].Value);
+
+        string names = Path.Combine(Path.GetTempPath(), "quiz-setup-names.txt");
+        File.WriteAllLines(names, new[] { "Ann", "Bob", "Ann", "Cy" });
+        typeof(SetupForm).GetMethod("ImportFromText", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(run.Form, new object[] { names });
+        Assert.Equal(new object[] { "Ann", "Bob", "Desk 3", "Cy", "Desk 5" }, Enumerable.Range(1, 5).Select(row => keypads[row, 1].Value));
+
+        run.Get<Button>("buttonGroups").PerformClick();
+        run.Answer = form => { var group = (AddGroupDialog)form; group.GroupName = "Front"; group.KeypadString = "1-3"; return DialogResult.OK; };
+        run.Get<Button>("buttonAddGroup").PerformClick();
+        Grid groups = run.Get<Grid>("gridGroups");
+        Assert.Equal("Front", groups[1, 0].DisplayText);
+        Assert.Equal("1-3", groups[1, 1].DisplayText);
+        run.Get<Button>("buttonSave").PerformClick();
+
+        iQSettings.Settings.Load(run.ActiveConfig, System.AppDomain.CurrentDomain.BaseDirectory);
+        Assert.Equal("Bob", iQSettings.Settings.TeamNames[1]);
+        Assert.Equal("Front", iQSettings.Settings.Groups[2]);
+      }
+    }
+
+    [Fact]
+    public void AnInvalidKeypadStringIsRefusedWithItsMessage()
+    {
+      using (var run = new SetupRun(Keyboard))
+      {
+        TextBox devices = run.Get<TextBox>("textBoxDeviceString");
+        devices.Text = "none";
+        SetupRun.Raise(devices, "OnValidated");
+        Assert.Equal("1,2,3,4,5,6,7,8", devices.Text);
+        Assert.Equal(new[] { "The entered keypads are not valid." }, run.Messages);
+
+        run.ShowPage("tabPageNamedReply");
+        run.Get<Button>("buttonGroups").PerformClick();
+        run.Answer = form =>
+        {
+          var group = form as AddGroupDialog;
+          if (group == null)
+            return DialogResult.OK;
+          if (group.GroupName.Length == 0)
+          {
+            group.GroupName = "Back";
+            group.KeypadString = "9-10";
+            group.BeginInvoke((MethodInvoker)group.AcceptButton.PerformClick);
+          }
+          return run.Messages.Count == 2 ? DialogResult.Cancel : DialogResult.None;
+        };
+        run.Get<Button>("buttonAddGroup").PerformClick();
+        Assert.Equal(2, run.Messages.Count);
+        Assert.Equal(1, run.Get<Grid>("gridGroups").RowsCount);
       }
     }
   }

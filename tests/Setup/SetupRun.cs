@@ -59,11 +59,16 @@ namespace Quiz.Tests.Setup
       {
         if (form is SetupForm || !form.Visible || _answered.Contains(form))
           continue;
-        _answered.Add(form);
         FieldInfo text = form.GetType().GetField("msgbox_text", Members);
         if (text != null)
           Messages.Add((string)text.GetValue(form));
-        form.DialogResult = Answer(form);
+        // None leaves the form open and asks again on the next tick.
+        DialogResult result = Answer(form);
+        if (result != DialogResult.None)
+        {
+          _answered.Add(form);
+          form.DialogResult = result;
+        }
       }
     }
 
