@@ -12,6 +12,7 @@ namespace TORVORIO.QX.Plugin
   /// <summary>The host side of the plug-in API (Quiz Show's PluginManager).</summary>
   public interface IPluginSink
   {
+    Brume.Brume Engine { get; }
     Form PresentationForm { get; }
     Form DirectorForm { get; }
     BuzzerHAL.IBuzzerHAL BuzzerHAL { get; }
