@@ -131,5 +131,137 @@ namespace Quiz.Tests.Setup
         Assert.Equal(1, run.Get<Grid>("gridGroups").RowsCount);
       }
     }
+
+    [Fact]
+    public void SoundsAreChosenPerTeam()
+    {
+      using (var run = new SetupRun(SonyWired))
+      {
+        run.ShowPage("tabPageSound");
+        Grid sounds = run.Get<Grid>("gridSounds");
+        int row = Enumerable.Range(1, sounds.RowsCount - 1).First(r => sounds[r, 1].DisplayText == "Team 3");
+        int other = row == 1 ? 2 : 1;
+        string file = sounds[other, 0].DisplayText;
+        Assert.IsType<SourceGrid.Cells.Editors.ComboBox>(sounds[other, 1].Editor);
+        sounds[other, 1].Value = "Team 3";
+        Assert.Equal("", sounds[row, 1].DisplayText);
+        run.Get<Button>("buttonSave").PerformClick();
+
+        iQSettings.Settings.Load(run.ActiveConfig, System.AppDomain.CurrentDomain.BaseDirectory);
+        Assert.Equal("Team 3", iQSettings.Settings.BuzzFileToTeamMap[file]);
+        Assert.Equal(file, iQSettings.Settings.TeamToBuzzFileMap["Team 3"]);
+      }
+    }
+
+    [Fact]
+    public void ScreenResolutionAndWindowModeAreSaved()
+    {
+      using (var run = new SetupRun(SonyWired))
+      {
+        run.ShowPage("tabPageScreens");
+        run.Get<RadioButton>("radioButton1280x720").Checked = true;
+        run.Get<RadioButton>("radioWindowed").Checked = true;
+        run.Get<Button>("buttonSave").PerformClick();
+
+        iQSettings.Settings.Load(run.ActiveConfig, System.AppDomain.CurrentDomain.BaseDirectory);
+        Assert.Equal(ScreenResolution.sm1280x720, iQSettings.Settings.ScreenMode);
+        Assert.Equal(WindowMode.Windowed, iQSettings.Settings.ScreenModeWindow);
+      }
+    }
+
+    [Fact]
+    public void KeyboardBuzzersAreChosenAndTestConnected()
+    {
+      using (var run = new SetupRun(SonyWired))
+      {
+        run.Get<RadioButton>("radioBuzzerKeyboard").PerformClick();
+        Assert.False(run.Get<RadioButton>("radioBuzzerSonyWired").Checked);
+        Assert.Contains(run.Get<TabPage>("tabPageNamedReply"), run.Get<TabControl>("tabControl1").TabPages.Cast<TabPage>());
+        Assert.Equal(11, run.Get<Grid>("gridNamedTeams").RowsCount);
+
+        run.Get<Button>("buttonTestBuzzers").PerformClick();
+        Color result = ((Bitmap)run.Get<PictureBox>("pictureBoxBuzzerTest").Image).GetPixel(16, 16);
+        Assert.True(result.G > result.R, "the test shows the green connected picture");
+        run.Get<Button>("buttonSave").PerformClick();
+
+        iQSettings.Settings.Load(run.ActiveConfig, System.AppDomain.CurrentDomain.BaseDirectory);
+        Assert.Equal(Device.KEYBOARD, iQSettings.Settings.BuzzerSystem);
+        Assert.Equal(10, iQSettings.Settings.TeamNames.Count);
+        Assert.Empty(run.Messages);
+      }
+    }
+
+    [Fact]
+    public void AdvancedOptionsAreSaved()
+    {
+      using (var run = new SetupRun(SonyWired))
+      {
+        run.ShowPage("tabPageAdvanced");
+        run.Get<CheckBox>("checkBoxAutoAdvance").Checked = true;
+        run.Get<NumericUpDown>("numericUpDownAutoAdvanceDelay").Value = 7;
+        run.Get<CheckBox>("checkBoxRandomize").Checked = true;
+        run.Get<NumericUpDown>("textBoxRandomizePercentage").Value = 40;
+        run.Get<CheckBox>("checkBoxShowTopUsingSpace").Checked = true;
+        Assert.True(run.Form.Dirty);
+        run.Get<Button>("buttonSave").PerformClick();
+
+        iQSettings.Settings.Load(run.ActiveConfig, System.AppDomain.CurrentDomain.BaseDirectory);
+        Assert.True(iQSettings.Settings.AutoAdvance);
+        Assert.Equal(7, iQSettings.Settings.AutoAdvanceDelay);
+        Assert.True(iQSettings.Settings.RandomizeQuestions);
+        Assert.Equal(40, iQSettings.Settings.RandomizationPercentage);
+        Assert.False(iQSettings.Settings.AutoShowTopThree);
+      }
+    }
+
+    [Fact]
+    public void EndOfQuestionActionsAreReorderedAndToggled()
+    {
+      using (var run = new SetupRun(SonyWired))
+      {
+        run.ShowPage("tabPageEndOfQuestion");
+        run.Get<CheckBox>("checkBoxOverrideEndOfQuestionActions").Checked = true;
+        Grid actions = run.Get<Grid>("gridEndOfQuestionActions");
+        string first = actions[1, 2].DisplayText, second = actions[2, 2].DisplayText;
+        actions.Selection.SelectCell(new Position(2, 0), true);
+        run.Get<Button>("buttonEndOfQuestionActionUp").PerformClick();
+        Assert.Equal(second, actions[1, 2].DisplayText);
+        actions[2, 1].Value = false;
+        run.Get<Button>("buttonSave").PerformClick();
+
+        iQSettings.Settings.Load(run.ActiveConfig, System.AppDomain.CurrentDomain.BaseDirectory);
+        Assert.True(iQSettings.Settings.OverrideEndofQuestionActions);
+        Assert.Equal(new[] { second, first }, iQSettings.Settings.EndofQuestionActions.Take(2).Select(a => a.Description));
+        Assert.False(iQSettings.Settings.EndofQuestionActions[1].ActionOn);
+      }
+    }
+
+    [Fact]
+    public void SaveAsMakesANewConfigurationThatIsActivatedAndReloaded()
+    {
+      using (var run = new SetupRun(SonyWired))
+      {
+        run.ShowPage("tabPageScreens");
+        run.Get<TextBox>("textBoxTitleTop").Text = "Finals night";
+        run.Get<RadioButton>("radioButton1920x1080").Checked = true;
+        run.Answer = form => { var name = form as ConfigFileNameForm; if (name != null) name.FileName = "Finals"; return DialogResult.OK; };
+        run.Get<Button>("buttonSaveAs").PerformClick();
+        string finals = Path.Combine(iQSettings.Settings.ConfigFolder, "Finals.settings");
+        Assert.EndsWith(finals, run.Form.Text);
+
+        ListView files = run.Get<ListView>("listViewFiles");
+        files.Items.Cast<ListViewItem>().Single(item => item.Text == "Finals.settings").Selected = true;
+        run.Get<ContextMenuStrip>("contextMenuStrip1").Items[1].PerformClick();
+        Assert.Equal(finals, run.ActiveConfig);
+        run.Form.Close();
+
+        run.Form = run.Start();
+        Assert.EndsWith(finals, run.Form.Text);
+        Assert.Equal("Finals night", run.Get<TextBox>("textBoxTitleTop").Text);
+        Assert.True(run.Get<RadioButton>("radioButton1920x1080").Checked);
+        Assert.True(run.Get<RadioButton>("radioBuzzerSonyWired").Checked);
+        Assert.Equal(9, run.Get<Grid>("gridTeams").RowsCount);
+      }
+    }
   }
 }
