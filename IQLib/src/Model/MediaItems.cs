@@ -233,7 +233,7 @@ namespace IQLib
     }
   }
 
-  public delegate void MediaItemFinishedDelegate();
+  public delegate void MediaItemFinishedDelegate(SoundItem item);
 
   /// <summary>The sound of a slide, shown in the editor as an icon.</summary>
   [Serializable]
@@ -369,7 +369,7 @@ namespace IQLib
     {
       if (MediaItemFinishedEvent != null)
       {
-        MediaItemFinishedEvent();
+        MediaItemFinishedEvent(this);
       }
     }
 
