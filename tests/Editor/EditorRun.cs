@@ -9,15 +9,13 @@ using IQ;
 namespace Quiz.Tests.Editor
 {
   /// <summary>
-  /// The editor as Program.Main starts it (optionally with a quiz file), on fresh per-user folders
-  /// (XDG_CONFIG_HOME and XDG_DATA_HOME under Mono). The test answers the message boxes; their texts
-  /// are kept in order.
+  /// The editor as Program.Main starts it (optionally with a quiz file), on a fresh application data
+  /// folder (XDG_CONFIG_HOME under Mono). The test answers the message boxes; their texts are kept in order.
   /// </summary>
   internal sealed class EditorRun : IDisposable
   {
     private const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-    private static readonly string[] Homes = { "XDG_CONFIG_HOME", "XDG_DATA_HOME" };
-    private readonly Dictionary<string, string> _oldHomes = Homes.ToDictionary(h => h, Environment.GetEnvironmentVariable);
+    private readonly string _oldConfigHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
     private readonly Timer _watcher = new Timer { Interval = 20 };
     private readonly HashSet<Form> _answered = new HashSet<Form>();
 
@@ -34,10 +32,7 @@ namespace Quiz.Tests.Editor
     /// <summary>Starts the editor with the quiz <paramref name="quizFile"/> makes in the run's folder (null: none).</summary>
     public EditorRun(Func<string, string> quizFile = null)
     {
-      foreach (var home in Homes)
-      {
-        Environment.SetEnvironmentVariable(home, Directory.CreateDirectory(Path.Combine(Folder, home)).FullName);
-      }
+      Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(Folder, "config")).FullName);
       _watcher.Tick += Watch;
       _watcher.Start();
       Form = new MainForm(quizFile == null ? null : quizFile(Folder));
@@ -77,10 +72,7 @@ namespace Quiz.Tests.Editor
         Form.Dispose();
       }
       _watcher.Dispose();
-      foreach (var home in Homes)
-      {
-        Environment.SetEnvironmentVariable(home, _oldHomes[home]);
-      }
+      Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _oldConfigHome);
       Directory.Delete(Folder, true);
     }
   }
