@@ -76,21 +76,11 @@ namespace IQ
     }
 
     /// <summary>Asks whether a big video is linked (Yes) or embedded in the quiz (No).</summary>
-    public class LinkVideoDialog : Form
+    public class LinkVideoDialog : IQLib.Forms.YesNoDialog
     {
         public LinkVideoDialog()
+            : base("Video", "This video is large. Link to the file instead of embedding it in the quiz?", "Link", "Embed")
         {
-            Text = "Video";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = MinimizeBox = false;
-            StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(380, 100);
-            var label = new Label { Text = "This video is large. Link to the file instead of embedding it in the quiz?", Location = new Point(12, 12), Size = new Size(356, 44) };
-            var link = new Button { Text = "Link", DialogResult = DialogResult.Yes, Location = new Point(212, 66) };
-            var embed = new Button { Text = "Embed", DialogResult = DialogResult.No, Location = new Point(293, 66) };
-            AcceptButton = link;
-            CancelButton = embed;
-            Controls.AddRange(new Control[] { label, link, embed });
         }
     }
 

@@ -70,22 +70,31 @@ namespace IQLib.Forms
     }
   }
 
-  /// <summary>Asks whether a big sound file is linked (Yes) or embedded in the quiz (No).</summary>
-  public class LinkSoundDialog : Form
+  /// <summary>Asks a yes/no question with two buttons of its own words: the first answers Yes, the second No.</summary>
+  public abstract class YesNoDialog : Form
   {
-    public LinkSoundDialog()
+    protected YesNoDialog(string title, string question, string yes, string no)
     {
-      Text = "Sound";
+      Text = title;
       FormBorderStyle = FormBorderStyle.FixedDialog;
       MaximizeBox = MinimizeBox = false;
       StartPosition = FormStartPosition.CenterParent;
       ClientSize = new Size(380, 100);
-      var label = new Label { Text = "This sound file is large. Link to the file instead of embedding it in the quiz?", Location = new Point(12, 12), Size = new Size(356, 44) };
-      var link = new Button { Text = "Link", DialogResult = DialogResult.Yes, Location = new Point(212, 66) };
-      var embed = new Button { Text = "Embed", DialogResult = DialogResult.No, Location = new Point(293, 66) };
-      AcceptButton = link;
-      CancelButton = embed;
-      Controls.AddRange(new Control[] { label, link, embed });
+      var label = new Label { Text = question, Location = new Point(12, 12), Size = new Size(356, 44) };
+      var yesButton = new Button { Text = yes, DialogResult = DialogResult.Yes, Location = new Point(212, 66) };
+      var noButton = new Button { Text = no, DialogResult = DialogResult.No, Location = new Point(293, 66) };
+      AcceptButton = yesButton;
+      CancelButton = noButton;
+      Controls.AddRange(new Control[] { label, yesButton, noButton });
+    }
+  }
+
+  /// <summary>Asks whether a big sound file is linked (Yes) or embedded in the quiz (No).</summary>
+  public class LinkSoundDialog : YesNoDialog
+  {
+    public LinkSoundDialog()
+      : base("Sound", "This sound file is large. Link to the file instead of embedding it in the quiz?", "Link", "Embed")
+    {
     }
   }
 }
