@@ -11,7 +11,7 @@ using ZedGraph;
 
 using IQLib;
 
-using Analyzer.Properties;
+using Resources = Analyzer.Properties.Resources;
 
 namespace Analyzer
 {

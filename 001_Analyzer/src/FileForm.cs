@@ -8,6 +8,7 @@ using System.IO;
 using IQLib;
 
 using Analyzer.Properties;
+using Resources = Analyzer.Properties.Resources;
 #endregion
 
 namespace Analyzer

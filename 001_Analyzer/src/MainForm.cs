@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 using IQLib;
 
-using Analyzer.Properties;
+using Resources = Analyzer.Properties.Resources;
 
 namespace Analyzer
 {

@@ -13,6 +13,7 @@ using Microsoft.Reporting.WinForms;
 using IQLib;
 
 using Analyzer.Properties;
+using Resources = Analyzer.Properties.Resources;
 
 #endregion
 
