@@ -2021,7 +2021,7 @@ namespace IQ
             this.splitContainer2.Panel1.Controls.Add(this.thumbNailPanel1);
             this.splitContainer2.Panel2.Controls.Add(this.splitContainer3);
             this.splitContainer2.Size = new System.Drawing.Size(1200, 650);
-            this.splitContainer2.SplitterDistance = 190;
+            this.splitContainer2.SplitterDistance = 200;
             this.splitContainer2.Name = "splitContainer2";
             // MainForm
             this.ClientSize = new System.Drawing.Size(1200, 850);

@@ -206,12 +206,14 @@ namespace IQLib
       }
       bool changed = index != _currentSlide;
       _currentSlide = index;
-      if (changed)
-      {
-        ResetSelection();
-      }
       Invalidate();
       FireCurrentSlideChanged();
+      if (changed)
+      {
+        // The new slide itself is selected (no item of it), so its settings show.
+        _selection.Clear();
+        RaiseSelectionChanged();
+      }
     }
 
     public void NextSlide()

@@ -293,7 +293,7 @@ namespace IQLib
 
     private void UpdateScrollSize()
     {
-      AutoScrollMinSize = new Size(ThumbWidth + 40, Gap + Count * RowHeight);
+      AutoScrollMinSize = new Size(ThumbWidth + 32, Gap + Count * RowHeight);
     }
 
     private void ScrollToThumbnail(int index)
