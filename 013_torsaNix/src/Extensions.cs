@@ -6,6 +6,7 @@ namespace torsaNix
     using torsaNix.Helpers;
     using torsaNix.Meshes;
     using torsaNix.Properties;
+    using Resources = torsaNix.Properties.Resources;
     using IQLib;
     using Brume;
 

@@ -204,6 +204,7 @@ namespace torsaNix
             _slideStore = SlideStore.Load(CommandLineOptions.QuizFile);
 
             string snapshotFile;
+            SnapShot.Instance.QuizFile = Path.GetFileName(StudioFile);
             if (CommandLineOptions.UseSnapshot && SnapShot.HasFile(Path.GetFileName(StudioFile), out snapshotFile))
             {
                 string question = string.Format("A snapshot of this quiz from {0} was found. Resume the quiz where it stopped?", SnapShot.Instance.TimeStamp(snapshotFile));

@@ -60,10 +60,10 @@ namespace torsaNix
             _directoriesWav = new Dictionary<SoundCategory, string>();
             _directoriesMp3 = new Dictionary<SoundCategory, string>();
             //try to load from old dir
-            _basedir = System.Windows.Forms.Application.StartupPath + @"\..\..\..\Data\iq\default\iqsounds";
+            _basedir = System.Windows.Forms.Application.StartupPath + @"\..\..\..\Data\IQ\default\iqsounds";
             if (!Directory.Exists(_basedir))
             {
-                _basedir = System.Windows.Forms.Application.StartupPath + @"\Data\iq\default\iqsounds";
+                _basedir = System.Windows.Forms.Application.StartupPath + @"\Data\IQ\default\iqsounds";
             }
             _directoriesWav[SoundCategory.soundTimeOut] = "timeout";
             _directoriesWav[SoundCategory.soundScoreIncrease] = "scoreincrease";

@@ -3,6 +3,7 @@ using System.Drawing;
 using QXPF;
 using IQLib;
 using torsaNix.Properties;
+using Resources = torsaNix.Properties.Resources;
 using torsaNix.Helpers;
 
 namespace torsaNix.Controls

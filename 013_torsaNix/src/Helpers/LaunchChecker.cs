@@ -280,20 +280,20 @@ namespace torsaNix.Helpers
             {
                 string fullPath = string.Empty;
                 // Rooted skin paths are used as they are. Relative ones are looked up under
-                // Data\iq beside the executable, then three folders up. Example: with a startup
-                // path of C:\App\bin\x86\Release, the second try is C:\App\Data\iq\<skin>.
+                // Data\IQ beside the executable, then three folders up. Example: with a startup
+                // path of C:\App\bin\x86\Release, the second try is C:\App\Data\IQ\<skin>.
                 if (System.IO.Path.IsPathRooted(SkinManager.Instance.SkinDir))
                 {
                     fullPath = SkinManager.Instance.SkinDir;
                 }
                 else
                 {
-                    fullPath = string.Format("{0}\\Data\\iq\\{1}",
+                    fullPath = string.Format("{0}\\Data\\IQ\\{1}",
                         System.Windows.Forms.Application.StartupPath,
                         SkinManager.Instance.SkinDir);
                     if (!System.IO.Directory.Exists(fullPath))
                     {
-                        fullPath = string.Format("{0}\\..\\..\\..\\Data\\iq\\{1}",
+                        fullPath = string.Format("{0}\\..\\..\\..\\Data\\IQ\\{1}",
                         System.Windows.Forms.Application.StartupPath,
                         SkinManager.Instance.SkinDir);
                     }

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using Brume;
 
-using torsaNix.ExtentionMethods;
 using torsaNix.Helpers;
 using torsaNix.Screens;
 

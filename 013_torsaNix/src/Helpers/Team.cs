@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 
-using avatArt.sound13D;
 using TORVORIO.QX.Plugin;
 using iQSettings;
 

@@ -5,6 +5,7 @@ using System.IO;
 using System.Drawing;
 using torsaNix.Helpers;
 using torsaNix.Properties;
+using Resources = torsaNix.Properties.Resources;
 using IQLib;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;

@@ -1,7 +1,6 @@
 using System;
 using Brume;
 using System.Windows.Forms;
-using IQSetup;
 using TORVORIO.QX.Plugin;
 
 namespace torsaNix.Plugins

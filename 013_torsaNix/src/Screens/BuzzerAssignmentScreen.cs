@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Brume;
 using BuzzerHAL;
-using DirectX;
 using torsaNix.Helpers;
 using torsaNix.Meshes;
 using iQSettings;
@@ -14,6 +13,7 @@ using LibQXC;
 using Point=System.Drawing.Point;
 using Rectangle=System.Drawing.Rectangle;
 using Size=System.Drawing.Size;
+using Button=torsaNix.Meshes.Button;
 
 namespace torsaNix.Screens
 {

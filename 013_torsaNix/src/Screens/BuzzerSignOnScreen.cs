@@ -10,7 +10,6 @@ using IQLib;
 using BuzzerHAL;
 using torsaNix.Helpers;
 using iQSettings;
-using QuizSetup;
 using torsaNix.Meshes;
 using Button = torsaNix.Meshes.Button;
 

@@ -1025,7 +1025,7 @@ namespace torsaNix.Screens
 
                 if (iQSettings.Settings.AutoShowTopThree && iQSettings.Settings.EndTune.Length > 0)
                 {
-                    if (this._bScoreThemeIsWav) SoundManager.Instance.PlayWav(scoreTheme);
+                    if (this._bScoreThemeIsWav) SoundManager.Instance.PlayWav(scoreTheme, BrumeSoundParams.Once);
                     else SoundManager.Instance.PlayMusic(scoreTheme);
                 }
 

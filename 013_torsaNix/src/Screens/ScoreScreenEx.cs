@@ -10,6 +10,7 @@ using IQLib;
 using torsaNix.Interfaces;
 using System.Drawing.Drawing2D;
 using torsaNix.Properties;
+using Resources = torsaNix.Properties.Resources;
 using System.Xml.Serialization;
 using QXPlugin;
 using BuzzerHAL;
@@ -987,13 +988,13 @@ namespace torsaNix.Screens
             {
                 if (CommandLineOptions.SingleUser)
                 {
-                    SoundManager.Instance.LoadMusic(scoreTheme, "scores_2bangs.mp3", false);
+                    SoundManager.Instance.LoadMusic(scoreTheme, "scores_2bangs.mp3", false, BrumeSoundParams.BS_2D);
                 }
                 else
                 {
                     if (iQSettings.Settings.AutoShowTopThree)
                     {
-                        SoundManager.Instance.LoadMusic(scoreTheme, "drumroll_long.mp3", false);
+                        SoundManager.Instance.LoadMusic(scoreTheme, "drumroll_long.mp3", false, BrumeSoundParams.BS_2D);
                     }
                 }
 

@@ -11,6 +11,7 @@ using torsaNix.Helpers;
 
 using System.Linq;
 using torsaNix.Properties;
+using Resources = torsaNix.Properties.Resources;
 
 namespace torsaNix.Screens
 {
