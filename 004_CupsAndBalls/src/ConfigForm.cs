@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using TORVORIO.QX.Plugin;
+using IQLib;
 using System.IO;
 using System.Drawing.Design;
 

@@ -184,7 +184,7 @@ namespace CupsAndBalls
         private int ScoreFromKey(KeypadKey keyChosen, KeypadKey correctKey)
         {
             
-            if (_settings.WinModeSequence[_gameSequence[_currentSequenceIndex]] == WinMode.Score)
+            if (_settings.WinModeSequence[_gameSequence[_currentSequenceIndex]] == Settings.enumWinMode.Points)
             {
                 var winScore = _settings.PointSequence[_gameSequence[_currentSequenceIndex]];
                 var loseScore = _settings.PointLostSequence[_gameSequence[_currentSequenceIndex]];
@@ -193,7 +193,7 @@ namespace CupsAndBalls
                     return winScore;
                 }
                 
-                return loseScore;
+                return -loseScore;
             }
 
             return 0;
@@ -406,6 +406,7 @@ namespace CupsAndBalls
                     {
                         _evalTimer = new System.Timers.Timer();
                         _evalTimer.Elapsed += EvalTimerExpire;
+                        _evalTimer.SynchronizingObject = this;
                         _evalTimer.Interval = 3000;
                         _evalTimer.Start();
                     }
@@ -452,7 +453,7 @@ namespace CupsAndBalls
 
                     // Score mode awards points and moves on. Any other mode gives a prize to those
                     // who picked the right cup.
-                    if (_settings.WinModeSequence[_gameSequence[_currentSequenceIndex]] == WinMode.Score)
+                    if (_settings.WinModeSequence[_gameSequence[_currentSequenceIndex]] == Settings.enumWinMode.Points)
                     {
                         _sink.Sound.PlayMusic("Show Item.mp3");
 

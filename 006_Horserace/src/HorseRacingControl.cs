@@ -440,9 +440,9 @@ namespace Horserace
                     }
                     if (!_qxl)
                     {
-                        // No SynchronizingObject is set, so Elapsed runs on a thread-pool thread.
                         _evalTimer = new System.Timers.Timer();
                         _evalTimer.Elapsed += EvalTimerExpire;
+                        _evalTimer.SynchronizingObject = this;
                         _evalTimer.Interval = 25000; // 25 Seconds
                         _evalTimer.Start();
                     }
