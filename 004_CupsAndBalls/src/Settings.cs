@@ -121,7 +121,7 @@ namespace CupsAndBalls
                 s.PointLostSequence.Add(1);
                 s.WinModeSequence.Add(enumWinMode.Points);
 
-                string musicPath = System.IO.Path.Combine(Application.StartupPath, "Plugins", "Sounds");
+                string musicPath = System.IO.Path.Combine(IQLib.QXEnvironment.InstallDir, "Plugins", "Sounds");
                 string musicFile = System.IO.Path.Combine(musicPath, "Cup Loop.mp3");
 
                 // When running from the designer, the startup path is the build output folder, so
