@@ -250,11 +250,11 @@ namespace torsaNix.Meshes
             {
                 _stateBitmaps = new Dictionary<string, Bitmap>();
 
-                string path = Application.StartupPath + @"\Data\IQ\default\";
+                string path = Path.Combine(Application.StartupPath, "Data", "IQ", "default") + Path.DirectorySeparatorChar;
 
                 // Falls back to a Data folder three directories above the startup folder.
                 if (!Directory.Exists(path))
-                    path = Application.StartupPath + @"\..\..\..\Data\IQ\default\";
+                    path = Path.Combine(Application.StartupPath, "..", "..", "..", "Data", "IQ", "default") + Path.DirectorySeparatorChar;
                 
                 _stateBitmaps["a"] = Image.FromFile(path + "a.png") as Bitmap;
                 _stateBitmaps["b"] = Image.FromFile(path + "b.png") as Bitmap;

@@ -1273,10 +1273,10 @@ namespace torsaNix.Screens
             p.ScoreFont = Clock;
             // Falls back to a Data folder three levels above the startup path when the first path
             // is missing.
-            string path = (Application.StartupPath + @"\Data\IQ\default\");
+            string path = Path.Combine(Application.StartupPath, "Data", "IQ", "default") + Path.DirectorySeparatorChar;
             if (!Directory.Exists(path))
             {
-                path = (Application.StartupPath + @"\..\..\..\Data\IQ\default\");
+                path = Path.Combine(Application.StartupPath, "..", "..", "..", "Data", "IQ", "default") + Path.DirectorySeparatorChar;
             }
             p.Avatar = Image.FromFile(path + avatar) as Bitmap;
 

@@ -1353,10 +1353,10 @@ namespace torsaNix.Screens
             p.Font = f;
             p.ScoreFont = scoreF;
             // Looks for the avatar bitmaps under the program folder first, then three levels up.
-            string path = Application.StartupPath + @"\Data\IQ\default\";
+            string path = Path.Combine(Application.StartupPath, "Data", "IQ", "default") + Path.DirectorySeparatorChar;
             if (!Directory.Exists(path))
             {
-                path = Application.StartupPath + @"\..\..\..\Data\IQ\default\";
+                path = Path.Combine(Application.StartupPath, "..", "..", "..", "Data", "IQ", "default") + Path.DirectorySeparatorChar;
             }
             p.Avatar = Image.FromFile(path + avatar) as Bitmap;
 
