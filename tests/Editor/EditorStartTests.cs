@@ -156,6 +156,48 @@ namespace Quiz.Tests.Editor
     }
 
     [Fact]
+    public void TestCurrentSlideSavesTheRunCopyAndStartsQuizShow()
+    {
+      using (var run = new EditorRun())
+      {
+        string file = CopyOfExample(run.Folder, 0);
+        run.Call("OpenFile", file);
+        run.Form.ThumbNails.SelectThumbNail(2);
+        run.Form.Editor.GotoSlide(2);
+        string localData = Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)).FullName;
+        var before = Process.GetProcesses().Select(p => p.Id).ToList();
+
+        Click(run.Get<ButtonItem>("buttonItemTestCurrentSlide"));
+
+        using (var copy = SlideStore.Load(Path.Combine(localData, "_run.qx")))
+        {
+          Assert.Equal(5, copy.Count);
+        }
+        Process show = null;
+        string arguments = null;
+        for (int wait = 0; wait < 50 && show == null; wait++)
+        {
+          Thread.Sleep(100);
+          foreach (var process in Process.GetProcesses().Where(p => !before.Contains(p.Id)))
+          {
+            string commandLine = File.Exists("/proc/" + process.Id + "/cmdline") ? File.ReadAllText("/proc/" + process.Id + "/cmdline").Replace('\0', ' ') : string.Empty;
+            if (commandLine.Contains("Quiz Show.exe") && commandLine.Contains("-studiofile=" + file))
+            {
+              show = process;
+              arguments = commandLine;
+            }
+          }
+        }
+        Assert.NotNull(show);
+        show.Kill();
+        Assert.Contains("_run.qx", arguments);
+        Assert.Contains("-nosnapshot", arguments);
+        Assert.Contains("-windowed", arguments);
+        Assert.Contains("-startwith=2", arguments);
+      }
+    }
+
+    [Fact]
     public void ClosingWithChangesAsksToSave()
     {
       using (var run = new EditorRun())
