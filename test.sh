@@ -21,6 +21,10 @@ fi
 
 runner=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48*/xunit.console.exe 2>/dev/null | head -1)
 [ -n "$runner" ] || runner=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net4*/xunit.console.exe | tail -1)
+# The runner is started from bin/, beside the programs: Application.StartupPath (where Quiz Show
+# reads its skin, data and plug-in sounds) is the folder of the started executable.
+cp -f "$(dirname "$runner")"/xunit.console.exe "$(dirname "$runner")"/xunit.console.exe.config "$(dirname "$runner")"/xunit.runner.*.dll bin/
+runner=bin/xunit.console.exe
 results=bin/TestResults.xml
 rm -f "$results"
 export MONO_IOMAP=all
