@@ -367,11 +367,11 @@ namespace WheelOfFortune
         string prize= seg.Name;
         object tag = null;
 
-        // With an image, Image mode shows the picture and keeps the name in Tag; any other mode
+        // With an image, Prize mode shows the picture and keeps the name in Tag; any other mode
         // shows the points and keeps them in Tag as an int.
         if (seg.Image != null)
         {
-          if( seg.WinMode == Settings.enumWinMode.Image )
+          if( seg.WinMode == Settings.enumWinMode.Prize )
           { 
             image = new System.Windows.Controls.Image();
             image.Source = seg.Image;
