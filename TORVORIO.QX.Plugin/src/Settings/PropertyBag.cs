@@ -144,8 +144,8 @@ namespace TORVORIO.QX.Plugin.Settings
     #region images
     public List<Image> LoadImages(string name)
     {
-      return LoadList(x => x == null ? null : Image.FromStream(new MemoryStream(Convert.FromBase64String(x))), name)
-        .Where(x => x != null).ToList();
+      // An entry saved without an image stays null, so each image keeps its place in the list.
+      return LoadList(x => x == null ? null : Image.FromStream(new MemoryStream(Convert.FromBase64String(x))), name);
     }
 
     public List<System.Windows.Media.Imaging.BitmapImage> LoadAsWpfImages(string name)
@@ -154,7 +154,7 @@ namespace TORVORIO.QX.Plugin.Settings
       var images = new List<System.Windows.Media.Imaging.BitmapImage>();
       foreach (var image in LoadImages(name))
       {
-        images.Add((System.Windows.Media.Imaging.BitmapImage)WpfUtils.ImageToBitmapSource(image));
+        images.Add(image == null ? null : (System.Windows.Media.Imaging.BitmapImage)WpfUtils.ImageToBitmapSource(image));
       }
       return images;
     }
@@ -176,6 +176,10 @@ namespace TORVORIO.QX.Plugin.Settings
       }
       SaveList(images ?? new List<Image>(), x =>
       {
+        if (x == null)
+        {
+          return null;
+        }
         using (var stream = new MemoryStream())
         {
           new Bitmap(x).Save(stream, System.Drawing.Imaging.ImageFormat.Png);
