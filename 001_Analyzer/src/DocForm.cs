@@ -194,8 +194,11 @@ namespace Analyzer
 
         private TabPage BuildTeamsPage()
         {
-            lvTeams = NewList("#", Resources.ResponseGridColTeam, Resources.ResponseGridColGroup,
-                Resources.ResponseGridColScore, Resources.ResponseGridColTime);
+            lvTeams = NewList("#", Resources.ResponseGridColTeam, Resources.ResponseGridColScore, Resources.ResponseGridColTime);
+            if (HasDemographic)
+            {
+                lvTeams.Columns.Add(Resources.ResponseGridColGroup);
+            }
 
             // highest score first; of equal scores the team that used less time ranks higher
             List<XmlElement> teams = _doc.SelectNodes("//team").Cast<XmlElement>()
@@ -206,9 +209,9 @@ namespace Analyzer
             {
                 ListViewItem lvi = new ListViewItem((rank++).ToString());
                 lvi.SubItems.Add(team.GetAttribute("name"));
-                lvi.SubItems.Add(team.GetAttribute("group"));
                 lvi.SubItems.Add(team.GetAttribute("score"));
                 lvi.SubItems.Add(Utils.FormatTime(team.GetAttribute("time-used")));
+                lvi.SubItems.Add(team.GetAttribute("group"));
                 lvTeams.Items.Add(lvi);
             }
             Utils.AutoSizeListView(lvTeams);

@@ -225,7 +225,7 @@ namespace Analyzer
                     answerSummary["E"] = 0;
                     answerSummary["F"] = 0;
                     answerSummary["G"] = 0;
-                    answerSummary["RED"] = 0;
+                    answerSummary["R"] = 0;
                     answerSummary[String.Empty] = 0;
 
                     foreach (XmlNode responseNode in questionNode.SelectNodes("responses/response"))
@@ -258,7 +258,7 @@ namespace Analyzer
                     sheet.Cell(row, colTotalE).Value = answerSummary["E"].ToString();
                     sheet.Cell(row, colTotalF).Value = answerSummary["F"].ToString();
                     sheet.Cell(row, colTotalG).Value = answerSummary["G"].ToString();
-                    sheet.Cell(row, colTotalG + 1).Value = answerSummary["RED"].ToString();
+                    sheet.Cell(row, colTotalG + 1).Value = answerSummary["R"].ToString();
                     sheet.Cell(row, colTotalG + 2).Value = answerSummary[string.Empty].ToString();
 
                     int actualTotal = answerSummary["A"]
@@ -268,7 +268,7 @@ namespace Analyzer
                         + answerSummary["E"]
                         + answerSummary["F"]
                         + answerSummary["G"]
-                        + answerSummary["RED"];
+                        + answerSummary["R"];
 
                     sheet.Cell(row, colTotalG + 2).Value = actualTotal.ToString();
                 }

@@ -16,7 +16,7 @@ namespace Quiz.Tests.Analyzer
     public class AnalyzerTests : IDisposable
     {
         // A results file in the form Quiz Show's AnalyzerExporter writes: two demographic groups, a
-        // title slide before the questions (indexes 2, 3, 5), a RED response and a missing response.
+        // title slide before the questions (indexes 2, 3, 5), a red-button (R) response and a missing response.
         const string Results = @"<?xml version=""1.0"" encoding=""utf-8""?>
 <analyzer version=""1.0"">
   <session keypads=""4"" date=""2024-12-14 10:15:00Z"" location="""" file=""C:\Quizzes\Demo.qx"" />
@@ -49,7 +49,7 @@ namespace Quiz.Tests.Analyzer
       </answers>
       <responses>
         <response team-id=""1"" team-name=""Red Foxes"" answer=""A"" score=""50"" points=""-50"" time=""5100"" />
-        <response team-id=""2"" team-name=""Blue Owls"" answer=""RED"" score=""100"" points=""0"" time=""4000"" />
+        <response team-id=""2"" team-name=""Blue Owls"" answer=""R"" score=""100"" points=""0"" time=""4000"" />
         <response team-id=""3"" team-name=""Green Bees"" answer=""D"" score=""-100"" points=""-50"" time=""3200"" />
       </responses>
     </question>
@@ -156,7 +156,7 @@ namespace Quiz.Tests.Analyzer
                 questions.Items[1].Selected = true;
                 DataGridView grid = Field<DataGridView>(doc, "gridResponses");
                 Assert.Equal(new[] { "Red Foxes", "Blue Owls", "Green Bees" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
-                Assert.Equal("RED", grid.Rows[1].Cells["Answer"].Value);
+                Assert.Equal("R", grid.Rows[1].Cells["Answer"].Value);
                 CurveItem votes = Field<ZedGraphControl>(doc, "chartResponses").GraphPane.CurveList[0];
                 Assert.Equal(new[] { 1.0, 0, 0, 1 }, Enumerable.Range(0, votes.Points.Count).Select(i => votes.Points[i].Y));
             }
@@ -196,8 +196,8 @@ namespace Quiz.Tests.Analyzer
 
                 ExcelWorksheet response = sheets["Response"];
                 Assert.Equal("B (Mercury)", response.Cells[2, 4].Value);
-                Assert.Equal("RED", response.Cells[3, 8].Value);
-                // totals A..G, unanswered (RED), responses of the second question
+                Assert.Equal("R", response.Cells[3, 8].Value);
+                // totals A..G, unanswered (red button), responses of the second question
                 Assert.Equal(new[] { "1", "0", "0", "1", "0", "0", "0", "1", "3" }, Enumerable.Range(17, 9).Select(c => response.Cells[3, c].Value));
 
                 Assert.Equal(new object[] { "1", "North", "250" }, Enumerable.Range(1, 3).Select(c => sheets["Demographic Scores"].Cells[2, c].Value));
