@@ -171,11 +171,8 @@ namespace WheelOfFortune
           }
         }
 
-        // The wheel takes the n-th picture for the n-th prize, so the prizes with a picture come
-        // first. A points prize shows its points, never its picture, but needs one in its place.
-        rows = rows.OrderBy(i => _pictures[i].Image != null || IsPoints(i) ? 0 : 1).ToList();
-        List<Image> images = rows.Where(i => _pictures[i].Image != null || IsPoints(i))
-          .Select(i => _pictures[i].Image ?? new Bitmap(1, 1)).ToList();
+        // A points prize shows its points, never its picture, but the wheel needs one in its place.
+        List<Image> images = rows.Select(i => _pictures[i].Image ?? (IsPoints(i) ? new Bitmap(1, 1) : null)).ToList();
         string names = string.Join("|", rows.Select(nameOf));
 
         // The sequences keep one entry for each of the Globals.MaxPrizes rows.
