@@ -72,7 +72,7 @@ namespace Quiz.Tests.PluginsUnity
     /// <summary>A command a plug-in added to the director's tool bar.</summary>
     public ToolStripItem Command(string text)
     {
-      return Descendants(Form.DirectorForm).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).FirstOrDefault(i => i.Text == text);
+      return Field<ToolStrip>(Form.DirectorForm, "toolStripGeneralCommandItems").Items.Cast<ToolStripItem>().FirstOrDefault(i => i.Text == text);
     }
 
     public List<string> Sent(string method)
@@ -127,7 +127,7 @@ namespace Quiz.Tests.PluginsUnity
       new QuizForm().Start();
       watch.Dispose();
       if (failure != null)
-        throw new Exception(failure.Message, failure);
+        throw new Exception(failure.Message + " (dialogs: " + string.Join(" | ", Shown) + ")", failure);
     }
 
     /// <summary>Waits, letting the show run, until the condition holds.</summary>
