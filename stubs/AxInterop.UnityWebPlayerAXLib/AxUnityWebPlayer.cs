@@ -36,7 +36,27 @@ namespace AxUnityWebPlayerAXLib
         /// <summary>The content file the player is told to load.</summary>
         public string src { get; set; }
 
-        public AxHost.State OcxState { get; set; }
+        /// <summary>The player's persisted properties (its src): read from one player and given to another, it carries them over.</summary>
+        public AxHost.State OcxState
+        {
+            get { return new PlayerState(src); }
+            set
+            {
+                var state = value as PlayerState;
+                if (state != null)
+                    src = state.Src;
+            }
+        }
+
+        private sealed class PlayerState : AxHost.State
+        {
+            public readonly string Src;
+
+            public PlayerState(string src) : base(null, 1, false, null)
+            {
+                Src = src;
+            }
+        }
 
         public event _DUnityWebPlayerAXEvents_OnExternalCallEventHandler OnExternalCall;
 

@@ -164,6 +164,7 @@ namespace Quiz.Tests.PluginsUnity
           IPlugin plugin = run.Plugin(CupsId);
           run.Run(plugin);
           var next = run.Command("Next");
+          Assert.EndsWith("CupsAndBalls.unity3d", run.Unity.src);
           run.Unity.ExternalCall("FinishedLoading();");
           // the scene shows 2.5 s later and the first round starts; the evaluation notice comes 3 s into it
           await QuizShowRun.Until(() => run.Sent("SendData").Count == 1 && next.Enabled);
@@ -203,6 +204,7 @@ namespace Quiz.Tests.PluginsUnity
           run.Run(plugin);
           var next = run.Command("Next");
           enabledBeforeLoading = next.Enabled;
+          Assert.EndsWith("Build.unity3d", run.Unity.src);
           run.Unity.ExternalCall("FinishedLoading();");
           next.PerformClick();
           // the finishing times of horses 1..6 the plug-in drew; bets count until the race starts
