@@ -254,7 +254,7 @@ namespace torsaNix
 
         /// <summary>
         /// Textures, sounds and data are looked up in the skin folder first, then in the default
-        /// folder, both under Data\IQ beside the program.
+        /// folder, both under Data\IQ beside the program; the tunes of the settings in their own.
         /// </summary>
         private void RegisterDataFolders()
         {
@@ -272,6 +272,15 @@ namespace torsaNix
                 BrumeFileManager.AddDirForData(folder);
                 BrumeFileManager.AddDirForSounds(folder);
                 BrumeFileManager.AddDirForMusics(folder);
+            }
+            // The screens load the start and end tunes by file name.
+            foreach (string tune in new[] { Settings.StartTune, Settings.EndTune })
+            {
+                if (!string.IsNullOrEmpty(tune))
+                {
+                    BrumeFileManager.AddDirForSounds(Path.GetDirectoryName(tune));
+                    BrumeFileManager.AddDirForMusics(Path.GetDirectoryName(tune));
+                }
             }
         }
 
