@@ -303,7 +303,9 @@ namespace iQShell
 
 				if (quizFile.Length == 0)
 				{
-					Close();
+					// Closed once Load has returned: a form closed inside its own Load cannot be shown.
+					BeginInvoke(new InvokeDelegate(Close));
+					return;
 				}
 
 				ApplyLayoutForZeroFields();
@@ -469,7 +471,7 @@ namespace iQShell
 
 				// If the engine is not next to this executable, a relative path from the startup
 				// folder is tried.
-				string exePath = System.Windows.Forms.Application.StartupPath + @"\Quiz Show.exe";
+				string exePath = Path.Combine(System.Windows.Forms.Application.StartupPath, "Quiz Show.exe");
 				if (File.Exists(exePath) == false)
 				{
 					exePath = System.Windows.Forms.Application.StartupPath + @"\..\..\..\torsanix\bin\release\Quiz Show.exe";
@@ -630,15 +632,6 @@ namespace iQShell
 				{
 					using (TextReader teamsFile = new StreamReader(scoreFile))
 					{
-						char separatorChar = ',';
-
-						if (CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator == ",")
-						{
-							separatorChar = ';';
-						}
-
-						CsvParser.Parse(teamsFile, true, separatorChar);
-
 						DataRow newRow = _dataTable.NewRow();
 						// Nr is the row count before the add: with 3 rows loaded, the new row gets
 						// "3".
