@@ -5,6 +5,7 @@ using System.Drawing.Drawing2D;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using IQLib.Interfaces;
 
 namespace IQLib
 {
@@ -118,6 +119,7 @@ namespace IQLib
 
     private void SetStore(SlideStore store)
     {
+      EndEditText(false);
       var old = _store;
       _store = store;
       _selection.Clear();
@@ -204,6 +206,7 @@ namespace IQLib
       {
         return;
       }
+      EndEditText(true);
       bool changed = index != _currentSlide;
       _currentSlide = index;
       Invalidate();
@@ -454,6 +457,14 @@ namespace IQLib
             g.DrawRectangle(pen, GetScaledItemRect(item));
           }
         }
+        if (_selection.Count == 1)
+        {
+          foreach (var handle in Handles(GetScaledItemRect(_selection[0])))
+          {
+            g.FillRectangle(Brushes.White, handle);
+            g.DrawRectangle(Pens.DimGray, handle);
+          }
+        }
       }
     }
 
@@ -558,7 +569,13 @@ namespace IQLib
     protected override void OnMouseDown(MouseEventArgs e)
     {
       base.OnMouseDown(e);
+      EndEditText(true);
       Focus();
+      if (e.Button == MouseButtons.Left && HandleAt(e.Location) >= 0)
+      {
+        StartDrag(e.Location, HandleAt(e.Location));
+        return;
+      }
       var item = HitTest(e.Location);
       if ((ModifierKeys & Keys.Control) == Keys.Control && item != null)
       {
@@ -572,9 +589,212 @@ namespace IQLib
       {
         SetSelection(item != null ? (object)item : Slide);
       }
+      if (e.Button == MouseButtons.Left && item != null && _selection.Contains(item))
+      {
+        StartDrag(e.Location, -1);
+      }
       if (e.Button == MouseButtons.Right && ShowContextMenu != null)
       {
         ShowContextMenu(e);
+      }
+    }
+    #endregion
+
+    #region moving and resizing with the mouse
+    private const int HandleSize = 8;
+    private const int MinimumItemSize = 10;
+    private static readonly Cursor[] HandleCursors = { Cursors.SizeNWSE, Cursors.SizeNS, Cursors.SizeNESW, Cursors.SizeWE, Cursors.SizeNWSE, Cursors.SizeNS, Cursors.SizeNESW, Cursors.SizeWE };
+    private Point _dragStart;
+    private int _dragHandle;
+    private List<Rectangle> _dragRects;
+    private bool _dragChanged;
+
+    /// <summary>Raised after the items of the current slide were moved, resized or given a new text with the mouse.</summary>
+    internal event EventHandler ItemsChanged;
+
+    /// <summary>The size handles of a selected item (control coordinates): corners and sides clockwise from the top left.</summary>
+    private static Rectangle[] Handles(Rectangle rect)
+    {
+      int[] xs = { rect.Left, rect.Left + rect.Width / 2, rect.Right, rect.Right, rect.Right, rect.Left + rect.Width / 2, rect.Left, rect.Left };
+      int[] ys = { rect.Top, rect.Top, rect.Top, rect.Top + rect.Height / 2, rect.Bottom, rect.Bottom, rect.Bottom, rect.Top + rect.Height / 2 };
+      return xs.Select((x, i) => new Rectangle(x - HandleSize / 2, ys[i] - HandleSize / 2, HandleSize, HandleSize)).ToArray();
+    }
+
+    /// <summary>The size handle of the one selected item under a point, -1 when there is none.</summary>
+    private int HandleAt(Point point)
+    {
+      if (_selection.Count != 1 || MultiSelected)
+      {
+        return -1;
+      }
+      return Array.FindIndex(Handles(GetScaledItemRect(_selection[0])), h => h.Contains(point));
+    }
+
+    /// <summary>Starts moving the selected items (handle -1) or resizing the selected item by a handle.</summary>
+    private void StartDrag(Point start, int handle)
+    {
+      _dragStart = start;
+      _dragHandle = handle;
+      _dragRects = _selection.Select(i => i.Rect).ToList();
+      _dragChanged = false;
+    }
+
+    protected override void OnMouseMove(MouseEventArgs e)
+    {
+      base.OnMouseMove(e);
+      if (_dragRects == null || e.Button != MouseButtons.Left)
+      {
+        int handle = HandleAt(e.Location);
+        var item = HitTest(e.Location);
+        Cursor = handle >= 0 ? HandleCursors[handle] : item != null && _selection.Contains(item) ? Cursors.SizeAll : Cursors.Default;
+        return;
+      }
+      int dx = (int)Math.Round((e.X - _dragStart.X) / ViewScale);
+      int dy = (int)Math.Round((e.Y - _dragStart.Y) / ViewScale);
+      for (int i = 0; i < _selection.Count && i < _dragRects.Count; i++)
+      {
+        var rect = _dragRects[i];
+        if (_dragHandle < 0)
+        {
+          rect.Offset(dx, dy);
+        }
+        else
+        {
+          int left = rect.Left, top = rect.Top, right = rect.Right, bottom = rect.Bottom;
+          if (_dragHandle == 0 || _dragHandle == 6 || _dragHandle == 7) left = Math.Min(left + dx, right - MinimumItemSize);
+          if (_dragHandle >= 2 && _dragHandle <= 4) right = Math.Max(right + dx, left + MinimumItemSize);
+          if (_dragHandle <= 2) top = Math.Min(top + dy, bottom - MinimumItemSize);
+          if (_dragHandle >= 4 && _dragHandle <= 6) bottom = Math.Max(bottom + dy, top + MinimumItemSize);
+          rect = Rectangle.FromLTRB(left, top, right, bottom);
+        }
+        if (rect != _selection[i].Rect)
+        {
+          _selection[i].SetRect(rect);
+          _dragChanged = true;
+        }
+      }
+      Invalidate();
+    }
+
+    protected override void OnMouseUp(MouseEventArgs e)
+    {
+      base.OnMouseUp(e);
+      bool changed = _dragChanged;
+      _dragRects = null;
+      _dragChanged = false;
+      if (changed)
+      {
+        MarkDirty();
+        RaiseSelectionChanged();
+        RaiseItemsChanged();
+      }
+    }
+
+    private void RaiseItemsChanged()
+    {
+      if (ItemsChanged != null)
+      {
+        ItemsChanged(this, EventArgs.Empty);
+      }
+    }
+    #endregion
+
+    #region editing text in place
+    private InPlaceTextBox _inPlaceEditor;
+    private SlideItem _inPlaceItem;
+
+    /// <summary>A double click on a text item opens a box over it to type its text in.</summary>
+    protected override void OnMouseDoubleClick(MouseEventArgs e)
+    {
+      base.OnMouseDoubleClick(e);
+      var item = HitTest(e.Location);
+      if (e.Button == MouseButtons.Left && item is ITextItem)
+      {
+        BeginEditText(item);
+      }
+    }
+
+    private void BeginEditText(SlideItem item)
+    {
+      EndEditText(true);
+      var textItem = (ITextItem)item;
+      if (!_selection.Contains(item))
+      {
+        SetSelection(item);
+      }
+      _inPlaceItem = item;
+      _inPlaceEditor = new InPlaceTextBox(this)
+      {
+        Multiline = true,
+        AcceptsReturn = true,
+        Text = textItem.Text ?? string.Empty,
+        Bounds = GetScaledItemRect(item),
+        Font = new Font(textItem.Font.FontFamily, Math.Max(6f, textItem.Font.Size * ViewScale), textItem.Font.Style, textItem.Font.Unit)
+      };
+      Controls.Add(_inPlaceEditor);
+      _inPlaceEditor.Focus();
+      _inPlaceEditor.SelectAll();
+    }
+
+    /// <summary>Closes the in-place text box; with <paramref name="keep"/> its text goes to the item.</summary>
+    private void EndEditText(bool keep)
+    {
+      var box = _inPlaceEditor;
+      if (box == null)
+      {
+        return;
+      }
+      _inPlaceEditor = null;
+      var item = (ITextItem)_inPlaceItem;
+      _inPlaceItem = null;
+      bool changed = keep && box.Text != item.Text;
+      if (changed)
+      {
+        item.Text = box.Text;
+      }
+      Controls.Remove(box);
+      box.Dispose();
+      Invalidate();
+      if (changed)
+      {
+        MarkDirty();
+        RaiseSelectionChanged();
+        RaiseItemsChanged();
+      }
+    }
+
+    /// <summary>
+    /// The text box of in-place editing: it keeps the keys it types (the main window does not take
+    /// them), Enter ends the edit (Shift+Enter starts a new line), Escape drops it, leaving it keeps it.
+    /// </summary>
+    private class InPlaceTextBox : TextBox
+    {
+      private readonly SlideEditorControl _owner;
+
+      public InPlaceTextBox(SlideEditorControl owner)
+      {
+        _owner = owner;
+      }
+
+      protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+      {
+        if (keyData == Keys.Escape || keyData == Keys.Enter)
+        {
+          _owner.EndEditText(keyData == Keys.Enter);
+          _owner.Focus();
+          return true;
+        }
+        if ((keyData & (Keys.Control | Keys.Alt)) == 0)
+        {
+          return false;
+        }
+        return base.ProcessCmdKey(ref msg, keyData);
+      }
+
+      protected override void OnLeave(EventArgs e)
+      {
+        base.OnLeave(e);
+        _owner.EndEditText(true);
       }
     }
     #endregion

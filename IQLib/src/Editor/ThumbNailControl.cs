@@ -39,8 +39,30 @@ namespace IQLib
       ShowThumbnailDetails = true;
     }
 
-    /// <summary>The editor whose slides the strip shows.</summary>
-    public SlideEditorControl SlideEditor { get; set; }
+    private SlideEditorControl _slideEditor;
+
+    /// <summary>The editor whose slides the strip shows; the current slide's thumbnail follows its mouse edits.</summary>
+    public SlideEditorControl SlideEditor
+    {
+      get { return _slideEditor; }
+      set
+      {
+        if (_slideEditor != null)
+        {
+          _slideEditor.ItemsChanged -= SlideEditor_ItemsChanged;
+        }
+        _slideEditor = value;
+        if (_slideEditor != null)
+        {
+          _slideEditor.ItemsChanged += SlideEditor_ItemsChanged;
+        }
+      }
+    }
+
+    private void SlideEditor_ItemsChanged(object sender, EventArgs e)
+    {
+      UpdateThumbNail(_slideEditor.CurrentSlide);
+    }
 
     public bool AllowMultiSel { get; set; }
     public bool ShowThumbnailDetails { get; set; }

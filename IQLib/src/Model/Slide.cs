@@ -304,12 +304,12 @@ namespace IQLib
       get { return AnswerCount == 0 && PictureCount > 1; }
     }
 
-    /// <summary>The slide has no right answer to show (polls, groups, or none set).</summary>
+    /// <summary>The slide's kind has no right answer to show (polls, groups).</summary>
     public bool IsHiddenCorrectAnswer
     {
       get
       {
-        return CorrectAnswer.Length == 0 || Type == SlideType.AudienceResponse || Type == SlideType.Demographic
+        return Type == SlideType.AudienceResponse || Type == SlideType.Demographic
           || Type == SlideType.Vote || Type == SlideType.Opinion;
       }
     }
