@@ -27,6 +27,9 @@ namespace Quiz.Tests.Editor
     /// <summary>Answers a message box; the default presses OK.</summary>
     public Func<string, DialogResult> Answer = text => DialogResult.OK;
 
+    /// <summary>Fills in and closes any other window that shows (a dialog); null leaves them open.</summary>
+    public Action<Form> Dialog;
+
     public MainForm Form;
 
     /// <summary>Starts the editor with the quiz <paramref name="quizFile"/> makes in the run's folder (null: none).</summary>
@@ -45,8 +48,17 @@ namespace Quiz.Tests.Editor
       foreach (Form form in Application.OpenForms.OfType<Form>().ToList())
       {
         FieldInfo text = form.GetType().GetField("msgbox_text", Members);
-        if (text == null || !form.Visible || _answered.Contains(form))
+        if (!form.Visible || form == Form || _answered.Contains(form))
           continue;
+        if (text == null)
+        {
+          if (Dialog != null)
+          {
+            _answered.Add(form);
+            Dialog(form);
+          }
+          continue;
+        }
         _answered.Add(form);
         Messages.Add((string)text.GetValue(form));
         form.DialogResult = Answer(Messages.Last());
