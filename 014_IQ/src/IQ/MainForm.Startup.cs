@@ -126,7 +126,7 @@ namespace IQ
 
         #region licence
         /// <summary>A licence is activated on this computer; without one a quiz is limited to 5 slides.</summary>
-        private bool LicActivated
+        internal bool LicActivated
         {
             get
             {

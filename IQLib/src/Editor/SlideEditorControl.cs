@@ -18,7 +18,7 @@ namespace IQLib
   /// state), draws the current slide scaled into the control, and keeps the selected items of that
   /// slide. In category view (ShowMasters) the slides it works on are the store's masters.
   /// </summary>
-  public class SlideEditorControl : UserControl
+  public partial class SlideEditorControl : UserControl
   {
     private const int ViewMargin = 16;
     private static readonly string[] ImageExtensions = { ".png", ".jpg", ".jpeg", ".bmp", ".gif" };
@@ -362,17 +362,6 @@ namespace IQLib
       _store.Thumbnails.Clear();
     }
 
-    /// <summary>Export to Excel of every question and answer.</summary>
-    public void Export(IProgressNotify progress)
-    {
-      Utils.NYI();
-    }
-
-    /// <summary>Export of the quiz as an HTML page.</summary>
-    public void SaveAsHtml(IProgressNotify progress)
-    {
-      Utils.NYI();
-    }
     #endregion
 
     #region drawing

@@ -76,6 +76,9 @@ namespace IQLib
   /// <summary>Reports that progress is made on a long task (export).</summary>
   public interface IProgressNotify
   {
+    void OnBegin(string sText, int nSteps);
+    void OnStep();
+    void OnEnd();
   }
 
   /// <summary>One problem found with a slide's media: the slide (numbered from 1) and what is wrong.</summary>
