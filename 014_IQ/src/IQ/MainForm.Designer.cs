@@ -44,6 +44,7 @@ namespace IQ
         private DevComponents.DotNetBar.Command _commandFileOptions;
         private DevComponents.DotNetBar.Command _commandFilePrint;
         private DevComponents.DotNetBar.Command _commandFilePrintPreview;
+        private DevComponents.DotNetBar.ButtonX buttonItemCheckForUpdates;
         private DevComponents.DotNetBar.Command _commandFileSave;
         private DevComponents.DotNetBar.Command _commandFileSaveAs;
         private DevComponents.DotNetBar.Command _commandFillColor1;
@@ -578,6 +579,7 @@ namespace IQ
             this.buttonItemForum = new DevComponents.DotNetBar.ButtonX();
             this.buttonItemFacebook = new DevComponents.DotNetBar.ButtonX();
             this.buttonItemViewSystemInfo = new DevComponents.DotNetBar.ButtonX();
+            this.buttonItemCheckForUpdates = new DevComponents.DotNetBar.ButtonX();
             this.buttonItemAbout = new DevComponents.DotNetBar.ButtonX();
             this.panelEx6 = new DevComponents.DotNetBar.PanelEx();
             this.superTabControlPanel4 = new DevComponents.DotNetBar.SuperTabControlPanel();
@@ -1787,9 +1789,14 @@ namespace IQ
             this.buttonItemAbout.Name = "buttonItemAbout";
             this.buttonItemAbout.Text = "About";
             this.buttonItemAbout.SetBounds(10, 260, 300, 28);
-            this.panelEx6.Controls.AddRange(new System.Windows.Forms.Control[] { this.labelX6, this.buttonItemViewHelp, this.buttonItemViewReleaseNotes, this.buttonItemHomePage, this.buttonItemForum, this.buttonItemFacebook, this.buttonItemViewSystemInfo, this.buttonItemAbout });
+            // The update check (CheckForUpdatesCommand), which no other part starts.
+            this.buttonItemCheckForUpdates.Name = "buttonItemCheckForUpdates";
+            this.buttonItemCheckForUpdates.Text = "Check for updates";
+            this.buttonItemCheckForUpdates.SetBounds(10, 296, 300, 28);
+            this.buttonItemCheckForUpdates.Click += (s, e) => IQ.Commands.CheckForUpdatesCommand.Execute();
+            this.panelEx6.Controls.AddRange(new System.Windows.Forms.Control[] { this.labelX6, this.buttonItemViewHelp, this.buttonItemViewReleaseNotes, this.buttonItemHomePage, this.buttonItemForum, this.buttonItemFacebook, this.buttonItemViewSystemInfo, this.buttonItemAbout, this.buttonItemCheckForUpdates });
             this.panelEx6.Name = "panelEx6";
-            this.panelEx6.SetBounds(370, 10, 330, 306);
+            this.panelEx6.SetBounds(370, 10, 330, 342);
             this.superTabControlPanel4.Controls.AddRange(new System.Windows.Forms.Control[] { this.panelEx5, this.panelEx6 });
             this.superTabControlPanel4.Name = "superTabControlPanel4";
             this.superTabItemInfo.AttachedControl = this.superTabControlPanel4;
