@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -42,6 +43,21 @@ namespace Quiz.Tests.EditorEditing
     {
       Mouse(editor, "Down", Centre(editor, item));
       Mouse(editor, "Up", Centre(editor, item));
+    }
+
+    /// <summary>A copy of the shipped example quiz (5 slides) in the run's folder.</summary>
+    private static string CopyOfExample(string folder)
+    {
+      string file = Path.Combine(folder, "quiz.qx");
+      File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Examples", "GeneralKnowledge.qx"), file);
+      return file;
+    }
+
+    /// <summary>Picks a slide as a click on its thumbnail does once the strip's selection settles.</summary>
+    private static void SelectSlide(EditorRun run, int index)
+    {
+      run.Form.ThumbNails.SelectThumbNail(index);
+      run.Call("GotoSlide", index, true);
     }
 
     /// <summary>Adds a slide with the layout of the Home tab's New slide gallery.</summary>
@@ -92,9 +108,138 @@ namespace Quiz.Tests.EditorEditing
         Assert.False(editor.Dirty);
       }
     }
+
+    [Fact]
+    public void QuestionTypeCountdownJudgeModeAndEndOfRoundSettingsAreSaved()
+    {
+      using (var run = new EditorRun(CopyOfExample))
+      {
+        SelectSlide(run, 1);
+        Click(run.Get<ButtonItem>("buttonItemQuestionTypeLastManStanding"));
+        Click(run.Get<CheckBoxItem>("checkBoxItemCountdownManual"));
+        Click(run.Get<CheckBoxItem>("checkBoxItemJudgeManual"));
+        Assert.False(run.Get<Command>("_commandAnswerModeEveryoneAnswers").Enabled);
+
+        SelectSlide(run, 4);
+        run.Dialog = form =>
+        {
+          form.Controls.OfType<ComboBox>().Single().SelectedItem = Slide.EndOfRoundActionEnum.DisablePercentagePlayers;
+          form.Controls.OfType<NumericUpDown>().Single().Value = 30;
+          form.DialogResult = DialogResult.OK;
+        };
+        Click(run.Get<ButtonItem>("buttonItemQuestionTypeEndOfRound"));
+        Assert.False(run.Form.Editor.Slide.IsRealQuestion);
+        Assert.False(run.Get<IntegerInput>("integerInputPointsAtStart").Enabled);
+        Assert.True(run.Get<Command>("_commandEndOfRoundSettings").Enabled);
+
+        Click(run.Get<ButtonItem>("buttonItemQuickSave"));
+
+        using (var saved = SlideStore.Load(run.Form.Editor.FileName))
+        {
+          var question = (Question)saved[1];
+          Assert.Equal(Slide.SlideType.LastManStanding, question.Type);
+          Assert.Equal(Question.CountdownModeEnum.Manual, question.CountdownMode);
+          Assert.False(question.IsAutoJudge);
+          Assert.False(question.Voting);
+          Assert.Equal(Slide.SlideType.EndOfRound, saved[4].Type);
+          Assert.Equal(Slide.EndOfRoundActionEnum.DisablePercentagePlayers, saved[4].EndOfRoundAction);
+          Assert.Equal(30, saved[4].PercentToDisable);
+          Assert.Equal(Slide.SlideType.Normal, saved[2].Type);
+        }
+      }
+    }
+
+    [Fact]
+    public void PictureAndSoundAreAddedThePictureMovedResizedAndGivenEffectsAndAllIsSaved()
+    {
+      using (var run = new EditorRun())
+      {
+        var editor = run.Form.Editor;
+        NewSlide(run, typeof(OnePictureFourAnswersSlideFormatter));
+        var picture = editor.Slide.Picture(0);
+        string image = Path.Combine(run.Folder, "photo.png");
+        using (var bitmap = new Bitmap(160, 120))
+        {
+          using (var g = Graphics.FromImage(bitmap))
+            g.Clear(Color.FromArgb(40, 90, 200));
+          bitmap.Save(image, ImageFormat.Png);
+        }
+        Select(editor, picture);
+        Assert.True(run.Get<RibbonTabItem>("ribbonTabItemPictureTools").Visible);
+        run.Dialog = form => FileDialogs.Choose(form, image);
+        Click(run.Get<ButtonItem>("buttonItemPictureSelectPicture"));
+        Assert.Equal(160, picture.Image.Width);
+
+        // Dragged by its middle 40 x 20 pixels of the view, then made bigger by its bottom right handle.
+        float scale = (float)editor.ViewRect.Width / editor.SourceDeviceRect.Width;
+        var before = picture.Rect;
+        var from = Centre(editor, picture);
+        Mouse(editor, "Down", from);
+        Mouse(editor, "Move", new Point(from.X + 40, from.Y + 20));
+        Mouse(editor, "Up", new Point(from.X + 40, from.Y + 20));
+        Assert.Equal(new Point(before.Left + (int)Math.Round(40 / scale), before.Top + (int)Math.Round(20 / scale)), picture.Rect.Location);
+        Assert.Equal(before.Size, picture.Rect.Size);
+        var view = editor.GetScaledItemRect(picture);
+        Mouse(editor, "Down", new Point(view.Right, view.Bottom));
+        Mouse(editor, "Move", new Point(view.Right + 30, view.Bottom + 30));
+        Mouse(editor, "Up", new Point(view.Right + 30, view.Bottom + 30));
+        Assert.Equal(new Size(before.Width + (int)Math.Round(30 / scale), before.Height + (int)Math.Round(30 / scale)), picture.Rect.Size);
+        Assert.True(editor.Dirty);
+
+        Click(run.Get<ButtonItem>("buttonItemStaticEffectSepia"));
+        Color sepia = ((Bitmap)picture.Image).GetPixel(80, 60);
+        Assert.NotEqual(Color.FromArgb(40, 90, 200).ToArgb(), sepia.ToArgb());
+        Click(run.Get<ButtonItem>("buttonItemEffectBlur"));
+        Assert.Equal(Picture.EffectsType.Blur, picture.Effect);
+
+        string wav = Path.Combine(run.Folder, "ding.wav");
+        File.WriteAllBytes(wav, Wav(8000));
+        run.Dialog = form => FileDialogs.Choose(form, wav);
+        Click(run.Get<ButtonItem>("buttonItemInsertAudio"));
+        Assert.Same(editor.Slide.Sound, editor.SelectedItem);
+
+        var rect = picture.Rect;
+        string file = Path.Combine(run.Folder, "media.qx");
+        run.Dialog = form => FileDialogs.Choose(form, file);
+        Click(run.Get<ButtonItem>("buttonItemQuickSave"));
+        using (var saved = SlideStore.Load(file))
+        {
+          var savedPicture = saved[1].Picture(0);
+          Assert.Equal(rect, savedPicture.Rect);
+          Assert.Equal(Picture.EffectsType.Blur, savedPicture.Effect);
+          Assert.Equal(sepia.ToArgb(), ((Bitmap)savedPicture.Image).GetPixel(80, 60).ToArgb());
+          Assert.Equal(File.ReadAllBytes(wav), saved[1].Sound.SoundData);
+          Assert.Equal(TimeSpan.FromSeconds(1), saved[1].Sound.Duration);
+        }
+      }
+    }
+
+    /// <summary>A WAV file of silence: 8 kHz, 8 bit, mono.</summary>
+    private static byte[] Wav(int samples)
+    {
+      using (var stream = new MemoryStream())
+      using (var writer = new BinaryWriter(stream))
+      {
+        writer.Write(System.Text.Encoding.ASCII.GetBytes("RIFF"));
+        writer.Write(36 + samples);
+        writer.Write(System.Text.Encoding.ASCII.GetBytes("WAVEfmt "));
+        writer.Write(16);
+        writer.Write((short)1);
+        writer.Write((short)1);
+        writer.Write(8000);
+        writer.Write(8000);
+        writer.Write((short)1);
+        writer.Write((short)8);
+        writer.Write(System.Text.Encoding.ASCII.GetBytes("data"));
+        writer.Write(samples);
+        writer.Write(Enumerable.Repeat((byte)128, samples).ToArray());
+        writer.Flush();
+        return stream.ToArray();
+      }
+    }
   }
 
-  /// <summary>Answers Mono's open and save file dialogs as the user does: types a file name and presses the button.</summary>
+  /// <summary>Answers Mono's open and save file dialogs: the file is chosen and the dialog closed with OK, as its button does.</summary>
   internal static class FileDialogs
   {
     private const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
@@ -104,8 +249,9 @@ namespace Quiz.Tests.EditorEditing
       var dialog = form.GetType().GetField("owner", Members)?.GetValue(form) as FileDialog;
       if (dialog == null)
         return;
-      ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Members).GetValue(dialog)).Text = file;
-      typeof(FileDialog).GetMethod("OnClickOpenSaveButton", Members).Invoke(dialog, new object[] { null, EventArgs.Empty });
+      typeof(FileDialog).GetField("fileNames", Members).SetValue(dialog, new[] { file });
+      typeof(FileDialog).GetMethod("CleanupOnClose", Members).Invoke(dialog, null);
+      form.DialogResult = DialogResult.OK;
     }
   }
 }
