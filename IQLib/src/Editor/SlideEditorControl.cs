@@ -167,9 +167,10 @@ namespace IQLib
       get { return _store.ShowMasters ? _store.Masters : _store.Slides; }
     }
 
+    /// <summary>A slide of the list shown, null past its end (the category view may hold none).</summary>
     public Slide this[int index]
     {
-      get { return SlideList[index]; }
+      get { return index >= 0 && index < SlideList.Count ? SlideList[index] : null; }
     }
 
     public int SlideCount
