@@ -237,6 +237,68 @@ namespace Quiz.Tests.EditorEditing
         return stream.ToArray();
       }
     }
+
+    [Fact]
+    public void CategoryIsAddedInTheCategoriesViewAndAppliedToASlide()
+    {
+      using (var run = new EditorRun(CopyOfExample))
+      {
+        var editor = run.Form.Editor;
+        Click(run.Get<ButtonItem>("buttonItemViewCategories"));
+        Assert.True(editor.ShowMasters);
+        run.Dialog = form =>
+        {
+          form.Controls.OfType<TextBox>().Single().Text = "Geography";
+          form.DialogResult = DialogResult.OK;
+        };
+        NewSlide(run, typeof(SingleQuestionSlideFormatter));
+        Assert.Equal("Geography", ((Category)editor.Slide).Name);
+        Assert.Equal(1, run.Form.ThumbNails.GetThumbnailCache().Count);
+
+        Click(run.Get<ButtonItem>("buttonItemViewQuizSlides"));
+        Assert.Equal(5, editor.SlideCount);
+        SelectSlide(run, 1);
+        var apply = run.Get<ButtonItem>("buttonItemApplyCategory");
+        apply.Expanded = true;
+        Click(apply.SubItems.Cast<ButtonItem>().Single(b => b.Text == "Geography"));
+        apply.Expanded = false;
+        Click(run.Get<ButtonItem>("buttonItemQuickSave"));
+
+        using (var saved = SlideStore.Load(editor.FileName))
+        {
+          Assert.Equal("Geography", ((Category)saved.Masters.Single()).Name);
+          Assert.Equal("Geography", ((Question)saved[1]).Category);
+          Assert.Same(saved.Masters.Single(), ((Question)saved[1]).SelectedCategory);
+          Assert.Equal(string.Empty, ((Question)saved[2]).Category);
+        }
+      }
+    }
+
+    [Fact]
+    public void FindSelectsTheNextItemHoldingTheTextOrSaysNothingIsFound()
+    {
+      using (var run = new EditorRun(CopyOfExample))
+      {
+        string search = "canberra";
+        run.Dialog = form =>
+        {
+          form.Controls.OfType<TextBox>().Single().Text = search;
+          form.Controls.OfType<Button>().Single(b => b.Text == "Find next").PerformClick();
+        };
+        Click(run.Get<ButtonItem>("buttonFind"));
+        Application.DoEvents();
+        Assert.Equal(1, run.Form.Editor.CurrentSlide);
+        Assert.Equal("Canberra", ((Answer)run.Form.Editor.SelectedItem).Text);
+        Assert.Equal(1, run.Form.ThumbNails.SelectedIndexes.Single());
+
+        var findForm = Application.OpenForms.OfType<IQ.Dialogs.FindForm>().Single();
+        findForm.Controls.OfType<TextBox>().Single().Text = "zebra";
+        findForm.Controls.OfType<Button>().Single(b => b.Text == "Find next").PerformClick();
+        Assert.Equal("Nothing found.", run.Get<LabelItem>("toolStripStatusLabel").Text);
+        Assert.Equal("Canberra", ((Answer)run.Form.Editor.SelectedItem).Text);
+        findForm.Close();
+      }
+    }
   }
 
   /// <summary>Answers Mono's open and save file dialogs: the file is chosen and the dialog closed with OK, as its button does.</summary>
