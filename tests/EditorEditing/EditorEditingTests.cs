@@ -299,6 +299,82 @@ namespace Quiz.Tests.EditorEditing
         findForm.Close();
       }
     }
+
+    [Fact]
+    public void SlideCopiedInTheThumbnailsIsPastedAfterTheSelectedSlide()
+    {
+      using (var run = new EditorRun())
+      {
+        var editor = run.Form.Editor;
+        Select(editor, editor.Slide.Question);
+        run.Get<DevComponents.DotNetBar.Controls.TextBoxX>("textBoxTextItem").Text = "Copied question";
+        editor.Slide.CorrectAnswer = "D";
+        NewSlide(run, typeof(SingleQuestionSlideFormatter));
+
+        SelectSlide(run, 0);
+        run.Form.ThumbNails.Focus();
+        Application.DoEvents();
+        Assert.True(run.Form.ThumbNails.ContainsFocus);
+        Click(run.Get<ButtonItem>("buttonCopy"));
+        SelectSlide(run, 1);
+        run.Form.ThumbNails.Focus();
+        Click(run.Get<ButtonItem>("buttonItemPaste"));
+
+        Assert.Equal(3, editor.SlideCount);
+        Assert.Equal(2, editor.CurrentSlide);
+        Assert.NotSame(editor[0], editor[2]);
+        Assert.Equal("Copied question", editor[2].Question.Text);
+        Assert.Equal("D", editor[2].CorrectAnswer);
+        Assert.Equal(4, editor[2].AnswerCount);
+        Assert.Same(editor.Store, editor[2].SlideStore);
+        Assert.Equal(3, run.Form.ThumbNails.GetThumbnailCache().Count);
+      }
+    }
+
+    [Fact]
+    public void ThumbnailsReorderSlidesByDraggingAndDeleteTheSelectedOneAfterAsking()
+    {
+      using (var run = new EditorRun(CopyOfExample))
+      {
+        var editor = run.Form.Editor;
+        var thumbnails = run.Form.ThumbNails;
+        var slides = Enumerable.Range(0, 5).Select(i => editor[i]).ToList();
+        Func<int, Rectangle> thumb = i => (Rectangle)typeof(ThumbNailControl).GetMethod("ThumbRect", Members).Invoke(thumbnails, new object[] { i });
+
+        Mouse(thumbnails, "Down", new Point(thumb(0).Left + 10, thumb(0).Top + 10));
+        Mouse(thumbnails, "Up", new Point(thumb(3).Left + 10, thumb(3).Top + 2));
+        Assert.Equal(new[] { slides[1], slides[2], slides[0], slides[3], slides[4] }, Enumerable.Range(0, 5).Select(i => editor[i]));
+        Assert.Equal(2, editor.CurrentSlide);
+        Assert.True(editor.Dirty);
+
+        run.Answer = text => DialogResult.Yes;
+        Mouse(thumbnails, "Down", new Point(thumb(3).Left + 10, thumb(3).Top + 10));
+        Mouse(thumbnails, "Up", new Point(thumb(3).Left + 10, thumb(3).Top + 10));
+        typeof(Control).GetMethod("OnKeyDown", Members).Invoke(thumbnails, new object[] { new KeyEventArgs(Keys.Delete) });
+        Assert.Single(run.Messages);
+        Assert.Equal(new[] { slides[1], slides[2], slides[0], slides[4] }, Enumerable.Range(0, 4).Select(i => editor[i]));
+        Assert.Equal(4, thumbnails.GetThumbnailCache().Count);
+        Assert.Equal(3, editor.CurrentSlide);
+
+        Click(run.Get<ButtonItem>("buttonItemQuickSave"));
+        using (var saved = SlideStore.Load(editor.FileName))
+        {
+          Assert.Equal(new[] { 1, 2, 0, 4 }.Select(i => slides[i].Question.Text), saved.Slides.Select(s => s.Question.Text));
+        }
+      }
+    }
+
+    [Fact]
+    public void SixthSlideOfAnUnactivatedEditorIsRefusedWithItsMessage()
+    {
+      using (var run = new EditorRun(CopyOfExample))
+      {
+        NewSlide(run, typeof(OneQuestionFourAnswersSlideFormatter));
+        Assert.Equal("This editor is not activated: a quiz can hold at most 5 slides.", run.Messages.Single());
+        Assert.Equal(5, run.Form.Editor.SlideCount);
+        Assert.Equal(5, run.Form.ThumbNails.GetThumbnailCache().Count);
+      }
+    }
   }
 
   /// <summary>Answers Mono's open and save file dialogs: the file is chosen and the dialog closed with OK, as its button does.</summary>
