@@ -910,7 +910,7 @@ namespace torsaNix.Dialogs
                         int firstVisibleRowIndex = 0;
                         if (dataGridViewTeams.Rows.Count > 0)
                         {
-                            firstVisibleRowIndex = dataGridViewTeams.FirstDisplayedCell.RowIndex;
+                            firstVisibleRowIndex = dataGridViewTeams.FirstDisplayedScrollingRowIndex;
                         }
                         var id = new Guid(dataGridViewTeams.SelectedRows[0].Cells["ID"].Value as string);
                         var team = torsaNix.Helpers.TeamTracker.Instance.TeamFromId(id);
@@ -918,6 +918,11 @@ namespace torsaNix.Dialogs
                         form.Owner = this;
                         if (form.ShowDialog() == DialogResult.OK)
                         {
+                            if (form.ResetReceiver)
+                            {
+                                _quizForm.StartResetBuzzerHAL();
+                            }
+
                             RefreshTeamsView();
 
                             if (dataGridViewTeams.Rows.Count > selectedRowIndex)
