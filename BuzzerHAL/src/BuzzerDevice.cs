@@ -71,7 +71,8 @@ namespace BuzzerHAL
             Disconnect();
         }
 
-        public bool HasFixedKeypads()
+        /// <summary>Numbered keypads; a device whose handsets teams claim at sign-on says false.</summary>
+        public virtual bool HasFixedKeypads()
         {
             return true;
         }
