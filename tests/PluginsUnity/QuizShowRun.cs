@@ -69,10 +69,10 @@ namespace Quiz.Tests.PluginsUnity
     /// <summary>The player stand-in of the plug-in on the big screen.</summary>
     public AxUnityWebPlayer Unity { get { return Descendants(Form).OfType<AxUnityWebPlayer>().FirstOrDefault(); } }
 
-    /// <summary>A command a plug-in added to the director's tool bar.</summary>
+    /// <summary>A command a plug-in added to the director's tool bar (after the director's own, e.g. its Next).</summary>
     public ToolStripItem Command(string text)
     {
-      return Field<ToolStrip>(Form.DirectorForm, "toolStripGeneralCommandItems").Items.Cast<ToolStripItem>().FirstOrDefault(i => i.Text == text);
+      return Field<ToolStrip>(Form.DirectorForm, "toolStripGeneralCommandItems").Items.Cast<ToolStripItem>().LastOrDefault(i => i.Text == text);
     }
 
     public List<string> Sent(string method)

@@ -45,11 +45,12 @@ namespace Quiz.Tests.QuizShow
     }
 
     /// <summary>
-    /// The options and the snapshot are process-wide, as in a program run once per process; each
-    /// run here starts from their first state.
+    /// The options, the snapshot and the engine's animations are process-wide, as in a program run
+    /// once per process; each run here starts from their first state.
     /// </summary>
     private static void ResetProcessState()
     {
+      ((System.Collections.IList)typeof(global::Brume.BrumeAnimationManager).GetField("objects", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
       typeof(CommandLineOptions).TypeInitializer.Invoke(null, null);
       typeof(SnapShot).TypeInitializer.Invoke(null, null);
       typeof(SnapShot).GetField("_snapShotfile", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
