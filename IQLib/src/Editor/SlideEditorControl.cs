@@ -414,6 +414,23 @@ namespace IQLib
       RecalcLayout();
     }
 
+    private Form _window;
+
+    /// <summary>
+    /// The editor repaints whenever its window is invalidated (the window's Refresh after a command):
+    /// Mono's Invalidate(true) reaches only a control's own children, not the editor inside the panels.
+    /// </summary>
+    protected override void OnHandleCreated(EventArgs e)
+    {
+      base.OnHandleCreated(e);
+      var window = FindForm();
+      if (window != null && window != _window)
+      {
+        _window = window;
+        _window.Invalidated += (sender, args) => Invalidate();
+      }
+    }
+
     protected override void OnPaint(PaintEventArgs e)
     {
       base.OnPaint(e);

@@ -307,6 +307,20 @@ namespace IQLib
     #endregion
 
     #region drawing and mouse
+    private Form _window;
+
+    /// <summary>The selected slides' thumbnails are drawn again when the window is invalidated (its Refresh after a command; see SlideEditorControl).</summary>
+    protected override void OnHandleCreated(EventArgs e)
+    {
+      base.OnHandleCreated(e);
+      var window = FindForm();
+      if (window != null && window != _window)
+      {
+        _window = window;
+        _window.Invalidated += (sender, args) => UpdateSelectedThumbNails();
+      }
+    }
+
     private Rectangle ThumbRect(int index)
     {
       var size = ThumbSize;

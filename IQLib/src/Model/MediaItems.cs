@@ -617,9 +617,11 @@ namespace IQLib
       Voice = string.Empty;
     }
 
+    /// <summary>A new speech, shown in the editor as a bubble beside the sound icon (so it can be selected).</summary>
     public SpeechItem(Question question)
       : this((Slide)question)
     {
+      SetRect(new Rectangle(40, 0, 32, 32));
     }
 
     public string Text { get; set; }
@@ -646,6 +648,18 @@ namespace IQLib
 
     public void Stop()
     {
+    }
+
+    public override void Draw(Graphics g, bool showCorrect)
+    {
+      if (!Visible || Width <= 0 || Height <= 0)
+      {
+        return;
+      }
+      var bubble = new Rectangle(Left, Top, Width, Height * 3 / 4);
+      g.FillPolygon(Brushes.White, new[] { new Point(Left + Width / 4, bubble.Bottom - 4), new Point(Left + Width / 4, Top + Height), new Point(Left + Width / 2, bubble.Bottom - 2) });
+      g.FillEllipse(Brushes.White, bubble);
+      g.DrawEllipse(Pens.DimGray, bubble);
     }
   }
 

@@ -73,6 +73,7 @@ namespace IQLib
     private SlideStore _store;
     private readonly List<SlideItem> _items = new List<SlideItem>();
     private string _correctAnswer = string.Empty;
+    private string _styleName = string.Empty;
 
     public Slide(SlideStore store, Rectangle sourceDeviceRect)
     {
@@ -112,7 +113,21 @@ namespace IQLib
 
     public SlideType Type { get; set; }
     public SlideStyle Style { get; set; }
-    public string StyleName { get; set; }
+
+    /// <summary>The slide style of the Design tab; choosing another gives the slide and its text boxes that style's colours.</summary>
+    public string StyleName
+    {
+      get { return _styleName; }
+      set
+      {
+        bool changed = (value ?? string.Empty) != _styleName;
+        _styleName = value ?? string.Empty;
+        if (changed)
+        {
+          SlidePainterFactory.painterForSlide(this, null).PreFormat(this);
+        }
+      }
+    }
     public Image BackgroundImage { get; set; }
     public GradientFill GradientFill { get; set; }
 
