@@ -266,9 +266,13 @@ namespace IQLib
     {
       int index = SlideCount == 0 ? 0 : _currentSlide + 1;
       SlideList.Insert(index, slide);
+      EndEditText(true);
       _currentSlide = index;
       _selection.Clear();
       MarkDirty();
+      Invalidate();
+      FireCurrentSlideChanged();
+      RaiseSelectionChanged();
       return index;
     }
 
