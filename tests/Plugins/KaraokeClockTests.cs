@@ -4,9 +4,11 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Resources;
+using System.Threading;
 using System.Windows.Forms;
 using BuzzerHAL;
 using TORVORIO.QX.Plugin;
+using Quiz.Tests.EditorEditing;
 using Quiz.Tests.PluginsUnity;
 using Xunit;
 
@@ -22,14 +24,19 @@ namespace Quiz.Tests.Plugins
     private const string KaraokeId = "371357EE-39A4-49c2-BF4B-E5AB74D25F77";
     private const string ClockId = "CA81582B-AD28-44FF-8EF5-D2F7F00A7EAA";
 
-    /// <summary>Answers the file dialog a Browse/Open button shows with the file.</summary>
+    /// <summary>
+    /// Answers the file dialog a Browse/Open button shows with the file. Mono lists the dialog's folder on a
+    /// thread that then reports to the dialog; it is let finish first, or it fails on the closed dialog.
+    /// </summary>
     private static bool PickFile(Form form, string file)
     {
       if (form.GetType().FullName != "System.Windows.Forms.CommonDialog+DialogForm")
         return false;
-      var controls = All(form).ToList();
-      controls.OfType<ComboBox>().First(c => c.Text == "").Text = file;
-      controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+      var view = All(form).First(c => c.GetType().Name == "MWFFileView");
+      var lister = QuizShowRun.Field<Thread>(QuizShowRun.Field<object>(view, "vfs"), "worker");
+      if (lister != null && lister.IsAlive)
+        lister.Join();
+      FileDialogs.Choose(form, file);
       return true;
     }
 
