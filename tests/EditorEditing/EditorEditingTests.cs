@@ -279,24 +279,24 @@ namespace Quiz.Tests.EditorEditing
     {
       using (var run = new EditorRun(CopyOfExample))
       {
-        string search = "canberra";
-        run.Dialog = form =>
-        {
-          form.Controls.OfType<TextBox>().Single().Text = search;
-          form.Controls.OfType<Button>().Single(b => b.Text == "Find next").PerformClick();
-        };
         Click(run.Get<ButtonItem>("buttonFind"));
-        Application.DoEvents();
-        Assert.Equal(1, run.Form.Editor.CurrentSlide);
-        Assert.Equal("Canberra", ((Answer)run.Form.Editor.SelectedItem).Text);
-        Assert.Equal(1, run.Form.ThumbNails.SelectedIndexes.Single());
+        using (var findForm = Application.OpenForms.OfType<IQ.Dialogs.FindForm>().Single())
+        {
+          Action<string> findNext = text =>
+          {
+            findForm.Controls.OfType<TextBox>().Single().Text = text;
+            findForm.Controls.OfType<Button>().Single(b => b.Text == "Find next").PerformClick();
+          };
 
-        var findForm = Application.OpenForms.OfType<IQ.Dialogs.FindForm>().Single();
-        findForm.Controls.OfType<TextBox>().Single().Text = "zebra";
-        findForm.Controls.OfType<Button>().Single(b => b.Text == "Find next").PerformClick();
-        Assert.Equal("Nothing found.", run.Get<LabelItem>("toolStripStatusLabel").Text);
-        Assert.Equal("Canberra", ((Answer)run.Form.Editor.SelectedItem).Text);
-        findForm.Close();
+          findNext("canberra");
+          Assert.Equal(1, run.Form.Editor.CurrentSlide);
+          Assert.Equal("Canberra", ((Answer)run.Form.Editor.SelectedItem).Text);
+          Assert.Equal(1, run.Form.ThumbNails.SelectedIndexes.Single());
+
+          findNext("zebra");
+          Assert.Equal("Nothing found.", run.Get<LabelItem>("toolStripStatusLabel").Text);
+          Assert.Equal("Canberra", ((Answer)run.Form.Editor.SelectedItem).Text);
+        }
       }
     }
 
