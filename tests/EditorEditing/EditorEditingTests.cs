@@ -365,12 +365,17 @@ namespace Quiz.Tests.EditorEditing
     }
 
     [Fact]
-    public void SixthSlideOfAnUnactivatedEditorIsRefusedWithItsMessage()
+    public void SixthSlideOfAnUnactivatedEditorIsRefusedWithItsMessageAddedOrPasted()
     {
       using (var run = new EditorRun(CopyOfExample))
       {
         NewSlide(run, typeof(OneQuestionFourAnswersSlideFormatter));
         Assert.Equal("This editor is not activated: a quiz can hold at most 5 slides.", run.Messages.Single());
+
+        run.Form.ThumbNails.Focus();
+        Click(run.Get<ButtonItem>("buttonCopy"));
+        Click(run.Get<ButtonItem>("buttonItemPaste"));
+        Assert.Equal(new[] { run.Messages[0], run.Messages[0] }, run.Messages);
         Assert.Equal(5, run.Form.Editor.SlideCount);
         Assert.Equal(5, run.Form.ThumbNails.GetThumbnailCache().Count);
       }
