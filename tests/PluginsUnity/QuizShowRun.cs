@@ -90,9 +90,20 @@ namespace Quiz.Tests.PluginsUnity
       var start = new Timer { Interval = 200 };
       var watch = new Timer { Interval = 50 };
       DateTime deadline = DateTime.Now.AddSeconds(90);
+      DateTime? closed = null;
       watch.Tick += delegate
       {
         Watch();
+        // Mono's loop now and then goes on after the show's form has closed (its quit message went to
+        // the closed window): the loop's context loses that form and is told to quit again
+        if (closed.HasValue && Form.IsDisposed && DateTime.Now > closed.Value.AddSeconds(2))
+        {
+          closed = null;
+          Type thread = typeof(Application).GetNestedType("MWFThread", BindingFlags.NonPublic);
+          object current = thread.GetProperty("Current", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static).GetValue(null);
+          ((ApplicationContext)thread.GetProperty("Context", Members).GetValue(current)).MainForm = null;
+          Application.ExitThread();
+        }
         if (DateTime.Now < deadline)
           return;
         // a run that hangs ends here: its dialogs are cancelled and the show is closed
@@ -101,10 +112,13 @@ namespace Quiz.Tests.PluginsUnity
         foreach (Form form in Application.OpenForms.OfType<Form>().Where(f => !(f is QuizForm)).ToList())
           form.DialogResult = DialogResult.Cancel;
         Form.Close();
+        closed = DateTime.Now;
       };
       start.Tick += async delegate
       {
-        if (Form == null || !Form.PreProcessed)
+        // the show's own loop runs (its first screen is up): a script started earlier, in a dialog of
+        // the start-up, would close the show before its loop begins
+        if (Form == null || !Form.Visible || Quiz.Tests.QuizShow.ShowRun.Screens.CurrentScreen == null)
           return;
         start.Dispose();
         try
@@ -119,6 +133,7 @@ namespace Quiz.Tests.PluginsUnity
           failure = ex;
         }
         Form.Close();
+        closed = DateTime.Now;
       };
       string quiz = Path.Combine(AppPath, "Data", "Examples", "GeneralKnowledge.qx");
       typeof(QuizForm).Assembly.GetType("torsaNix.Helpers.CommandLineOptions").GetMethod("Parse").Invoke(null, new object[] { new[] { quiz, "-windowed", "-silent", "-nosnapshot" } });
