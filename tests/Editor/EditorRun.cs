@@ -84,6 +84,10 @@ namespace Quiz.Tests.Editor
         Form.Dispose();
       }
       _watcher.Dispose();
+      // Windows the run left undisposed (dialogs) are finalized now, while the display is still there:
+      // Mono's finalizer of a double-buffered control fails once the X display is gone.
+      GC.Collect();
+      GC.WaitForPendingFinalizers();
       Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _oldConfigHome);
       Directory.Delete(Folder, true);
     }
