@@ -62,6 +62,9 @@ namespace DevComponents.DotNetBar
             _itemsDirty = false;
             Strip.SuspendLayout();
             BaseItem.ForgetViews(Strip.Items);
+            // The old views are disposed, not only removed: a hosted control (the status bar's progress bar) stays alive otherwise.
+            foreach (ToolStripItem view in Strip.Items.Cast<ToolStripItem>().ToList())
+                view.Dispose();
             Strip.Items.Clear();
             foreach (BaseItem item in Items)
                 item.AddViews(Strip.Items, false);
