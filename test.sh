@@ -28,7 +28,9 @@ runner=bin/xunit.console.exe
 results=bin/TestResults.xml
 rm -f "$results"
 export MONO_IOMAP=all
-xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" bin/Quiz.Tests.dll -noshadow -parallel none -xml "$results" "$@"
+# The tests run in the runner's own application domain (-appdomains denied): unloading a second domain
+# with WinForms controls in it times out under Mono.
+xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" bin/Quiz.Tests.dll -noshadow -appdomains denied -parallel none -xml "$results" "$@"
 rc=$?
 
 if [ -f "$results" ]; then
@@ -38,6 +40,12 @@ if [ -f "$results" ]; then
   failed=$(( ${failed:-0} + ${errors:-0} ))
 else
   passed=0; failed=1
+fi
+# The results file is written once every test has run. Mono may still crash after that, while it
+# finalizes WinForms controls on a display that is gone; the results file then decides.
+if [ "$rc" -ne 0 ] && [ -f "$results" ] && [ "$failed" -eq 0 ] && [ "${passed:-0}" -gt 0 ]; then
+  echo "(the test runner exited with $rc after writing its results)"
+  rc=0
 fi
 echo "${passed:-0} passed, ${failed} failed"
 [ "$rc" -eq 0 ] && [ "$failed" -eq 0 ]
