@@ -6,7 +6,6 @@ namespace QFeatures { }
 namespace iQTools.Library { }
 namespace IQPlugins { }
 namespace IQ.Controls { }
-namespace IQDB.Lib { }
 namespace Edanmo.OleStorage { }
 namespace DevComponents.DotNetBar.SuperGrid { }
 namespace DevComponents.DotNetBar.Rendering { }

@@ -1,6 +1,6 @@
+// Stand-in for Simple MAPI mail (MAPI32.dll of a mail client): no mail client is on this system, so sending fails.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 
 namespace IQ.Helpers
 {
@@ -8,7 +8,7 @@ namespace IQ.Helpers
     /// Stand-in for Simple MAPI mail: there is no mail client on this system, so sending fails
     /// and the caller takes its own fallback.
     /// </summary>
-    internal class MAPI
+    public class MAPI
     {
         private readonly List<string> _recipients = new List<string>();
         private readonly List<string> _attachments = new List<string>();
@@ -26,19 +26,6 @@ namespace IQ.Helpers
         public void SendMailPopup(string subject, string body)
         {
             throw new NotSupportedException("No MAPI mail client is available.");
-        }
-    }
-
-    /// <summary>Runs a command line through the command interpreter and waits for it.</summary>
-    internal static class CommandPrompt
-    {
-        public static void ExecuteCommandSync(string command)
-        {
-            var info = new ProcessStartInfo("cmd", "/c " + command) { UseShellExecute = false, CreateNoWindow = true };
-            using (var process = Process.Start(info))
-            {
-                process.WaitForExit();
-            }
         }
     }
 }
