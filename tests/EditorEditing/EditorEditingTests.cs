@@ -253,7 +253,7 @@ namespace Quiz.Tests.EditorEditing
         };
         NewSlide(run, typeof(SingleQuestionSlideFormatter));
         Assert.Equal("Geography", ((Category)editor.Slide).Name);
-        Assert.Equal(1, run.Form.ThumbNails.GetThumbnailCache().Count);
+        Assert.Single(run.Form.ThumbNails.GetThumbnailCache());
 
         Click(run.Get<ButtonItem>("buttonItemViewQuizSlides"));
         Assert.Equal(5, editor.SlideCount);

@@ -192,7 +192,7 @@ namespace Quiz.Tests.QuizShow
         run.Answer = DialogResult.Yes;
         run.Play(quiz, async () =>
         {
-          Assert.Equal(ShowRun.Screens.State, Screens.gsQuiz);
+          Assert.Equal(Screens.gsQuiz, ShowRun.Screens.State);
           await ShowRun.Until(() => ShowRun.Quiz.CurrentQuestion.Question.Text == "Which planet has rings?");
           Assert.Equal(10, ShowRun.Team(1).Score);
         });
