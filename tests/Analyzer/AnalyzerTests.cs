@@ -192,11 +192,13 @@ namespace Quiz.Tests.Analyzer
                 ExcelWorksheets sheets = package.Workbook.Worksheets;
                 Assert.Equal(new[] { "Scores", "Response", "Demographic Scores", "Demographic Responses" }, sheets.Select(s => s.Name));
                 Assert.Equal(Ranking, Enumerable.Range(2, 4).Select(r => sheets["Scores"].Cells[r, 2].Value));
-                Assert.Equal("250", sheets["Scores"].Cells[2, 4].Value);
+                Assert.Equal(new[] { "2", "250", "6400.5" }, Enumerable.Range(3, 3).Select(c => sheets["Scores"].Cells[2, c].Value));
 
                 ExcelWorksheet response = sheets["Response"];
                 Assert.Equal("B (Mercury)", response.Cells[2, 4].Value);
                 Assert.Equal("R", response.Cells[3, 8].Value);
+                // each team's answer, points and score: Red Foxes lost 50 on the second question
+                Assert.Equal(new[] { "A", "-50", "50" }, Enumerable.Range(5, 3).Select(c => response.Cells[3, c].Value));
                 // totals A..G, unanswered (red button), responses of the second question
                 Assert.Equal(new[] { "1", "0", "0", "1", "0", "0", "0", "1", "3" }, Enumerable.Range(17, 9).Select(c => response.Cells[3, c].Value));
 
