@@ -131,6 +131,11 @@ namespace Quiz.Tests.EditorExport
         Assert.Equal(5, editor.SlideCount);
         Assert.Equal("What is the largest ocean on Earth?", editor[4].Question.Text);
         Assert.Contains("at most 5 slides", run.Messages.Single());
+
+        // A refused import adds nothing and leaves the quiz unchanged.
+        editor.Dirty = false;
+        run.Get<ButtonX>("buttonItemImportFromExcel").PerformClick();
+        Assert.False(editor.Dirty);
       }
     }
 
@@ -188,7 +193,7 @@ namespace Quiz.Tests.EditorExport
     {
       using (var run = new EditorRun())
       {
-        File.WriteAllText(Path.Combine(QXEnvironment.LogFolder, "editor.log"), "a log line");
+        Utils.LogException(new Exception("a logged error"));
         var logs = Directory.GetFiles(QXEnvironment.LogFolder, "*.log").Select(Path.GetFileName).OrderBy(n => n).ToList();
         Click(run.Get<ButtonItem>("buttonItemSendDiagnostics"));
 

@@ -92,7 +92,6 @@ namespace IQ.Commands
                     form.ThumbNails.UpdateThumbNail(form.Editor.SlideCount - 1);
                 }
             }
-            form.Editor.MarkDirty();
             form.Editor.Invalidate();
         }
     }
