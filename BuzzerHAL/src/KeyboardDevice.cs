@@ -3,7 +3,7 @@ using System.Windows.Forms;
 namespace BuzzerHAL
 {
     /// <summary>
-    /// The keyboard as buzzers: digit keys 1..9 and 0 buzz (red) for handsets 1..10, and NumPad1..7
+    /// The keyboard as buzzers: digit keys 1..9 and 0 alone buzz (red) for handsets 1..10, and NumPad1..7
     /// answer A..G for the handset that buzzed last. Digits of handsets outside the keypad string
     /// or removed are ignored. Keys are read from the owner form.
     /// </summary>
@@ -45,7 +45,7 @@ namespace BuzzerHAL
         private void Owner_KeyDown(object sender, KeyEventArgs e)
         {
             int handset = e.KeyCode == Keys.D0 ? 10 : e.KeyCode - Keys.D0;
-            if (e.KeyCode >= Keys.D0 && e.KeyCode <= Keys.D9 && IsKeypad(handset))
+            if (e.Modifiers == Keys.None && e.KeyCode >= Keys.D0 && e.KeyCode <= Keys.D9 && IsKeypad(handset))
             {
                 _lastHandset = handset;
                 RaiseBuzz(handset, new ButtonStates { Red = true });

@@ -192,6 +192,17 @@ namespace Quiz.Tests.Setup
     }
 
     [Fact]
+    public void ChoosingSonyBuzzersGivesEightTeamsEachWithAnAvatar()
+    {
+      using (var run = new SetupRun(Keyboard))
+      {
+        run.Get<RadioButton>("radioBuzzerSonyWired").PerformClick();
+        Assert.Equal(8, iQSettings.Settings.Avatars.Count);
+        Assert.DoesNotContain("", iQSettings.Settings.Avatars.Cast<string>());
+      }
+    }
+
+    [Fact]
     public void AdvancedOptionsAreSaved()
     {
       using (var run = new SetupRun(SonyWired))

@@ -30,6 +30,11 @@ namespace Quiz.Tests.Shell
         Assert.False(start.Enabled);
         run.Boxes[0].Text = "Ann";
         Assert.True(start.Enabled);
+
+        // "@" (Shift+2) typed in a field, as in an e-mail address, is no buzz.
+        run.Key(Keys.Shift | Keys.D2);
+        Application.DoEvents();
+        Assert.NotNull(run.Get<object>("_buzzerHAL"));
       }
     }
 

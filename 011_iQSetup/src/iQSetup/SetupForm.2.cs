@@ -607,7 +607,7 @@ namespace iQSetup
             for (int nTeam = 1; nTeam < 9; nTeam++)
             {
                 string avatar = "";
-                if (nTeam < _itemToFilemap.Count)
+                if (nTeam <= _itemToFilemap.Count)
                 {
                     avatar = System.IO.Path.GetFileName(_itemToFilemap[nTeam - 1]);
                 }
