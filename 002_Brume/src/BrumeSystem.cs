@@ -72,14 +72,14 @@ namespace Brume
 
     /// <summary>
     /// Key states from the engine form's key events. A key pressed and released between two
-    /// frames still counts as pressed until it has been asked for once.
+    /// frames still counts as pressed until it has been asked for once, for a second at most.
     /// </summary>
     public static class BrumeKeyboard
     {
         private static Brume brume;
         private static float repeatMs;
         private static readonly Dictionary<BrumeKey, float> down = new Dictionary<BrumeKey, float>();
-        private static readonly HashSet<BrumeKey> released = new HashSet<BrumeKey>();
+        private static readonly Dictionary<BrumeKey, DateTime> released = new Dictionary<BrumeKey, DateTime>();
 
         public static void Init(Brume engine, int repeatDelayMs)
         {
@@ -113,11 +113,12 @@ namespace Brume
         private static void OnKeyUp(object sender, KeyEventArgs e)
         {
             BrumeKey key = (BrumeKey)(int)e.KeyCode;
-            if (down.ContainsKey(key)) released.Add(key);
+            if (down.ContainsKey(key)) released[key] = DateTime.Now;
         }
 
         public static bool IsPressed(BrumeKey key)
         {
+            Expire(key);
             bool pressed = down.ContainsKey(key);
             Forget(key);
             return pressed;
@@ -127,6 +128,7 @@ namespace Brume
         public static bool IsPressedDelayed(BrumeKey key, float fElapsedTime)
         {
             float sinceLast;
+            Expire(key);
             if (!down.TryGetValue(key, out sinceLast)) return false;
             if (sinceLast != float.MaxValue && sinceLast + fElapsedTime < repeatMs)
             {
@@ -142,6 +144,12 @@ namespace Brume
         private static void Forget(BrumeKey key)
         {
             if (released.Remove(key)) down.Remove(key);
+        }
+
+        private static void Expire(BrumeKey key)
+        {
+            DateTime at;
+            if (released.TryGetValue(key, out at) && (DateTime.Now - at).TotalSeconds > 1) Forget(key);
         }
     }
 
@@ -256,6 +264,8 @@ namespace Brume
 
         public static void ReloadMusic(string name, string file, bool autorun, BrumeSoundParams flags)
         {
+            Music music;
+            if (musics.TryGetValue(name, out music) && Path.GetFileName(music.File) == Path.GetFileName(file)) file = music.File;
             UnloadMusic(name);
             LoadMusic(name, file, autorun, flags);
         }

@@ -518,6 +518,10 @@ namespace torsaNix
 
         internal bool IsPlaying(SoundCategory category)
         {
+            if(_silent)
+            {
+                return false;
+            }
             var sounds = _sounds[category];
             foreach(var sound in sounds)
             {

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml;
 using IQLib;
@@ -32,6 +33,7 @@ namespace Quiz.Tests.QuizShow
           ShowRun.Key(Keys.D2);
           await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsWaitForAnswer));
           ShowRun.Key(Keys.N);
+          Assert.Equal(global::Brume.BrumeSoundState.Playing, global::Brume.BrumeSound.GetMusicState("wronganswer.mp3"));
           await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsCountDown));
           ShowRun.Key(Keys.D1);
           await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsWaitForAnswer));
@@ -42,9 +44,12 @@ namespace Quiz.Tests.QuizShow
 
           ShowRun.Key(Keys.Space);
           await ShowRun.Until(() => ShowRun.Screens.State == Screens.gsEndScore);
+          await Task.Delay(1500);
           iQSettings.Settings.UseRemoteControl = true;
           ShowRun.Key(Keys.Escape);
           await ShowRun.Until(() => ShowRun.Screens.State == Screens.gsWelcome);
+          await Task.Delay(2500);
+          Assert.Equal(Screens.gsWelcome, ShowRun.Screens.State);
         });
         iQSettings.Settings.UseRemoteControl = false;
         Assert.True(ShowRun.Form.IsDisposed);
@@ -128,7 +133,7 @@ namespace Quiz.Tests.QuizShow
         store.Slides.Add(ShowRun.NewQuestion(store, "Capital of Australia?", 4, "Sydney", "Canberra", "Perth", "Darwin"));
         string quiz = run.Write(store);
         string scoreFile = Path.Combine(run.ConfigHome, "scores 1.xml");
-        using (var show = run.Start("\"" + quiz + "\" -windowed -borderless -nosnapshot -autorun -autoexit -silent -scorefile=\"" + scoreFile + "\" -singleuser=\"Ann\""))
+        using (var show = run.Start("\"" + quiz + "\" -windowed -borderless -nosnapshot -autorun -autoexit -silent -scorefile=\"" + scoreFile + "\" -singleuser=\"Ann\" " + ShowRun.ShippedSettings))
         {
           Assert.True(show.WaitForExit(180000), "still running after 3 minutes");
           Assert.Equal(0, show.ExitCode);

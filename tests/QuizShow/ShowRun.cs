@@ -34,7 +34,7 @@ namespace Quiz.Tests.QuizShow
 
     private class KeyForm : QuizForm
     {
-      public void Key(Keys key) { OnKeyDown(new KeyEventArgs(key)); }
+      public void Key(Keys key) { OnKeyDown(new KeyEventArgs(key)); OnKeyUp(new KeyEventArgs(key)); }
     }
 
     public ShowRun()
@@ -115,7 +115,7 @@ namespace Quiz.Tests.QuizShow
         if (!Form.IsDisposed)
           Form.Close();
       };
-      CommandLineOptions.Parse(new[] { quiz, "-windowed", "-silent", ShippedSettings }.Concat(options).ToArray());
+      CommandLineOptions.Parse(new[] { quiz, "-windowed", ShippedSettings }.Concat(options).ToArray());
       watch.Start();
       start.Start();
       new KeyForm().Start();
@@ -153,7 +153,7 @@ namespace Quiz.Tests.QuizShow
     /// <summary>Runs Quiz Show.exe as a program of its own on this application data folder.</summary>
     public Process Start(string arguments)
     {
-      var info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppPath, "Quiz Show.exe") + "\" " + arguments + " " + ShippedSettings)
+      var info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppPath, "Quiz Show.exe") + "\" " + arguments)
       {
         UseShellExecute = false,
         RedirectStandardError = true,
