@@ -453,6 +453,7 @@ namespace torsaNix.Dialogs
                     Application.AddMessageFilter(this);
                     PositionOnOtherScreen();
                     LoadQuestionGrid();
+                    PerformLayout();
                     RefreshTeamsView();
                     ResetAnswerLabels();
                     labelQuestion.ResetText();
