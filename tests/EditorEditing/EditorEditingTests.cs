@@ -132,10 +132,21 @@ namespace Quiz.Tests.EditorEditing
         Assert.False(run.Get<IntegerInput>("integerInputPointsAtStart").Enabled);
         Assert.True(run.Get<Command>("_commandEndOfRoundSettings").Enabled);
 
+        SelectSlide(run, 3);
+        run.Dialog = form =>
+        {
+          form.Controls.OfType<ComboBox>().Single().SelectedItem = Slide.WagerTypeEnum.Points;
+          form.DialogResult = DialogResult.OK;
+        };
+        Click(run.Get<ButtonItem>("buttonItemQuestionTypeWager"));
+        Assert.True(run.Get<Command>("_commandWagerSettings").Enabled);
+
         Click(run.Get<ButtonItem>("buttonItemQuickSave"));
 
         using (var saved = SlideStore.Load(run.Form.Editor.FileName))
         {
+          Assert.Equal(Slide.SlideType.Wager, saved[3].Type);
+          Assert.Equal(Slide.WagerTypeEnum.Points, saved[3].WagerType);
           var question = (Question)saved[1];
           Assert.Equal(Slide.SlideType.LastManStanding, question.Type);
           Assert.Equal(Question.CountdownModeEnum.Manual, question.CountdownMode);
@@ -197,6 +208,15 @@ namespace Quiz.Tests.EditorEditing
         run.Dialog = form => FileDialogs.Choose(form, wav);
         Click(run.Get<ButtonItem>("buttonItemInsertAudio"));
         Assert.Same(editor.Slide.Sound, editor.SelectedItem);
+
+        // A shape file is a metafile; it is drawn on the slide and in its thumbnail.
+        string wmf = Path.Combine(run.Folder, "shape.wmf");
+        File.WriteAllBytes(wmf, Convert.FromBase64String(
+          "183GmgAAAAAAAOgD6AOgBQAAAACxUgEACQAAAygAAAABAAcAAAAAAAUAAAALAgAAAAAFAAAADALoA+gDBwAAAPwCAAD/AAAAAAAEAAAALQEAAAcAAAAbBIQDhANkAGQAAwAAAAMA"));
+        run.Dialog = form => FileDialogs.Choose(form, wmf);
+        Click(run.Get<ButtonItem>("buttonItemInsertShape"));
+        Assert.IsType<Shape>(editor.SelectedItem);
+        Assert.Empty(run.Messages);
 
         var rect = picture.Rect;
         string file = Path.Combine(run.Folder, "media.qx");

@@ -55,7 +55,7 @@ namespace IQLib
       {
         if (_image == null && Storage != null && BlobId != null && Storage.Contains(BlobId))
         {
-          _image = Image.FromStream(new MemoryStream(Storage.Get(BlobId)));
+          _image = new Bitmap(Image.FromStream(new MemoryStream(Storage.Get(BlobId))));
         }
         return _image;
       }

@@ -63,6 +63,7 @@ namespace IQ.Dialogs
             {
                 if (DialogResult == DialogResult.OK)
                 {
+                    _slide.Type = Slide.SlideType.Wager;
                     _slide.WagerType = (Slide.WagerTypeEnum)_comboWagerType.SelectedItem;
                 }
             };
