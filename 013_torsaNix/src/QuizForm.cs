@@ -73,7 +73,7 @@ namespace torsaNix
 
         public static int SlideCount
         {
-            get { return _slideStore == null ? 0 : _slideStore.Count; }
+            get { return _slideStore == null ? 0 : _slideStore.LiveCount; }
         }
 
         public IBuzzerHAL IBuzzerHAL

@@ -95,10 +95,42 @@ namespace Quiz.Tests.Director
           Click("toolStripButtonGoto");
           await ShowRun.Until(() => ShowRun.Quiz.CurrentQuestion.Question.Text == "Which planet is largest?");
           await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsCountDown));
-          Click("toolStripButtonPauseCountdown");
+          ShowRun.Key(Keys.D2);
+          await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsWaitForAnswer));
+          Click("toolStripButtonWrong");
+          await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsCountDown));
+          ShowRun.Key(Keys.D3);
+          await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsWaitForAnswer));
+          Click("toolStripButtonRight");
+          await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsIdle));
+          Assert.Equal(new[] { -5, 5, 10 }, new[] { ShowRun.Team(1).Score, ShowRun.Team(2).Score, ShowRun.Team(3).Score });
           Click("toolStripButtonEndQuiz");
           await ShowRun.Until(() => ShowRun.Screens.State == Screens.gsEndScore);
         }, "-quickstart", "-nosnapshot", Settings(run, () => { }));
+      }
+    }
+
+    [Fact]
+    public void EndQuizWithRandomQuestionsReachesTheEndScores()
+    {
+      using (var run = new ShowRun())
+      {
+        var store = new SlideStore();
+        foreach (var planet in new[] { "Mercury", "Venus", "Mars", "Jupiter", "Saturn" })
+          store.Slides.Add(ShowRun.NewQuestion(store, "Where is " + planet + "?", 60));
+        string quiz = run.Write(store);
+        run.Play(quiz, async () =>
+        {
+          await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsCountDown));
+          Assert.Equal(3, torsaNix.QuizForm.SlideStore.LiveCount);
+          Click("toolStripButtonPauseCountdown");
+          Click("toolStripButtonEndQuiz");
+          await ShowRun.Until(() => ShowRun.Screens.State == Screens.gsEndScore);
+        }, "-quickstart", "-nosnapshot", Settings(run, () =>
+        {
+          iQSettings.Settings.RandomizeQuestions = true;
+          iQSettings.Settings.RandomizationPercentage = 60;
+        }));
       }
     }
 

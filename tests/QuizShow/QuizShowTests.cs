@@ -24,6 +24,10 @@ namespace Quiz.Tests.QuizShow
       {
         var store = new SlideStore();
         store.Slides.Add(ShowRun.NewQuestion(store, "Which planet is red?", 60));
+        var firstToAnswer = ShowRun.NewQuestion(store, "Capital of Australia?", 60, "Sydney", "Canberra", "Perth", "Darwin");
+        firstToAnswer.Voting = false;
+        firstToAnswer.CorrectAnswer = "B";
+        store.Slides.Add(firstToAnswer);
         string quiz = run.Write(store);
         run.Play(quiz, async () =>
         {
@@ -41,6 +45,14 @@ namespace Quiz.Tests.QuizShow
           await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsIdle));
           Assert.Equal(new[] { 10, -5, 0, 0 }, Enumerable.Range(1, 4).Select(h => ShowRun.Team(h).Score));
           Assert.Equal("Red team", ShowRun.Team(1).Name);
+
+          // A multiple-choice slide without voting: the first to buzz answers with a letter key.
+          ShowRun.Key(Keys.Space);
+          await ShowRun.Until(() => QuizForm.CurrentSlide == 1 && ShowRun.InQuizState(GameState.gsCountDown));
+          ShowRun.Key(Keys.D3);
+          ShowRun.Key(Keys.NumPad2);
+          await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsIdle));
+          Assert.Equal(new[] { 10, -5, 10, 0 }, Enumerable.Range(1, 4).Select(h => ShowRun.Team(h).Score));
 
           ShowRun.Key(Keys.Space);
           await ShowRun.Until(() => ShowRun.Screens.State == Screens.gsEndScore);

@@ -62,6 +62,7 @@ namespace torsaNix.Helpers
         {
             _tasks.Clear();
             _running = false;
+            _paused = false;
             _wait = 0;
         }
 
