@@ -632,6 +632,15 @@ namespace iQShell
 				{
 					using (TextReader teamsFile = new StreamReader(scoreFile))
 					{
+						char separatorChar = ',';
+
+						if (CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator == ",")
+						{
+							separatorChar = ';';
+						}
+
+						CsvParser.Parse(teamsFile, true, separatorChar);
+
 						DataRow newRow = _dataTable.NewRow();
 						// Nr is the row count before the add: with 3 rows loaded, the new row gets
 						// "3".

@@ -21,6 +21,15 @@ namespace torsaNix
                 QuizForm form = new QuizForm();
                 form.Start();
             }
+            catch (IQLib.LoadNotAuthorizedException)
+            {
+                BrumeLog.error(typeof(Program), IQLib.Resources.ProtectedQuiz);
+                Environment.ExitCode = 1;
+                if (!CommandLineOptions.AutoRun)
+                {
+                    MessageBox.Show(IQLib.Resources.ProtectedQuiz, IQLib.Resources.ProtectedQuizMessageCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
+            }
             catch (Exception ex)
             {
                 BrumeLog.error(typeof(Program), ex.ToString());

@@ -207,6 +207,32 @@ namespace Quiz.Tests.EditorExport
     }
 
     [Fact]
+    public void UploadDiagnosticsSendsTheLogFilesToTheDestinationOfTheSettings()
+    {
+      using (var run = new EditorRun())
+      {
+        Utils.LogException(new Exception("a logged error"));
+        string destination = Directory.CreateDirectory(Path.Combine(run.Folder, "support")).FullName;
+        var settings = (System.Configuration.ApplicationSettingsBase)typeof(MainForm).Assembly.GetType("IQ.Properties.Settings").GetProperty("Default").GetValue(null);
+        settings["DF"] = destination;
+        run.Dialog = form => form.DialogResult = DialogResult.Yes;
+        try
+        {
+          Click(run.Get<ButtonItem>("buttonItemUploadDiagnostics"));
+        }
+        finally
+        {
+          settings["DF"] = string.Empty;
+        }
+
+        string[] sent = Directory.GetFiles(destination);
+        Assert.Contains(Path.Combine(destination, "errors.log"), sent);
+        Assert.Equal(string.Format("Diagnostics uploaded: {0} files.", sent.Length), run.Get<LabelItem>("toolStripStatusLabel").Text);
+        Assert.Empty(run.Messages);
+      }
+    }
+
+    [Fact]
     public void ActivationIsRefusedWithTheServersMessage()
     {
       using (var run = new EditorRun())

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -133,6 +134,31 @@ namespace Quiz.Tests.QuizShow
         var analyzer = new XmlDocument();
         analyzer.Load(Directory.GetFiles(Path.Combine(run.ConfigHome, "QuizXpress", "Scores")).Single());
         Assert.Equal(2, analyzer.SelectNodes("/analyzer/questions/question").Count);
+      }
+    }
+
+    [Fact]
+    public void AProtectedQuizPlaysUntilItsExpiryDateOnly()
+    {
+      using (var run = new ShowRun())
+      {
+        foreach (int days in new[] { 0, -1 })
+        {
+          var store = new SlideStore();
+          store.Slides.Add(ShowRun.NewQuestion(store, "Which planet is red?", 2));
+          store.MetaData.LicenseKey = "QUIZ-KEY";
+          store.MetaData.CreatorKey = "ANOTHER-COMPUTER";
+          store.MetaData.ExpirationDate = DateTime.Today.AddDays(days);
+          string quiz = run.Write(store);
+          using (var show = run.Start("\"" + quiz + "\" -autorun -autoexit -quickstart -silent -nosnapshot -windowed"))
+          {
+            Assert.True(show.WaitForExit(180000), "still running after 3 minutes");
+            Assert.Equal(days < 0 ? 1 : 0, show.ExitCode);
+          }
+        }
+        lock (run.Log)
+          Assert.Single(run.Log, line => line != null && line.EndsWith(Resources.ProtectedQuiz));
+        Assert.Single(Directory.GetFiles(Path.Combine(run.ConfigHome, "QuizXpress", "Scores")));
       }
     }
 

@@ -29,6 +29,9 @@ namespace Quiz.Tests.QuizShow
     /// <summary>Texts of the message boxes shown, in order.</summary>
     public readonly List<string> Shown = new List<string>();
 
+    /// <summary>The log lines (standard error) of the programs started by Start.</summary>
+    public readonly List<string> Log = new List<string>();
+
     /// <summary>The answer given to a message box.</summary>
     public DialogResult Answer = DialogResult.OK;
 
@@ -161,7 +164,7 @@ namespace Quiz.Tests.QuizShow
       };
       info.EnvironmentVariables["XDG_CONFIG_HOME"] = ConfigHome;
       var process = Process.Start(info);
-      process.ErrorDataReceived += delegate { };
+      process.ErrorDataReceived += (sender, e) => { lock (Log) Log.Add(e.Data); };
       process.BeginErrorReadLine();
       return process;
     }

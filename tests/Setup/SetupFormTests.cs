@@ -101,6 +101,32 @@ namespace Quiz.Tests.Setup
     }
 
     [Fact]
+    public void AGroupedConfigurationLoadedFromTheListAfterAnUngroupedOneKeepsItsGroups()
+    {
+      string grouped = null;
+      using (var run = new SetupRun(() =>
+      {
+        Keyboard();
+        string active = iQSettings.Settings.SettingsFile;
+        grouped = iQSettings.Settings.SettingsFile = Path.Combine(iQSettings.Settings.ConfigFolder, "Grouped.settings");
+        iQSettings.Settings.Groups[0] = iQSettings.Settings.Groups[1] = "Front";
+        iQSettings.Settings.Save();
+        iQSettings.Settings.SettingsFile = active;
+        iQSettings.Settings.Groups[0] = iQSettings.Settings.Groups[1] = "";
+      }))
+      {
+        run.Get<ListView>("listViewFiles").Items.Cast<ListViewItem>().Single(item => item.Text == "Grouped.settings").Selected = true;
+        run.Get<ContextMenuStrip>("contextMenuStrip1").Items[0].PerformClick();
+        Grid keypads = run.Get<Grid>("gridNamedTeams");
+        Assert.Equal(new object[] { "Front", "Front" }, new[] { keypads[1, 2].Value, keypads[2, 2].Value });
+        run.Get<Button>("buttonSave").PerformClick();
+
+        iQSettings.Settings.Load(grouped, System.AppDomain.CurrentDomain.BaseDirectory);
+        Assert.Equal(new[] { "Front", "Front" }, iQSettings.Settings.Groups.Cast<string>().Take(2));
+      }
+    }
+
+    [Fact]
     public void AnInvalidKeypadStringIsRefusedWithItsMessage()
     {
       using (var run = new SetupRun(Keyboard))

@@ -325,6 +325,12 @@ namespace iQSetup
                 nTeam++;
                 newKeyMap[deviceId] = name;
             }
+            // A loaded configuration brings its own groups: the group column is built from them,
+            // not from the groups grid of the configuration shown before.
+            if (init)
+            {
+                LoadGroupsGrid(deviceString);
+            }
             RefreshGroupsInTeamsGrid();
             // On the first load the settings already match the grid. Writing back is needed only
             // after the keypad set has changed.

@@ -27,10 +27,19 @@ namespace IQLib
       Thumbnails = new Dictionary<int, Image>();
     }
 
-    /// <summary>Reads a quiz for playing: protection does not stop it.</summary>
+    /// <summary>
+    /// Reads a quiz for playing: a protected quiz (one with a licence key) plays until its expiry
+    /// date, whatever licence it was made with; after it, LoadNotAuthorizedException.
+    /// </summary>
     public static SlideStore Load(string fileName)
     {
-      return QxFile.Read(fileName);
+      var store = QxFile.Read(fileName);
+      if (!string.IsNullOrEmpty(store.MetaData.LicenseKey) && store.MetaData.IsExpired)
+      {
+        store.Dispose();
+        throw new LoadNotAuthorizedException(false);
+      }
+      return store;
     }
 
     /// <summary>
@@ -267,7 +276,10 @@ namespace IQLib
     }
   }
 
-  /// <summary>Thrown when a protected quiz is opened for editing under another licence.</summary>
+  /// <summary>
+  /// Thrown when a protected quiz is opened for editing under another licence, or for playing
+  /// past its expiry date.
+  /// </summary>
   public class LoadNotAuthorizedException : Exception
   {
     public LoadNotAuthorizedException(bool canPlay)
