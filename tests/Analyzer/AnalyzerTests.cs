@@ -137,91 +137,131 @@ namespace Quiz.Tests.Analyzer
             }
         }
 
-        [Fact]
-        public void OpenedResultsShowRankingChartsAndResponses()
+        /// <summary>Answers the next dialog the main window shows, from the dialog's own loop.</summary>
+        static void Answer(MainForm main, Action<Form> answer)
         {
-            using (DocForm doc = new DocForm(WriteResults("results.xml")))
+            Timer timer = new Timer() { Interval = 50 };
+            timer.Tick += (s, e) =>
             {
-                doc.Show();
-                Assert.Equal(Ranking, Field<ListView>(doc, "lvTeams").Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
-                CurveItem scores = Field<ZedGraphControl>(doc, "chartScores").GraphPane.CurveList[0];
-                Assert.Equal(new[] { 250.0, 200, 50, -100 }, Enumerable.Range(0, scores.Points.Count).Select(i => scores.Points[i].Y));
-
-                ListView questions = Field<ListView>(doc, "lvQuestions");
-                Assert.Equal(new[] { "2", "3", "5" }, questions.Items.Cast<ListViewItem>().Select(i => i.Text));
-                // votes for A, B, C, D of the first question
-                Assert.Equal(new[] { "1", "2", "1", "0" }, questions.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(3).Select(s => s.Text));
-
-                Field<TabControl>(doc, "tabs").SelectedIndex = 1;
-                questions.Items[1].Selected = true;
-                DataGridView grid = Field<DataGridView>(doc, "gridResponses");
-                Assert.Equal(new[] { "Red Foxes", "Blue Owls", "Green Bees" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
-                Assert.Equal("R", grid.Rows[1].Cells["Answer"].Value);
-                CurveItem votes = Field<ZedGraphControl>(doc, "chartResponses").GraphPane.CurveList[0];
-                Assert.Equal(new[] { 1.0, 0, 0, 1 }, Enumerable.Range(0, votes.Points.Count).Select(i => votes.Points[i].Y));
-            }
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != main && f.Visible && f.Modal);
+                if (dialog != null)
+                {
+                    timer.Dispose();
+                    answer(dialog);
+                }
+            };
+            timer.Start();
         }
 
-        [Theory]
-        [InlineData(ReportForm.ReportType.TeamReport, "Team", new[] { "Blue Owls", "Red Foxes", "Green Bees", "Gold Cats" })]
-        [InlineData(ReportForm.ReportType.QuestionReport, "B", new[] { "2", "0", "3" })]
-        public void ReportsShowTheirRows(ReportForm.ReportType type, string column, string[] values)
+        static string[] Column(Form report, string column)
         {
-            XmlDocument xml = new XmlDocument();
-            xml.LoadXml(Results);
-            using (ReportForm report = new ReportForm(xml, type))
-            {
-                report.Show();
-                DataGridView grid = Field<Control>(report, "reportViewer1").Controls.OfType<DataGridView>().Single();
-                int c = grid.Columns.Cast<DataGridViewColumn>().Single(col => col.HeaderText == column).Index;
-                Assert.Equal(values, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[c].Value));
-            }
+            DataGridView grid = Field<Control>(report, "reportViewer1").Controls.OfType<DataGridView>().Single();
+            int c = grid.Columns.Cast<DataGridViewColumn>().Single(col => col.HeaderText == column).Index;
+            return grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[c].Value).ToArray();
         }
 
+        /// <summary>
+        /// The Analyzer as Program.Main starts it: Open lists the score folder and opens the chosen file
+        /// as a document; the tool bar runs the reports and the Excel export on the active document.
+        /// </summary>
         [Fact]
-        public void ExcelExportWritesScoresResponsesAndDemographicSheets()
+        public void OpenedResultsShowTheirDocumentReportsAndExportToExcel()
         {
-            string file = Path.Combine(_dir, "export.xlsx");
-            MethodInfo export = typeof(DocForm).Assembly.GetType("Analyzer.ExcelExporter").GetMethod("Export");
-            using (DocForm doc = new DocForm(WriteResults("results.xml")))
+            string configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _dir);
+            try
             {
-                export.Invoke(null, new object[] { doc, file });
-            }
-            using (ExcelPackage package = new ExcelPackage(new FileInfo(file)))
-            {
-                ExcelWorksheets sheets = package.Workbook.Worksheets;
-                Assert.Equal(new[] { "Scores", "Response", "Demographic Scores", "Demographic Responses" }, sheets.Select(s => s.Name));
-                Assert.Equal(Ranking, Enumerable.Range(2, 4).Select(r => sheets["Scores"].Cells[r, 2].Value));
-                Assert.Equal(new[] { "2", "250", "6400.5" }, Enumerable.Range(3, 3).Select(c => sheets["Scores"].Cells[2, c].Value));
+                iQSettings.Settings.Load(iQSettings.Settings.DefaultSettingsFile, AppDomain.CurrentDomain.BaseDirectory);
+                XmlDocument plain = new XmlDocument();
+                plain.LoadXml(Results);
+                foreach (XmlElement team in plain.SelectNodes("//team"))
+                {
+                    team.RemoveAttribute("group");
+                }
+                WriteResults(Path.Combine("QuizXpress", "Scores", "results.xml"));
+                File.SetLastWriteTime(WriteResults(Path.Combine("QuizXpress", "Scores", "plain.xml"), plain.OuterXml), DateTime.Now.AddHours(-1));
+                string file = Path.Combine(_dir, "export.xlsx");
+                using (MainForm main = new MainForm())
+                {
+                    main.Show();
+                    ToolStripItemCollection tools = main.Controls.OfType<ToolStrip>().Single().Items;
+                    Action<int> open = item =>
+                    {
+                        Answer(main, form =>
+                        {
+                            Field<ListView>(form, "lvFileList").Items[item].Selected = true;
+                            Field<Button>(form, "buttonOpen").PerformClick();
+                        });
+                        tools["Open"].PerformClick();
+                    };
+                    Action export = () =>
+                    {
+                        Answer(main, form => global::Quiz.Tests.EditorEditing.FileDialogs.Choose(form, file));
+                        tools["Export"].PerformClick();
+                    };
 
-                ExcelWorksheet response = sheets["Response"];
-                Assert.Equal("B (Mercury)", response.Cells[2, 4].Value);
-                Assert.Equal("R", response.Cells[3, 8].Value);
-                // each team's answer, points and score: Red Foxes lost 50 on the second question
-                Assert.Equal(new[] { "A", "-50", "50" }, Enumerable.Range(5, 3).Select(c => response.Cells[3, c].Value));
-                // totals A..G, unanswered (red button), responses of the second question
-                Assert.Equal(new[] { "1", "0", "0", "1", "0", "0", "0", "1", "3" }, Enumerable.Range(17, 9).Select(c => response.Cells[3, c].Value));
+                    open(0);
+                    DocForm doc = (DocForm)main.ActiveMdiChild;
+                    Assert.Equal("results", doc.Text);
+                    Assert.Equal(Ranking, Field<ListView>(doc, "lvTeams").Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
+                    CurveItem scores = Field<ZedGraphControl>(doc, "chartScores").GraphPane.CurveList[0];
+                    Assert.Equal(new[] { 250.0, 200, 50, -100 }, Enumerable.Range(0, scores.Points.Count).Select(i => scores.Points[i].Y));
 
-                Assert.Equal(new object[] { "1", "North", "250" }, Enumerable.Range(1, 3).Select(c => sheets["Demographic Scores"].Cells[2, c].Value));
-                ExcelWorksheet groups = sheets["Demographic Responses"];
-                Assert.Equal("B : Mercury <---", groups.Cells[3, 4].Value);
-                Assert.Equal(new[] { "1", "100", "1", "100" }, Enumerable.Range(5, 4).Select(c => groups.Cells[3, c].Value));
-            }
+                    ListView questions = Field<ListView>(doc, "lvQuestions");
+                    Assert.Equal(new[] { "2", "3", "5" }, questions.Items.Cast<ListViewItem>().Select(i => i.Text));
+                    // votes for A, B, C, D of the first question
+                    Assert.Equal(new[] { "1", "2", "1", "0" }, questions.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(3).Select(s => s.Text));
 
-            // without groups only the scores and responses are written
-            XmlDocument plain = new XmlDocument();
-            plain.LoadXml(Results);
-            foreach (XmlElement team in plain.SelectNodes("//team"))
-            {
-                team.RemoveAttribute("group");
+                    Field<TabControl>(doc, "tabs").SelectedIndex = 1;
+                    questions.Items[1].Selected = true;
+                    DataGridView grid = Field<DataGridView>(doc, "gridResponses");
+                    Assert.Equal(new[] { "Red Foxes", "Blue Owls", "Green Bees" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
+                    Assert.Equal("R", grid.Rows[1].Cells["Answer"].Value);
+                    CurveItem votes = Field<ZedGraphControl>(doc, "chartResponses").GraphPane.CurveList[0];
+                    Assert.Equal(new[] { 1.0, 0, 0, 1 }, Enumerable.Range(0, votes.Points.Count).Select(i => votes.Points[i].Y));
+
+                    tools["TeamReport"].PerformClick();
+                    Assert.Equal(Ranking, Column(main.ActiveMdiChild, "Team"));
+                    doc.Activate();
+                    tools["QuestionReport"].PerformClick();
+                    Assert.Equal(new[] { "2", "0", "3" }, Column(main.ActiveMdiChild, "B"));
+
+                    doc.Activate();
+                    export();
+                    using (ExcelPackage package = new ExcelPackage(new FileInfo(file)))
+                    {
+                        ExcelWorksheets sheets = package.Workbook.Worksheets;
+                        Assert.Equal(new[] { "Scores", "Response", "Demographic Scores", "Demographic Responses" }, sheets.Select(s => s.Name));
+                        Assert.Equal(Ranking, Enumerable.Range(2, 4).Select(r => sheets["Scores"].Cells[r, 2].Value));
+                        Assert.Equal(new[] { "2", "250", "6400.5" }, Enumerable.Range(3, 3).Select(c => sheets["Scores"].Cells[2, c].Value));
+
+                        ExcelWorksheet response = sheets["Response"];
+                        Assert.Equal("B (Mercury)", response.Cells[2, 4].Value);
+                        Assert.Equal("R", response.Cells[3, 8].Value);
+                        // each team's answer, points and score: Red Foxes lost 50 on the second question
+                        Assert.Equal(new[] { "A", "-50", "50" }, Enumerable.Range(5, 3).Select(c => response.Cells[3, c].Value));
+                        // totals A..G, unanswered (red button), responses of the second question
+                        Assert.Equal(new[] { "1", "0", "0", "1", "0", "0", "0", "1", "3" }, Enumerable.Range(17, 9).Select(c => response.Cells[3, c].Value));
+
+                        Assert.Equal(new object[] { "1", "North", "250" }, Enumerable.Range(1, 3).Select(c => sheets["Demographic Scores"].Cells[2, c].Value));
+                        ExcelWorksheet groups = sheets["Demographic Responses"];
+                        Assert.Equal("B : Mercury <---", groups.Cells[3, 4].Value);
+                        Assert.Equal(new[] { "1", "100", "1", "100" }, Enumerable.Range(5, 4).Select(c => groups.Cells[3, c].Value));
+                    }
+
+                    // without groups only the scores and responses are written
+                    open(1);
+                    Assert.Equal("plain", main.ActiveMdiChild.Text);
+                    export();
+                    using (ExcelPackage package = new ExcelPackage(new FileInfo(file)))
+                    {
+                        Assert.Equal(new[] { "Scores", "Response" }, package.Workbook.Worksheets.Select(s => s.Name));
+                    }
+                }
             }
-            using (DocForm doc = new DocForm(WriteResults("plain.xml", plain.OuterXml)))
+            finally
             {
-                export.Invoke(null, new object[] { doc, file });
-            }
-            using (ExcelPackage package = new ExcelPackage(new FileInfo(file)))
-            {
-                Assert.Equal(new[] { "Scores", "Response" }, package.Workbook.Worksheets.Select(s => s.Name));
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
             }
         }
     }

@@ -134,24 +134,40 @@ namespace Quiz.Tests.Editor
       }
     }
 
+    /// <summary>
+    /// A protected quiz opens only under its creator's licence; another licence is told whether the
+    /// quiz may still be played (before its expiry date) or not.
+    /// </summary>
     [Fact]
-    public void ProtectedQuizOfAnotherCreatorDoesNotOpen()
+    public void ProtectedQuizOpensOnlyUnderItsCreatorsLicence()
     {
       using (var run = new EditorRun())
       {
         string file = Path.Combine(run.Folder, "protected.qx");
-        using (var store = SlideStore.Load(Example))
+        Action<string, int> protect = (creator, days) =>
         {
-          store.MetaData.LicenseKey = "QUIZ-KEY";
-          store.MetaData.CreatorKey = "ANOTHER-COMPUTER";
-          store.Save(file);
-        }
+          using (var store = SlideStore.Load(Example))
+          {
+            store.MetaData.LicenseKey = "QUIZ-KEY";
+            store.MetaData.CreatorKey = creator;
+            store.MetaData.ExpirationDate = DateTime.Today.AddDays(days);
+            store.Save(file);
+          }
+        };
 
+        protect("ANOTHER-COMPUTER", 0);
+        run.Call("OpenFile", file);
+        protect("ANOTHER-COMPUTER", -1);
         run.Call("OpenFile", file);
 
-        Assert.Equal(global::IQLib.Resources.ProtectedQuizCanPlay, run.Messages.Single());
+        Assert.Equal(new[] { global::IQLib.Resources.ProtectedQuizCanPlay, global::IQLib.Resources.ProtectedQuiz }, run.Messages);
         Assert.Equal(string.Empty, run.Form.Editor.FileName);
         Assert.Equal(1, run.Form.Editor.SlideCount);
+
+        protect(new QXC.LV().GetLicenseID(), -1);
+        run.Call("OpenFile", file);
+        Assert.Equal(file, run.Form.Editor.FileName);
+        Assert.Equal(2, run.Messages.Count);
       }
     }
 

@@ -247,9 +247,9 @@ namespace Quiz.Tests.EditorExport
         };
         run.Get<ButtonX>("buttonLicenseActivate").PerformClick();
 
-        Assert.Contains("refused", status);
+        Assert.Equal("The licence server refused the activation of this key.", status);
         Assert.False(run.Get<ButtonX>("buttonLicenseMove").Enabled);
-        Assert.Equal(new QXC.LV().LicenseInfo(false, true), run.Get<LabelX>("labelLicenseStatus").Text);
+        Assert.StartsWith("Not licensed: evaluation copy.", run.Get<LabelX>("labelLicenseStatus").Text);
       }
     }
   }

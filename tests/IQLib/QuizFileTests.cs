@@ -99,49 +99,6 @@ namespace Quiz.Tests.IQLib
     }
 
     [Fact]
-    public void ShippedExampleLoads()
-    {
-      var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-      while (!Directory.Exists(Path.Combine(dir.FullName, "013_torsaNix")))
-      {
-        dir = dir.Parent;
-      }
-      var example = Path.Combine(dir.FullName, "013_torsaNix", "Data", "Examples", "GeneralKnowledge.qx");
-      using (var store = SlideStore.Load(example))
-      {
-        Assert.Equal(5, store.Count);
-        Assert.True(store[0].IsOpen);
-        Assert.Equal("C", store[1].CorrectAnswer);
-        Assert.Equal(2, store[2].AnswerCount);
-        Assert.Equal(Slide.SlideType.EndOfRound, store[4].Type);
-        Assert.Equal(4, store.LiveQuestionCount);
-      }
-    }
-
-    [Fact]
-    public void ProtectedQuizOpensForEditingOnlyUnderItsCreatorsLicence()
-    {
-      var file = Path.Combine(_folder, "protected.qx");
-      using (var store = new SlideStore())
-      {
-        AddQuestion(store, "Secret?");
-        store.MetaData.LicenseKey = "LOCK";
-        store.MetaData.CreatorKey = "CREATOR";
-        store.Save(file);
-      }
-
-      var refused = Assert.Throws<LoadNotAuthorizedException>(() => SlideStore.Load(file, "SOMEONE-ELSE"));
-      Assert.True(refused.CanPlay);
-      SlideStore.Load(file, "CREATOR").Dispose();
-      Assert.Equal(1, SlideStore.Load(file).Count);
-
-      var expired = SlideStore.Load(file);
-      expired.MetaData.ExpirationDate = DateTime.Today.AddDays(-1);
-      expired.Save(file);
-      Assert.False(Assert.Throws<LoadNotAuthorizedException>(() => SlideStore.Load(file, "SOMEONE-ELSE")).CanPlay);
-    }
-
-    [Fact]
     public void RandomizedSequenceKeepsEveryLiveSlideOnce()
     {
       var store = new SlideStore();

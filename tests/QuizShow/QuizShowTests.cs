@@ -163,24 +163,36 @@ namespace Quiz.Tests.QuizShow
     }
 
     [Fact]
-    public void SingleUserRunWritesTheScoreAndTimeTheShellReadsBack()
+    public void SingleUserRunWritesThePlayersScoreAndAnsweringTimeToTheScoreFile()
     {
       using (var run = new ShowRun())
       {
         var store = new SlideStore();
-        store.Slides.Add(ShowRun.NewQuestion(store, "Capital of Australia?", 4, "Sydney", "Canberra", "Perth", "Darwin"));
+        var question = ShowRun.NewQuestion(store, "Capital of Australia?", 60, "Sydney", "Canberra", "Perth", "Darwin");
+        question.Voting = false;
+        question.CorrectAnswer = "B";
+        store.Slides.Add(question);
         string quiz = run.Write(store);
         string scoreFile = Path.Combine(run.ConfigHome, "scores 1.xml");
-        using (var show = run.Start("\"" + quiz + "\" -windowed -borderless -nosnapshot -autorun -autoexit -silent -scorefile=\"" + scoreFile + "\" -singleuser=\"Ann\" " + ShowRun.ShippedSettings))
+        var clock = new System.Diagnostics.Stopwatch();
+        run.Play(quiz, async () =>
         {
-          Assert.True(show.WaitForExit(180000), "still running after 3 minutes");
-          Assert.Equal(0, show.ExitCode);
-        }
+          await ShowRun.Until(() => ShowRun.Screens.State == Screens.gsWelcome);
+          clock.Start();
+          ShowRun.Key(Keys.D1);
+          await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsCountDown));
+          await Task.Delay(1000);
+          ShowRun.Key(Keys.D1);
+          clock.Stop();
+          ShowRun.Key(Keys.NumPad2);
+          await ShowRun.Until(() => ShowRun.Screens.State == Screens.gsEndScore);
+        }, "-singleuser=Ann", "-scorefile=" + scoreFile, "-nosnapshot");
+
         var solo = new XmlDocument();
         solo.Load(scoreFile);
         var player = solo.SelectSingleNode("//player");
-        int.Parse(player.Attributes["score"].Value);
-        Assert.True(float.Parse(player.Attributes["time"].Value) >= 0);
+        Assert.Equal("10", player.Attributes["score"].Value);
+        Assert.InRange(float.Parse(player.Attributes["time"].Value), 1000, clock.ElapsedMilliseconds);
       }
     }
 

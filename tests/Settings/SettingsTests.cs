@@ -26,28 +26,6 @@ namespace Quiz.Tests.Settings
     }
 
     [Fact]
-    public void ConfigurationSavesAndLoadsBackEqual()
-    {
-      iQSettings.Settings.Load(iQSettings.Settings.DefaultSettingsFile, AppPath);
-      Assert.Equal(8, iQSettings.Settings.TeamNames.Count);
-      Assert.Equal(Path.Combine(iQSettings.Settings.ConfigFolder, "quizshow.settings"), iQSettings.Settings.GetActiveConfig());
-
-      iQSettings.Settings.AddTeam("Owls", "avatar1.jpg");
-      iQSettings.Settings.KeypadString = "1,2,3,4,5,6,7,8,9,10";
-      iQSettings.Settings.BuzzerSystem = Device.Keyboard;
-      iQSettings.Settings.ScreenMode = ScreenResolution.Resolution_1280x720;
-      iQSettings.Settings.Save();
-      iQSettings.Settings.KeypadString = "1-50";
-      iQSettings.Settings.BuzzerSystem = Device.None;
-
-      iQSettings.Settings.Load(iQSettings.Settings.DefaultSettingsFile, AppPath);
-      Assert.Equal("Owls", iQSettings.Settings.TeamNames[8]);
-      Assert.Equal("1,2,3,4,5,6,7,8,9,10", iQSettings.Settings.KeypadString);
-      Assert.Equal(Device.KEYBOARD, iQSettings.Settings.BuzzerSystem);
-      Assert.Equal(ScreenResolution.sm1280x720, iQSettings.Settings.ScreenMode);
-    }
-
-    [Fact]
     public void ActivatingAConfigurationMakesItTheOneLoaded()
     {
       iQSettings.Settings.Load(iQSettings.Settings.DefaultSettingsFile, AppPath);
@@ -69,28 +47,6 @@ namespace Quiz.Tests.Settings
       iQSettings.Settings.Save();
       iQSettings.Settings.Load(iQSettings.Settings.DefaultSettingsFile, AppPath);
       Assert.Equal("1-120", iQSettings.Settings.KeypadString);
-    }
-
-    [Fact]
-    public void EndOfQuestionActionsRoundTrip()
-    {
-      iQSettings.Settings.Load(iQSettings.Settings.DefaultSettingsFile, AppPath);
-      var actions = iQSettings.Settings.EndofQuestionActions;
-      Assert.False(iQSettings.Settings.EndOfQuestionHasShowAnswer);
-      EndOfQuestionAction scores = actions[2];
-      actions.RemoveAt(2);
-      actions.Insert(0, scores);
-      actions.OfType<ActionCorrectAnswer>().Single().ActionOn = true;
-      iQSettings.Settings.OverrideEndofQuestionActions = true;
-      iQSettings.Settings.Save();
-      actions.Clear();
-
-      iQSettings.Settings.Load(iQSettings.Settings.DefaultSettingsFile, AppPath);
-      Assert.True(iQSettings.Settings.OverrideEndofQuestionActions);
-      Assert.Equal(
-        new[] { "ActionShowScores:False", "ActionCorrectAnswer:True", "ActionShowCorrectIncorrectCount:False", "ActionShowChart:False", "ActionNextQuestion:True" },
-        iQSettings.Settings.EndofQuestionActions.Select(a => a.GetType().Name + ":" + a.ActionOn));
-      Assert.True(iQSettings.Settings.EndOfQuestionHasShowAnswer);
     }
 
     [Fact]

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
 using iQShell;
 
 namespace Quiz.Tests.Shell
@@ -120,21 +121,41 @@ namespace Quiz.Tests.Shell
 
     /// <summary>
     /// Plays the Quiz Show the shell started until the shell has written the player's row: "1" on
-    /// its window each second buzzes in on the welcome screen and closes the end scores; the
-    /// question times out.
+    /// its window every three seconds buzzes in on the welcome screen, on the question (a
+    /// first-to-answer multiple-choice slide, answered B with NumPad2 and NumLock) and closes the end
+    /// scores. The pause lets the answer's verdict come first: a single user's press during it moves
+    /// on at once. Returns the player of the score file Quiz Show wrote, read before the shell takes
+    /// and deletes it.
     /// </summary>
-    public void PlayQuizShow(int rows)
+    public XmlNode PlayQuizShow(int rows)
     {
       DateTime next = DateTime.Now;
+      XmlNode player = null;
       Until(() =>
       {
+        string scoreFile = Get<string>("scoreFile");
+        if (File.Exists(scoreFile))
+        {
+          try
+          {
+            var solo = new XmlDocument();
+            solo.Load(scoreFile);
+            player = solo.SelectSingleNode("//player");
+          }
+          catch (Exception e) when (e is IOException || e is XmlException)
+          {
+            // still being written
+          }
+        }
         if (DateTime.Now >= next)
         {
           XKeys.Press("Quiz Show", "1");
-          next = DateTime.Now.AddSeconds(1);
+          XKeys.Press("Quiz Show", "KP_2");
+          next = DateTime.Now.AddSeconds(3);
         }
         return Results.Length == rows + 1;
       }, 180);
+      return player;
     }
 
     public void Dispose()
@@ -197,6 +218,8 @@ namespace Quiz.Tests.Shell
           if (!match)
             continue;
           var e = new XKeyEvent { window = window, root = root, same_screen = 1, keycode = XKeysymToKeycode(display, XStringToKeysym(key)) };
+          if (key.StartsWith("KP_"))
+            e.state = 0x10; // Mod2, NumLock
           e.type = 2; // KeyPress
           XSendEvent(display, window, true, (IntPtr)1, ref e);
           e.type = 3; // KeyRelease

@@ -43,19 +43,26 @@ namespace Quiz.Tests.Shell
     {
       using (var run = new ShellRun(NameAndTeam))
       {
-        run.Start(ShellRun.Quiz);
+        var store = new global::IQLib.SlideStore();
+        var question = global::Quiz.Tests.QuizShow.ShowRun.NewQuestion(store, "Capital of Australia?", 20, "Sydney", "Canberra", "Perth", "Darwin");
+        question.Voting = false;
+        question.CorrectAnswer = "B";
+        store.Slides.Add(question);
+        string quiz = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(run.ResultFile)), "quiz.qx");
+        store.Save(quiz);
+        run.Start(quiz);
         run.Boxes[0].Text = "Ann";
         run.Boxes[1].Text = "Blue";
         run.Get<Button>("buttonStart").PerformClick();
         Assert.Null(run.Get<object>("_buzzerHAL"));
-        run.PlayQuizShow(1);
+        var players = new[] { run.PlayQuizShow(1), null };
 
         // The second player starts with a buzz on the keyboard buzzers.
         ShellRun.Until(() => run.Get<object>("_buzzerHAL") != null && run.Boxes[0].Text.Length == 0);
         run.Boxes[0].Text = "Bob";
         run.Key(Keys.D2);
         ShellRun.Until(() => run.Get<object>("_buzzerHAL") == null);
-        run.PlayQuizShow(2);
+        players[1] = run.PlayQuizShow(2);
 
         DataTable table;
         using (var reader = new StreamReader(run.ResultFile))
@@ -63,10 +70,10 @@ namespace Quiz.Tests.Shell
         Assert.Equal(new[] { "Nr", "Time", "Name", "Team", "Column1", "Score", "Answering Time" }, table.Columns.Cast<DataColumn>().Select(column => column.ColumnName));
         Assert.Equal(new[] { "0", "Ann", "Blue" }, new[] { table.Rows[0]["Nr"], table.Rows[0]["Name"], table.Rows[0]["Team"] });
         Assert.Equal(new[] { "1", "Bob", "" }, new[] { table.Rows[1]["Nr"], table.Rows[1]["Name"], table.Rows[1]["Team"] });
-        foreach (DataRow row in table.Rows)
+        for (int row = 0; row < 2; row++)
         {
-          int.Parse((string)row["Score"]);
-          float.Parse((string)row["Answering Time"]);
+          Assert.Equal(players[row].Attributes["score"].Value, table.Rows[row]["Score"]);
+          Assert.Equal(players[row].Attributes["time"].Value, table.Rows[row]["Answering Time"]);
         }
         Assert.Empty(run.Messages);
       }
