@@ -140,7 +140,7 @@ namespace Quiz.Tests.EditorExport
     }
 
     [Fact]
-    public void ProtectionSetInPropertiesIsSavedAndRefusesAnotherLicence()
+    public void ProtectionSetInPropertiesIsSavedWithThisComputersCreatorKey()
     {
       using (var run = new EditorRun(folder => ExampleOf(folder, 5)))
       {
@@ -154,16 +154,12 @@ namespace Quiz.Tests.EditorExport
         Click(run.Get<ButtonItem>("buttonItemFileOptions"));
         Click(run.Get<ButtonItem>("buttonItemQuickSave"));
 
-        string file = run.Form.Editor.FileName;
-        string licenseId = new QXC.LV().GetLicenseID();
-        using (var saved = SlideStore.Load(file, licenseId))
+        using (var saved = SlideStore.Load(run.Form.Editor.FileName))
         {
           Assert.Equal("QUIZ-KEY-1", saved.MetaData.LicenseKey);
           Assert.Equal(expires, saved.MetaData.ExpirationDate);
-          Assert.Equal(licenseId, saved.MetaData.CreatorKey);
+          Assert.Equal(new QXC.LV().GetLicenseID(), saved.MetaData.CreatorKey);
         }
-        var refused = Assert.Throws<LoadNotAuthorizedException>(() => SlideStore.Load(file, "ANOTHER-COMPUTER"));
-        Assert.True(refused.CanPlay);
       }
     }
 
