@@ -25,6 +25,14 @@ namespace IQDB.Lib
                 throw new InvalidOperationException("No destination is set for uploading diagnostics.");
             }
             string[] files = Directory.GetFiles(QXEnvironment.LogFolder, "*.log");
+            if (Directory.Exists(destination))
+            {
+                foreach (string file in files)
+                {
+                    File.Copy(file, Path.Combine(destination, Path.GetFileName(file)), true);
+                }
+                return files.Length;
+            }
             using (var client = new WebClient())
             {
                 if (!string.IsNullOrEmpty(user))
@@ -33,14 +41,7 @@ namespace IQDB.Lib
                 }
                 foreach (string file in files)
                 {
-                    if (Directory.Exists(destination))
-                    {
-                        File.Copy(file, Path.Combine(destination, Path.GetFileName(file)), true);
-                    }
-                    else
-                    {
-                        client.UploadFile(destination.TrimEnd('/') + "/" + Path.GetFileName(file), file);
-                    }
+                    client.UploadFile(destination.TrimEnd('/') + "/" + Path.GetFileName(file), file);
                 }
             }
             return files.Length;

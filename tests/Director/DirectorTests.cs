@@ -64,6 +64,19 @@ namespace Quiz.Tests.Director
       timer.Start();
     }
 
+    /// <summary>The first keypad buzzes and is judged Wrong, then the second buzzes and is judged Right.</summary>
+    private static async System.Threading.Tasks.Task WrongThenRight(Keys wrong, Keys right)
+    {
+      ShowRun.Key(wrong);
+      await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsWaitForAnswer));
+      Click("toolStripButtonWrong");
+      await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsCountDown));
+      ShowRun.Key(right);
+      await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsWaitForAnswer));
+      Click("toolStripButtonRight");
+      await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsIdle));
+    }
+
     [Fact]
     public void DirectorButtonsJudgeBuzzesGoToASlideAndEndTheQuiz()
     {
@@ -77,14 +90,7 @@ namespace Quiz.Tests.Director
         run.Play(quiz, async () =>
         {
           await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsCountDown));
-          ShowRun.Key(Keys.D1);
-          await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsWaitForAnswer));
-          Click("toolStripButtonWrong");
-          await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsCountDown));
-          ShowRun.Key(Keys.D2);
-          await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsWaitForAnswer));
-          Click("toolStripButtonRight");
-          await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsIdle));
+          await WrongThenRight(Keys.D1, Keys.D2);
           Assert.Equal(new[] { -5, 10 }, new[] { ShowRun.Team(1).Score, ShowRun.Team(2).Score });
 
           Click("toolStripButtonNext");
@@ -95,14 +101,7 @@ namespace Quiz.Tests.Director
           Click("toolStripButtonGoto");
           await ShowRun.Until(() => ShowRun.Quiz.CurrentQuestion.Question.Text == "Which planet is largest?");
           await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsCountDown));
-          ShowRun.Key(Keys.D2);
-          await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsWaitForAnswer));
-          Click("toolStripButtonWrong");
-          await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsCountDown));
-          ShowRun.Key(Keys.D3);
-          await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsWaitForAnswer));
-          Click("toolStripButtonRight");
-          await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsIdle));
+          await WrongThenRight(Keys.D2, Keys.D3);
           Assert.Equal(new[] { -5, 5, 10 }, new[] { ShowRun.Team(1).Score, ShowRun.Team(2).Score, ShowRun.Team(3).Score });
           Click("toolStripButtonEndQuiz");
           await ShowRun.Until(() => ShowRun.Screens.State == Screens.gsEndScore);
