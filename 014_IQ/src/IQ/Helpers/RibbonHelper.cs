@@ -290,17 +290,17 @@ namespace IQ.Helpers {
     /// <param name="slideEditorControl"></param>
     /// <param name="command"></param>
     public void GenerateStylesGallery(GalleryContainer galleryContainer, RibbonPanel parentPanel, SlideEditorControl slideEditorControl, Command command) {            
-        // Thumbnails are read from the cache or drawn on a worker thread and added to the gallery
-        // on completion.
+        // Thumbnails are read from the cache or drawn, then added to the gallery. Both run on the
+        // UI thread: under Mono, text that libgdiplus draws on a second thread corrupts the font
+        // caches the UI thread draws with, and the editor crashes.
         _styleCommand = command;
-        BackgroundWorker worker = new BackgroundWorker();
-        worker.DoWork += generateStylesWorker_DoWork;
-        worker.RunWorkerCompleted += generateStylesWorker_RunWorkerCompleted;
         BackgroundLoaderResult result = new BackgroundLoaderResult();
         result.TargetContainer = galleryContainer;
         result.ParentPanel = parentPanel;
         result.CommandToSet = command;
-        worker.RunWorkerAsync(result);        
+        DoWorkEventArgs work = new DoWorkEventArgs(result);
+        generateStylesWorker_DoWork(this, work);
+        generateStylesWorker_RunWorkerCompleted(this, new RunWorkerCompletedEventArgs(work.Result, null, false));
     }
 
     private void generateStylesWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
