@@ -321,6 +321,26 @@ namespace Quiz.Tests.EditorEditing
     }
 
     [Fact]
+    public void StyleChosenInTheDesignGalleryGoesToTheSelectedSlide()
+    {
+      using (var run = new EditorRun())
+      {
+        var editor = run.Form.Editor;
+        var styles = run.Get<GalleryContainer>("galleryContainerStyles").SubItems.OfType<ButtonItem>().ToList();
+        Assert.Equal(SlidePainterFactory.AvailableStyles.Select(style => style.Name), styles.Select(button => (string)button.Tag));
+        Assert.All(styles, button => Assert.NotNull(button.Image));
+        string before = editor[0].StyleName;
+        NewSlide(run, typeof(SingleQuestionSlideFormatter));
+
+        Click(styles.Single(button => (string)button.Tag == "Green"));
+
+        Assert.Equal("Green", editor[1].StyleName);
+        Assert.Equal(before, editor[0].StyleName);
+        Assert.NotEqual("Green", before);
+      }
+    }
+
+    [Fact]
     public void SlideCopiedInTheThumbnailsIsPastedAfterTheSelectedSlide()
     {
       using (var run = new EditorRun())
