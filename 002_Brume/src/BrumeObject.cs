@@ -762,7 +762,7 @@ namespace Brume
             // Recurses over obj's whole subtree. Only objects that carry a mesh frame are reset.
             if (obj.MeshFrame != null && this.MeshFrame != null)
             {
-                obj.LocalTransformation = this.MeshFrame.InitialTransformation;
+                obj.LocalTransformation = obj.MeshFrame.InitialTransformation;
             }
             foreach (BrumeObject child in obj.Childs)
             {
