@@ -80,14 +80,14 @@ namespace Brume
 		{
 			String errors;
 			ShaderFlags flags = 0;
-			// Compiler messages are returned in errors, and any non-empty text is treated as a
-			// failed load.
+			// Compiler messages are returned in errors; the load fails only when no effect is
+			// returned, and warnings are shown without discarding a compiled effect.
 			Effect tempEffect = Effect.FromFile(((DirectX9GraphicApi) brume.GraphicApi).GetDevice(), filename, null, null, flags,
 			                                    null, out errors);
 
 			// On failure the current effect is disposed, so every call that checks for a null
 			// effect does nothing and Begin returns -1.
-			if (!errors.Equals(""))
+			if (tempEffect == null)
 			{
 				MessageBox.Show(errors, "Brume Shader Error (" + filename + ")");
 				if (effect != null)
@@ -98,8 +98,11 @@ namespace Brume
 			}
 			else
 			{
+				if (errors != null && !errors.Equals(""))
+					MessageBox.Show(errors, "Brume Shader Error (" + filename + ")");
 				// tempEffect is adopted only when no effect is held yet.
 				if (effect == null) effect = tempEffect;
+				else if (effect != tempEffect) tempEffect.Dispose();
 			}
 		}
 
@@ -177,7 +180,8 @@ namespace Brume
 				{
 					if (shaderParams.ContainsKey(name)) shaderParams.Remove(name);
 
-					shaderParams.Add(name, value);
+					// A null value is reported below but not stored, so LoadAllParams does not replay it.
+					if (value != null) shaderParams.Add(name, value);
 				}
 
 				// The value is still remembered without an effect, so LoadAllParams can push it
@@ -252,9 +256,9 @@ namespace Brume
 			}
 			else
 			{
-				// A null value matches none of the branches above, so it reaches here and
-				// GetType() throws.
-				MessageBox.Show("Unsupported value type '" + value.GetType() +
+				// A null value matches none of the branches above, so it reaches here and is
+				// reported as null.
+				MessageBox.Show("Unsupported value type '" + (value == null ? "null" : value.GetType().ToString()) +
 				                "' for shader variable '" + name + "'",
 				                "Brume Shader Error (" + filename + ")");
 			}
