@@ -17,8 +17,7 @@ namespace Brume.Utils
 
         public FastList(int ElementsCount)
         {
-            // A capacity of 0 never grows, because doubling 0 gives 0, so the first AddElement
-            // throws.
+            // A capacity of 0 grows to the default of 2 on the first AddElement.
             this.Elements = new T[ElementsCount];
         }
 
@@ -31,7 +30,7 @@ namespace Brume.Utils
             // Capacity doubles when full: 2, 4, 8, and so on.
             if (Elements.Length <= InternalPointer)
             {
-                this.Resize(Elements.Length * 2);
+                this.Resize(Math.Max(Elements.Length * 2, 2));
             }
             Elements[InternalPointer] = Data;
             this.InternalPointer++;
@@ -43,8 +42,8 @@ namespace Brume.Utils
         }
         public System.Collections.IEnumerator GetEnumerator()
         {
-            // This enumerates the whole backing array, including slots past Count.
-            return Elements.GetEnumerator();
+            // This enumerates a copy of the first Count items.
+            return this.GetElements.GetEnumerator();
         }
         public void Pop()
         {
@@ -55,8 +54,8 @@ namespace Brume.Utils
         }
         public void Pop(int Count)
         {
-            // This acts only if at least one item would remain. With 3 items, Pop(3) leaves all 3.
-            if (InternalPointer - Count > 0)
+            // This acts only if the count would not go below zero. With 3 items, Pop(3) empties the list.
+            if (InternalPointer - Count >= 0)
             {
                 this.InternalPointer -= Count;
             }
