@@ -521,7 +521,7 @@ namespace CupsAndBalls
                 case GameState.ShowPrize : 
                   axUnityWebPlayer1.Visible = false;
                   messageScreen.Visible = true;
-                  if (_settings.PrizeNamesSequence.Count >= _currentSequenceIndex)
+                  if (_settings.PrizeNamesSequence.Count > _gameSequence[_currentSequenceIndex - 1])
                   {
                       messageScreen.SetMessage(_sink,
                           string.Format(Resources.PlayersWonPrize,
@@ -539,7 +539,7 @@ namespace CupsAndBalls
 
                     
                     // The prize image belongs to the round just played.
-                    messageScreen.SetImage(_settings.PrizeImageSequence[_gameSequence[_currentSequenceIndex - 1]]);
+                    messageScreen.SetImage(_settings.PrizeImageSequence.Count > _gameSequence[_currentSequenceIndex - 1] ? _settings.PrizeImageSequence[_gameSequence[_currentSequenceIndex - 1]] : null);
                    
 
                     _sink.Sound.PlayMusic("Winner.mp3");
