@@ -98,7 +98,7 @@ namespace CupsAndBalls
                     }
                     else if (_settings.PlayerSelectionMode == Settings.enumPlayerSelectionMode.TopX)
                     {
-                        List<IPlayer> SortedList = _sink.Players.OrderBy(player => player.Score).ThenBy(p => p.TimeUsed).ToList();
+                        List<IPlayer> SortedList = _sink.Players.OrderByDescending(player => player.Score).ThenBy(p => p.TimeUsed).ToList();
                         // Math.Min keeps GetRange in bounds, e.g. TopX 10 with 6 players takes all
                         // 6.
                         SelectedPlayers = SortedList.GetRange(0, Math.Min(_settings.TopX, _sink.Players.Count));
