@@ -55,12 +55,17 @@ namespace Horserace
             Random newrnd = new Random();
 
             List<double> prefixval = new List<double>();
-            for (int i=0; i<numrankings; i++)
+            // numrankings must not exceed the 100 distinct two-decimal fractions, or drawing never ends.
+            while (prefixval.Count < numrankings)
             {
                 // The fraction is cut to two decimals before scaling, so with min 1, max 4 a draw
                 // of 0.378 gives 2.11.
                 double newnumber = Math.Truncate(newrnd.NextDouble() * 100) / 100;
-                prefixval.Add(min + (newnumber * (max - min)));
+                double candidate = min + (newnumber * (max - min));
+                if (!prefixval.Contains(candidate))
+                {
+                    prefixval.Add(candidate);
+                }
             }
 
             Random rnd = new Random();
