@@ -639,7 +639,9 @@ namespace iQSettings
 			string s = _groups[index];
 			if( s.Contains(group))
 			{
-				s = s.Replace(group, "");
+				List<string> parts = new List<string>(s.Split(','));
+				parts.RemoveAll(delegate(string p) { return p.Trim() == group.Trim(); });
+				s = string.Join(",", parts.ToArray());
 				s = s.Replace(",,", ",");
 				if( s.Length > 0)
 				{

@@ -192,8 +192,8 @@ namespace WheelOfFortune
                 }
                 //neue Porperties für die Spielerauswahl
                 settings.PlayerSelectionMode = (enumPlayerSelectionMode)propertyBag["playerselectionmode"].AsInt;
-                settings.TopX = propertyBag["topx"].AsInt;
-                settings.PlayerRankingThatStops = propertyBag["playerrankingthatstops"].AsInt;
+                if (propertyBag.HasProperty("topx")) settings.TopX = propertyBag["topx"].AsInt;
+                if (propertyBag.HasProperty("playerrankingthatstops")) settings.PlayerRankingThatStops = propertyBag["playerrankingthatstops"].AsInt;
                 settings.NumberOfSlots = propertyBag["numberofslots"].AsInt;
 
                 // Without this key the sequence stays an empty list rather than null.
@@ -217,7 +217,7 @@ namespace WheelOfFortune
                 settings.KapowPointSegments = propertyBag["kapowpointsegments"].AsInt;
 
                 //Show Prizes Nach Teamauswahl
-                settings.DrawTeamShowPrizes = propertyBag["drawteamshowprizes"].AsInt == 1 ? true : false;
+                if (propertyBag.HasProperty("drawteamshowprizes")) settings.DrawTeamShowPrizes = propertyBag["drawteamshowprizes"].AsInt == 1 ? true : false;
             }
 
             return settings;
