@@ -229,7 +229,7 @@ namespace Karaoke
 
                 // Rebuilt only when the player selection changed. Names are joined with ", ", so
                 // two players give "X, Y".
-                if (_headerDirty && _settings.Header.Contains("{0}"))
+                if (_headerDirty)
                 {
                     String players = String.Empty;
 
@@ -242,7 +242,7 @@ namespace Karaoke
                         players += player.Name;
                     }
 
-                    _headerText = String.Format(_settings.Header, players);
+                    _headerText = _settings.Header.Contains("{0}") ? String.Format(_settings.Header, players) : _settings.Header;
                     _headerDirty = false;
                 }
 
@@ -423,7 +423,10 @@ namespace Karaoke
         {
             // Points are computed before the flags flip, so the paint that shows the results finds
             // _points and _totalPoints already filled.
-            CalculateAndApplyPoints();
+            lock (_responseLock)
+            {
+                CalculateAndApplyPoints();
+            }
             _voting = false;
             _afterVoting = true;
             _clockTimer.Stop();
