@@ -91,6 +91,16 @@ namespace Ode
         protected virtual unsafe void DestroyOdeObject()
         {
                 NativeMethods.dGeomTriMeshDataDestroy(this._id);
+                if (dvertices != null)
+                {
+                    Marshal.FreeHGlobal((IntPtr)dvertices);
+                    dvertices = null;
+                }
+                if (indiciesPass != null)
+                {
+                    Marshal.FreeHGlobal((IntPtr)indiciesPass);
+                    indiciesPass = null;
+                }
         }
 
         internal unsafe dxTriMeshData* Id { get { return _id; } }
