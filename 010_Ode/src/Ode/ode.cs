@@ -240,9 +240,15 @@ namespace Ode
         /// <param name="b">The mass to add to this one.</param>
         public unsafe void Add(Mass b) {
             Init();
-            // The other mass's pointer is passed as it stands. Only this instance goes through
-            // Init.
-            NativeMethods.dMassAdd(_mass, b._mass);
+            // Only this instance goes through Init. A default other mass is passed as a zeroed
+            // mass on the stack.
+            dMass zero;
+            dMass* other = b._mass;
+            if (other == null) {
+                NativeMethods.dMassSetZero(&zero);
+                other = &zero;
+            }
+            NativeMethods.dMassAdd(_mass, other);
         }
 
         /// <summary>
