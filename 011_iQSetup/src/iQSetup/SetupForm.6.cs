@@ -715,6 +715,11 @@ namespace iQSetup
                                 break;
                             }
                         }
+                        string previousTeam = iQSettings.Settings.BuzzFileToTeamMap[displayName];
+                        if (!string.IsNullOrEmpty(previousTeam) && iQSettings.Settings.TeamToBuzzFileMap.ContainsKey(previousTeam))
+                        {
+                            iQSettings.Settings.TeamToBuzzFileMap[previousTeam] = String.Empty;
+                        }
                         iQSettings.Settings.BuzzFileToTeamMap[displayName] = newName;
                         iQSettings.Settings.TeamToBuzzFileMap[newName] = displayName;
                     }
