@@ -455,7 +455,7 @@ namespace iQShell
 			{
 				Cursor.Current = Cursors.WaitCursor;
 
-				if (_hUsbEventHandle != System.IntPtr.Zero)
+				if (_hUsbEventHandle != System.IntPtr.Zero && _buzzerHAL != null)
 				{
 					_buzzerHAL.UnregisterForUsbEvents(_hUsbEventHandle);
 				}
@@ -506,6 +506,17 @@ namespace iQShell
 			catch (Exception exc)
 			{
 				buttonStart.Enabled = true;
+				if (_buzzerHAL == null)
+				{
+					try
+					{
+						ConnectBuzzerHal();
+					}
+					catch (Exception connectExc)
+					{
+						ReportException(connectExc, "ValsaNo Solo");
+					}
+				}
 				SetBuzzerState(true);
 				ReportError(exc);
 			}
