@@ -195,7 +195,7 @@ namespace torsaNix.Helpers
         public bool MouseDown(Point p)
         {
             foreach (BitmapToolbarData tv in _tools)
-                if (tv.MouseDown(p))
+                if (tv.Visible && tv.MouseDown(p))
                 {
                     tv.Selected = true;
                     _timer.Start();
