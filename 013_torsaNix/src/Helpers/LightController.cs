@@ -80,6 +80,14 @@ namespace torsaNix.Helpers
                 _lights[i] = ld;
             }
 
+            for (int i = 0; i < _ambients.Count; ++i)
+            {
+                AmbientData ad;
+                ad._object = _ambients[i]._object;
+                ad._sourceColor = _ambients[i]._object.RenderStates.AmbientLight;
+                _ambients[i] = ad;
+            }
+
             // A transition starts only if at least one light differs from the target. Only lights
             // are compared, so with no lights added nothing starts.
             foreach (LightData ld in _lights)
