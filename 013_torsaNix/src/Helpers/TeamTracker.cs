@@ -768,7 +768,7 @@ namespace torsaNix.Helpers
                             team.InDemographicGroup)
                         {
                             // lookup group answer for this team
-                            vote = map[team.DemographicGroup];
+                            vote = map.ContainsKey(team.DemographicGroup) ? map[team.DemographicGroup] : String.Empty;
                         }
                         if (vote == String.Empty) // no vote at all
                         {
@@ -830,7 +830,7 @@ namespace torsaNix.Helpers
                             team.InDemographicGroup)
                         {
                             // lookup group answer for this team
-                            vote = map[team.DemographicGroup];
+                            vote = map.ContainsKey(team.DemographicGroup) ? map[team.DemographicGroup] : String.Empty;
                         }
                         if (vote == String.Empty) // no vote at all
                         {
@@ -911,7 +911,7 @@ namespace torsaNix.Helpers
                 // static team, determine group
                 System.Collections.Specialized.StringCollection KeypadIDs = Settings.Settings.GetDeviceIds(Settings.Settings.KeypadString);
                 int keypadIndex = KeypadIDs.IndexOf(nKeypad.ToString());
-                if (keypadIndex < Settings.Settings.Groups.Count) {
+                if (keypadIndex >= 0 && keypadIndex < Settings.Settings.Groups.Count) {
                     team.DemographicGroup = Settings.Settings.Groups[keypadIndex];
                 }
             }
@@ -1104,7 +1104,7 @@ namespace torsaNix.Helpers
                     var answerValue = String.Empty;
                     if (!String.IsNullOrEmpty(vote.Answer)) {
                         answerValue = vote.Answer.ToUpper();
-                        votes[answerValue]++; // vote counts for question statistics
+                        if (votes.ContainsKey(answerValue)) { votes[answerValue]++; } // vote counts for question statistics
                     }
                     var scoreValue = String.Empty;
                     if (vote.Score != Int32.MaxValue)
