@@ -185,7 +185,7 @@ namespace torsaNix.Helpers
             anim.AnimatedElements[0].RotationKeys[0].Time = 0;
             anim.AnimatedElements[0].RotationKeys[0].Rotation = BrumeQuaternion.Identity;
             anim.AnimatedElements[0].RotationKeys[1].Time = 4 * dur / 10;
-            anim.AnimatedElements[0].RotationKeys[1].Rotation = BrumeQuaternion.RotationAxis(new BrumeVector(0, 0, 0), (float)(Math.PI));
+            anim.AnimatedElements[0].RotationKeys[1].Rotation = BrumeQuaternion.RotationAxis(new BrumeVector(1, 1, 0), (float)(Math.PI));
             anim.AnimatedElements[0].RotationKeys[2].Time = anim.TotalTime;
             anim.AnimatedElements[0].RotationKeys[2].Rotation = BrumeQuaternion.RotationAxis(new BrumeVector(1, 1, 0), (float)(Math.PI));
 
