@@ -202,9 +202,12 @@ namespace torsaNix.Meshes
       }
       else
       {
+        if (_bHasMouse)
+        {
+          _trpControllerHi.Reset();
+          _trpControllerLo.Reset();
+        }
         _bHasMouse = false;
-        _trpControllerHi.Reset();
-        _trpControllerLo.Reset();
       }
     }
     private Rectangle ScaledRect()
