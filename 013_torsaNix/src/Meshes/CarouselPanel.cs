@@ -77,7 +77,7 @@ namespace torsaNix.Meshes
             Rectangle r = new Rectangle(margin, margin, w - 2 * margin, h - 2 * margin);
 
             _rectAvatar = new Rectangle(r.Left, r.Top, r.Height, r.Height);
-            _rectTeam = new Rectangle(_rectAvatar.Right + margin, r.Top, w - 2*margin, r.Height);
+            _rectTeam = new Rectangle(_rectAvatar.Right + margin, r.Top, r.Right - _rectAvatar.Right - margin, r.Height);
         }
         #endregion
 
@@ -105,6 +105,7 @@ namespace torsaNix.Meshes
 
             Rectangle bb = _rectTeam;
             bb.X = _rectAvatar.Width / 2;
+            bb.Width = _rectTeam.Right - margin;
 
             Font TextFont = null;
             SizeF s = gp.MeasureString(this.Text, this.Font);
