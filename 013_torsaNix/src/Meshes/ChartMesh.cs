@@ -582,6 +582,7 @@ namespace torsaNix.Meshes
     {
       if (_dirty)
       {
+        _dirty = false;
         try
         {
           this.Update();
@@ -590,7 +591,6 @@ namespace torsaNix.Meshes
         {
           BrumeLog.error(this, ex.ToString());
         }
-        _dirty = false;
       }
     }
 
@@ -636,7 +636,7 @@ namespace torsaNix.Meshes
       _engine.DestroyObject(_panel);
       _engine.Textures.Remove(_texture.Name);
       _texture.Dispose();
-      _zed.Dispose();
+      if (_zed != null) _zed.Dispose();
     }
 
     #endregion
