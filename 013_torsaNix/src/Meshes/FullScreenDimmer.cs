@@ -124,13 +124,14 @@ namespace torsaNix.Meshes
                         break;
                 }
 
-                // Done is raised while _direction still holds the finished direction; Idle is set
-                // only after the handlers return, overriding any direction they set.
+                // Idle is set before Done is raised with the finished direction, so a handler may
+                // start the next fade.
                 if (ap == 255)
                 {
-                    if (Done != null)
-                        Done(_direction);
+                    Direction finished = _direction;
                     _direction = Direction.Idle;
+                    if (Done != null)
+                        Done(finished);
                 }
             }
         }
