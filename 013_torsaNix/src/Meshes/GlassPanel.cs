@@ -556,11 +556,14 @@ namespace torsaNix.Meshes
                     case Direction.TopDown:
                         {
                             _square.Pos.X = _engine.HUDX(_x);
+                            _square.Pos.Y = _engine.HUDY(-_h + (int)(scale * (_y + _h)));
                             break;
                         }
                     case Direction.BottomUp:
                         {
                             _square.Pos.X = _engine.HUDX(_x);
+                            totalHeight = _engine.BrumeHeight - _y + _h;
+                            _square.Pos.Y = _engine.HUDY(_y + totalHeight - (int)(scale * totalHeight));
                             break;
                         }
                 }
@@ -572,9 +575,11 @@ namespace torsaNix.Meshes
                     case Direction.LeftToRight:
                         {
                             _square.Pos.Y = _engine.HUDY(_y);
-                            // Moves right by _x + _w and ends at 2 * _x + _w, e.g. 800 for _x 300
-                            // and _w 200.
-                            _square.Pos.X = _engine.HUDX(_x + (int)(scale * (_x + _w)));
+                            // Ends half a panel beyond the right edge, where RightToLeft shows
+                            // start.
+                            screenWidth = _engine.BrumeWidth + _w / 2;
+                            dist = screenWidth - _x;
+                            _square.Pos.X = _engine.HUDX(_x + (int)(scale * dist));
                             break;
                         }
                     case Direction.RightToLeft:
@@ -595,6 +600,7 @@ namespace torsaNix.Meshes
                     case Direction.BottomUp:
                         {
                             _square.Pos.X = _engine.HUDX(_x);
+                            _square.Pos.Y = _engine.HUDY(_y - (int)(scale * (_y + _h)));
                             break;
                         }
                 }
@@ -609,7 +615,7 @@ namespace torsaNix.Meshes
                     if (this.ShowComplete != null)
                         ShowComplete();
                 }
-                if (_state == State.sbHiding)
+                else if (_state == State.sbHiding)
                 {
                     _state = State.sbHidden;
                     if (this.HideComplete != null)
