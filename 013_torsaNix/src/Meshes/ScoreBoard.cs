@@ -155,7 +155,7 @@ namespace torsaNix.Meshes
 			// Each column holds half the panels, using integer division. For example, 16 panels at
 			// height 600 give min(100, 600 / 8 - 10) = 65. With 13 panels the first column gets 6
 			// and the second gets 7.
-			if(_twoColumns)			h = System.Math.Min(100, height / (_nVisiblePanels / 2) - m);
+			if(_twoColumns)			h = System.Math.Min(100, height / ((_nVisiblePanels + 1) / 2) - m);
 
 			int w = width - 2 * m - marginLeft;
 
