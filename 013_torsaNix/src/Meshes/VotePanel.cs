@@ -358,7 +358,7 @@ namespace torsaNix.Meshes
 
                         _scoreText = "-" + point.ToString("00");
                         _team.Score -= point;
-                        _team.ReceivedPoints -= point;
+                        _team.ReceivedPoints = -point;
 
                         _scoreColor = cScoreColorLoosingPoints;
                     }
@@ -367,7 +367,7 @@ namespace torsaNix.Meshes
                     {
                         _scoreText = "-" + _pointsToLooseNoAnswer.ToString("00");
                         _team.Score -= _pointsToLooseNoAnswer;
-                        _team.ReceivedPoints -= _pointsToLooseNoAnswer;
+                        _team.ReceivedPoints = -_pointsToLooseNoAnswer;
                        
                         _scoreColor = cScoreColorLoosingPoints;
                     }
