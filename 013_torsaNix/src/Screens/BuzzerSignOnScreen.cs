@@ -71,10 +71,9 @@ namespace torsaNix.Screens
                 CreateSnow();
                 CreateBackground();
 
-                // An empty list makes Max throw. The outer catch logs it, and the rest of the
-                // setup is skipped, including hooking up the buzzer events.
+                // An empty list counts as a highest id of 0, so the filler ids then start at 1.
                 List<int> list = Settings.GetDeviceIdsNumeric(Settings.KeypadString);
-                int maxValid = list.Max();
+                int maxValid = list.DefaultIfEmpty().Max();
                 int num = 1;
                 // There are 150 slots: the configured ids come first, and then filler ids count up
                 // from the highest configured one. For example, configured {3, 7, 5} gives slots
