@@ -469,12 +469,12 @@ namespace torsaNix.Screens
                 this._topXPanels[1].Team = teams[1];
                 if (this._firstHasAnimated && this._showFirst) this._topXPanels[1].Z = 0.5f;
 
-                this._movieScreenSilver.Pos.Z = 0.5f;
+                if (this._movieScreenSilver != null) this._movieScreenSilver.Pos.Z = 0.5f;
             }
             else if (this._topXPanels.Count > 1)
             {
                 this._topXPanels[1].Z = 500; // position it outside the camera view
-                this._movieScreenSilver.Pos.Z = 500;
+                if (this._movieScreenSilver != null) this._movieScreenSilver.Pos.Z = 500;
             }
 
             if (teamscount > 2)
@@ -482,12 +482,12 @@ namespace torsaNix.Screens
                 this._topXPanels[2].Team = teams[2];
                 if (this._secondHasAnimated && this._showSecond) this._topXPanels[2].Z = 0.5f;
 
-                this._movieScreenBronze.Pos.Z = 0.5f;
+                if (this._movieScreenBronze != null) this._movieScreenBronze.Pos.Z = 0.5f;
             }
             else if (this._topXPanels.Count > 2)
             {
                 this._topXPanels[2].Z = 500; // position it outside the camera view
-                this._movieScreenBronze.Pos.Z = 500;
+                if (this._movieScreenBronze != null) this._movieScreenBronze.Pos.Z = 500;
             }
 
             // Scroll panels continue from index 3. With 8 per page, set 1 takes indexes 3–10 and
@@ -771,8 +771,8 @@ namespace torsaNix.Screens
                 if (this._movieScreenGold != null)
                 {
                     this._movieScreenGold.Pos.Y = y;
-                    this._movieScreenSilver.Pos.Y = y - m;
-                    this._movieScreenBronze.Pos.Y = y - 2.0f * m;
+                    if (this._movieScreenSilver != null) this._movieScreenSilver.Pos.Y = y - m;
+                    if (this._movieScreenBronze != null) this._movieScreenBronze.Pos.Y = y - 2.0f * m;
                 }
 
                 if (medals == this._nonTopMedals1)
