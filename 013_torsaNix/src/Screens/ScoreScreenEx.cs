@@ -109,7 +109,7 @@ namespace torsaNix.Screens
         /// <summary>
         /// The sequence starts here; HandleSpace moves it on.
         /// </summary>
-        private ScoreScreenSequence _current = ScoreScreenSequence.eTop20;
+        private ScoreScreenSequence _current = ScoreScreenSequence.eInitTop3;
         private bool _topThreeShown;
 
         private BrumeLightedObject _background;
@@ -482,12 +482,12 @@ namespace torsaNix.Screens
                 {
                     _topXPanels[1].Z = 0.5f;
                 }
-                this._movieScreenSilver.Pos.Z = 0.5f;
+                if (this._movieScreenSilver != null) this._movieScreenSilver.Pos.Z = 0.5f;
             }
             else if (_topXPanels.Count > 1)
             {
                 _topXPanels[1].Z = 500;
-                this._movieScreenSilver.Pos.Z = 500;
+                if (this._movieScreenSilver != null) this._movieScreenSilver.Pos.Z = 500;
             }
 
             if (nTeams > 2)
@@ -497,12 +497,12 @@ namespace torsaNix.Screens
                 {
                     _topXPanels[2].Z = 0.5f;
                 }
-                this._movieScreenBronze.Pos.Z = 0.5f;
+                if (this._movieScreenBronze != null) this._movieScreenBronze.Pos.Z = 0.5f;
             }
             else if (_topXPanels.Count > 2)
             {
                 _topXPanels[2].Z = 500;
-                this._movieScreenBronze.Pos.Z = 500;
+                if (this._movieScreenBronze != null) this._movieScreenBronze.Pos.Z = 500;
             }
 
             // The scroll lists continue after the top three. For example, with 10 teams and 8
@@ -801,8 +801,8 @@ namespace torsaNix.Screens
                 if (this._movieScreenGold != null)
                 {
                     this._movieScreenGold.Pos.Y = y;
-                    this._movieScreenSilver.Pos.Y = y - scrollHeight;
-                    this._movieScreenBronze.Pos.Y = y - 2f * scrollHeight;
+                    if (this._movieScreenSilver != null) this._movieScreenSilver.Pos.Y = y - scrollHeight;
+                    if (this._movieScreenBronze != null) this._movieScreenBronze.Pos.Y = y - 2f * scrollHeight;
                 }
 
                 if (medals == this._nonTopMedals1)
@@ -1742,7 +1742,7 @@ namespace torsaNix.Screens
                 {
                     if ((teams.Length > 1) || CommandLineOptions.SingleUser)
                     {
-                        if ((_topXPanels.Count > 0) && (_topXPanels[1] != null) && !_secondHasAnimated && _showSecond)
+                        if ((_topXPanels.Count > 1) && (_topXPanels[1] != null) && !_secondHasAnimated && _showSecond)
                         {
                             AnimateTopThree(1);
                             _secondHasAnimated = true;
