@@ -181,7 +181,7 @@ namespace torsaNix.Screens
 			float boxRatio = (float) _engine.BrumeHeight / (float) _engine.BrumeWidth;
 			// Picks the panel size from the render area's height/width ratio. 0.75 (4:3) gives
 			// 1024x768, 0.625 (16:10) gives 1280x800, and 0.5625 (16:9) gives 1365x768. A ratio
-			// below 0.55 matches no branch and leaves Width and Height at 0.
+			// below 0.55 also gives 1365x768.
 			if (boxRatio >= 0.74f)
 			{
 				Width = 1024;
@@ -192,7 +192,7 @@ namespace torsaNix.Screens
 				Width = 1280;
 				Height = 800;
 			}
-			else if (boxRatio >= 0.55f)
+			else
 			{
 				Width = 1365;
 				Height = 768;
@@ -426,9 +426,15 @@ namespace torsaNix.Screens
 	private void scrollTool_Click(object sender)
 	{
 		// With no timer (auto-scroll off in the skin, or stopped by a score change) the button
-		// starts one and pages at once. With a timer it toggles the pause flag.
+		// starts one and pages at once; without an interval in the skin it only pages. With a timer
+		// it toggles the pause flag.
 		if (_autoscrollTimer == null)
 		{
+			if (SkinManager.Instance.ScoreControlScreenSkin.AutoScrollInterval <= 0)
+			{
+				AutoScrollNow();
+				return;
+			}
 			_autoscrollTimer = new Timer();
 			_autoscrollTimer.Interval = SkinManager.Instance.ScoreControlScreenSkin.AutoScrollInterval * 1000;
 			_autoscrollTimer.Tick += AutoscrollTimer_Tick;
@@ -469,6 +475,8 @@ namespace torsaNix.Screens
 
 	private void runTool_Click(object sender)
 	{
+		if (_teamData.Count == 0)
+			return;
 		TeamItemData active = this.SelectedTeam;
 		active.Excluded = false;
 		active.Color = ItemColor;
@@ -512,12 +520,16 @@ namespace torsaNix.Screens
 
 	private void upTool_Click(object sender)
 	{
+		if (_teamData.Count == 0)
+			return;
 		StopAutoScroll();
 		IncScore();
 	}
 
 	private void downTool_Click(object sender)
 	{
+		if (_teamData.Count == 0)
+			return;
 		StopAutoScroll();
 		DecScore();
 	}
@@ -1327,7 +1339,7 @@ namespace torsaNix.Screens
 			return 0;
 		}
 
-		if (x.Time > y.Time && y.Time > 0)
+		if ((x.Time > y.Time && y.Time > 0) || x.Time == 0)
 		{
 			return 1;
 		}
