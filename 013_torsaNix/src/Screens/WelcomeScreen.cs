@@ -514,6 +514,11 @@ namespace torsaNix.Screens
                 return;
             }
 
+            if (isVideo && _video == null)
+            {
+                return;
+            }
+
             _movieScreen = new BrumeSquareTextured(_engine, "movieScreen", 20, 3);
             _movieScreen.RenderStates.UseOwnAmbientLight = true;
             _movieScreen.RenderStates.AmbientLight = Color.White;
