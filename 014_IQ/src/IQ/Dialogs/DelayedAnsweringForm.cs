@@ -382,9 +382,9 @@ namespace IQ.Dialogs
                 // placeholder.
                 _radioButtonStartMediaAfterDelayText = radioButtonStartMediaAfterDelay.Text;
 
-                // Stored values are loaded only when exactly one slide is selected. With several
-                // slides the dialog opens with its designer defaults.
-                if (_selectedSlides.Count == 1)
+                // Stored values are loaded only when exactly one slide is selected and it is a
+                // question. Otherwise the dialog opens with its designer defaults.
+                if (_selectedSlides.Count == 1 && _selectedSlides[0] is IQLib.Question)
                 {
                     // While this flag is set, the CheckedChanged and ValueChanged handlers still
                     // fire, but UpdateUI returns at once. This keeps the delay-is-zero rule from
