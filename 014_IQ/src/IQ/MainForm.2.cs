@@ -270,7 +270,7 @@ namespace IQ
                 this.textBoxTextItem.Focus();
                 // SendKeys replays the key after focus moves, since this keystroke was aimed at
                 // the editor; returning true stops it reaching the editor as well.
-                SendKeys.Send(keyData.ToString());
+                SendKeys.Send(char.ToLowerInvariant((char)keyData).ToString());
                 return true;
             }
 
