@@ -260,7 +260,17 @@ namespace IQ
             {
                 if (slideEditorControl.FileName.Length == 0)
                 {
-                    this.Save();
+                    DialogResult result = MessageBox.Show(String.Format(Resources.AskSave, "New quiz"),
+                                                    Resources.iQStudio,
+                                                    MessageBoxButtons.YesNoCancel,
+                                                    MessageBoxIcon.Question);
+
+                    if (result == DialogResult.Yes)
+                        this.Save();
+
+                    // Cancel, or a save whose file dialog was cancelled, keeps the quiz open.
+                    if (result == DialogResult.Cancel || (result == DialogResult.Yes && Editor.Dirty))
+                        e.Cancel = true;
                 }
                 else
                 {
@@ -597,7 +607,17 @@ namespace IQ
             {
                 if (slideEditorControl.FileName.Length == 0)
                 {
-                    this.Save();
+                    DialogResult result = MessageBox.Show(String.Format(Resources.AskSave, "New quiz"),
+                                                    Resources.iQStudio,
+                                                    MessageBoxButtons.YesNoCancel,
+                                                    MessageBoxIcon.Question);
+
+                    if (result == DialogResult.Yes)
+                        this.Save();
+
+                    // Cancel, or a save whose file dialog was cancelled, keeps the quiz open.
+                    if (result == DialogResult.Cancel || (result == DialogResult.Yes && Editor.Dirty))
+                        return;
                 }
                 else
                 {
