@@ -194,7 +194,7 @@ namespace IQ
 
 			// When the current selection already equals the search text, look for the next match
 			// after it in the same item before moving on to other items.
-			if (selectedText == searchText)
+			if (string.Equals(selectedText, searchText, matchCase ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase))
 			{
 				var tailOfText = textBoxTextItem.Text.Substring(selectedIndex + selectedLength);
 				var matchInRemainingText = Regex.Match(tailOfText, searchPattern, searchOptions);
@@ -279,15 +279,16 @@ namespace IQ
 						selectedSlide = Editor.Store.Slides.First();
 						selectedItem = null;
 					}
-					else if (selectedSlide.SlideNumber == 0)
+					else if (selectedSlide.SlideNumber == 0 && selectedItem == null)
 					{
 						break ;
 					}
 					else
 					{
-						// Otherwise wrap once to the first slide but keep selectedItem; the next
+						// Otherwise wrap once to the first slide and clear selectedItem; the next
 						// pass will end on the branch above if the first slide is number 0.
 						selectedSlide = Editor.Store.Slides.First();
+						selectedItem = null;
 					}
 				} 
 				while (true);
@@ -644,9 +645,9 @@ namespace IQ
 							// marked dirty only when a size really changed.
 							if (size != selectedItem.Font.Size)
 							{
-								// Rebuilding from the family, size and unit only means bold,
-								// italic and other styles on the item are not carried over.
-								selectedItem.Font = new Font(selectedItem.Font.FontFamily, size, selectedItem.Font.Unit);
+								// Rebuilding from the family, size, style and unit keeps bold,
+								// italic and other styles on the item.
+								selectedItem.Font = new Font(selectedItem.Font.FontFamily, size, selectedItem.Font.Style, selectedItem.Font.Unit);
 								// The combo text is rewritten with the size the font actually got.
 								ctl.Text = selectedItem.Font.Size.ToString();
 								dirty = true ;
@@ -678,7 +679,7 @@ namespace IQ
 				if (ctl != null)
 				{
 					foreach (var selectedItem in Editor.SelectedItems.OfType<ITextItem>())
-						selectedItem.Font = new Font(ctl.Text, selectedItem.Font.Size, selectedItem.Font.Unit);
+						selectedItem.Font = new Font(ctl.Text, selectedItem.Font.Size, selectedItem.Font.Style, selectedItem.Font.Unit);
 
 					Editor.MarkDirty();
 					InvalidateSelected();
