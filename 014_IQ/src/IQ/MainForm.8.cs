@@ -703,8 +703,7 @@ namespace IQ
             {
                 System.Drawing.Color c = ColorFromPickerCommand(sender);
                 List<SlideItem> selItems = Editor.SelectedItems;
-                // Unlike SetGradient, selected Slide items are not coloured here, and MarkDirty is
-                // not called in either branch.
+                // Unlike SetGradient, selected Slide items are not coloured here.
                 if (selItems.Count > 0)
                 {
                     foreach (Answer item in selItems.OfType<Answer>())
@@ -716,6 +715,7 @@ namespace IQ
                         item.GradientFill.Color1 = c;
                     }
                     InvalidateSelected();
+                    Editor.MarkDirty();
                 }
                 else
                 {
@@ -727,6 +727,7 @@ namespace IQ
                         }
                     }
                     this.Refresh();
+                    Editor.MarkDirty();
                 }
             }
             catch (Exception ex)
@@ -752,6 +753,7 @@ namespace IQ
                         item.GradientFill.Color2 = c;
                     }
                     InvalidateSelected();
+                    Editor.MarkDirty();
                 }
                 else
                 {
@@ -763,6 +765,7 @@ namespace IQ
                         }
                     }
                     this.Refresh();
+                    Editor.MarkDirty();
                 }
             }
             catch (Exception ex)
