@@ -273,7 +273,7 @@ namespace IQ
 
                     IQLib.Question qq = q as IQLib.Question;
                     if (qq == null)
-                        return;
+                        continue;
                     grid1[x + 1, 1] = new Cell(q.Question.Text, typeof(string));
                     // put in the answer alternatives and count the number of valid answers
                     int numberOfAnswers = 0;
@@ -344,7 +344,7 @@ namespace IQ
 		/// This returns false only for iQuestion and iPoll slides. Every other type gets an
 		/// editable correct-answer cell.
 		/// </summary>
-		private bool CanEditCorrectAnswer(IQLib.Slide slide)
+		private static bool CanEditCorrectAnswer(IQLib.Slide slide)
 		{
 			// some slide types cannot have correct answers
             if (slide.Type != IQLib.Slide.SlideType.iQuestion && slide.Type != IQLib.Slide.SlideType.iPoll)
@@ -492,7 +492,7 @@ namespace IQ
                     }
                 }
                 // get the correct answer
-                if (q.CorrectAnswer != _grid[Row, (int)GridColumns.ColCorrectAnswer].ToString())
+                if (CanEditCorrectAnswer(q) && q.CorrectAnswer != _grid[Row, (int)GridColumns.ColCorrectAnswer].ToString())
                 {
                     dirty = true;
                     q.CorrectAnswer = _grid[Row, (int)GridColumns.ColCorrectAnswer].ToString();
