@@ -198,9 +198,8 @@ namespace IQ
 
                 if (form.ShowDialog() == DialogResult.OK)
                 {
-                    // The loop variable is typed Question while the sequence is filtered with
-                    // OfType<Slide>. The foreach inserts an explicit cast for each element.
-                    foreach (Question question in this.thumbNailPanel1.SelectedSlides.OfType<Slide>())
+                    // Every selected slide is visited; only Demographic ones receive the group.
+                    foreach (Slide question in this.thumbNailPanel1.SelectedSlides.OfType<Slide>())
                     {
                         if (question.Type == Slide.SlideType.Demographic)
                         {
@@ -764,10 +763,9 @@ namespace IQ
                 using (WaitCursor cursor = new WaitCursor())
                 {
                     int c = 1;
-                    // i advances by 2 per step. With a billboard inserted before each question,
-                    // the questions that follow shift to even indexes, so the loop expects
-                    // questions to alternate with other slides.
-                    for (int i = 0; i < this.slideEditorControl.SlideCount; i++, i++)
+                    // i advances by 1 per step, and by one more after a billboard is inserted,
+                    // so the question that shifted past it is not visited again.
+                    for (int i = 0; i < this.slideEditorControl.SlideCount; i++)
                     {
                         Question slide = this.slideEditorControl[i] as Question;
                         if (slide != null && slide.Type == Slide.SlideType.Normal)
@@ -799,6 +797,7 @@ namespace IQ
                                 text.Text = Resources.Question + " " + c.ToString();
                             }
                             c++;
+                            i++;
                         }
                     }
                 }
