@@ -67,6 +67,7 @@ namespace ReplySvr
                 BinaryClientFormatterSinkProvider sink = new BinaryClientFormatterSinkProvider();
                 IDictionary props = new System.Collections.Hashtable();
                 props["portName"] = "localhost:9090";
+                props["authorizedGroup"] = System.Security.Principal.WindowsIdentity.GetCurrent().Name;
                 props["exclusiveAddressUse"] = false;
                 int retry = 10;
                 while (retry > 0)
