@@ -72,6 +72,7 @@ namespace WheelOfFortune.PieControls
 					double startAngle2 = -Math.PI / 2;
 					double rot = 0;
 					double totalRot = 0;
+					double prevHalf = 0;
 					Path path; double x, y; LineSegment lineSegment; double rotationAngle; ArcSegment arcSegment; LineSegment lineSegment2; PathFigure pathFigure; TransformGroup transformGroup;
 
 					foreach (PieSegment segment in Data)
@@ -130,7 +131,8 @@ namespace WheelOfFortune.PieControls
 							if (totalRot == 0)
 								totalRot = (segment.Value / total) * 360 / 2;
 							else
-								totalRot = (segment.Value / total) * 360;
+								totalRot = prevHalf + (segment.Value / total) * 360 / 2;
+							prevHalf = (segment.Value / total) * 360 / 2;
 
 							rot += totalRot;
 
@@ -161,6 +163,9 @@ namespace WheelOfFortune.PieControls
 								Panel.SetZIndex(circle, 2);
 
 								img = segment.PrizeImage;
+								var oldViewbox = img.Parent as Viewbox;
+								if (oldViewbox != null)
+									oldViewbox.Child = null;
 								var viewbox = new Viewbox();
 								viewbox.Width = 80;
 								viewbox.Child = img;
