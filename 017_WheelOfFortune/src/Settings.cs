@@ -208,13 +208,13 @@ namespace WheelOfFortune
                 }
 
                 //Neue Punkte Porperties
-                settings.PositivePoints = propertyBag["positivepoints"].AsInt;
-                settings.NegativePoints = propertyBag["negativepoints"].AsInt;
-                settings.KapowPoints = propertyBag["kapowpoints"].AsInt;
+                if (propertyBag.HasProperty("positivepoints")) settings.PositivePoints = propertyBag["positivepoints"].AsInt;
+                if (propertyBag.HasProperty("negativepoints")) settings.NegativePoints = propertyBag["negativepoints"].AsInt;
+                if (propertyBag.HasProperty("kapowpoints")) settings.KapowPoints = propertyBag["kapowpoints"].AsInt;
 
-                settings.PositivePointSegments = propertyBag["positivepointsegments"].AsInt;
-                settings.NegativePointSegments = propertyBag["negativepointsegments"].AsInt;
-                settings.KapowPointSegments = propertyBag["kapowpointsegments"].AsInt;
+                if (propertyBag.HasProperty("positivepointsegments")) settings.PositivePointSegments = propertyBag["positivepointsegments"].AsInt;
+                if (propertyBag.HasProperty("negativepointsegments")) settings.NegativePointSegments = propertyBag["negativepointsegments"].AsInt;
+                if (propertyBag.HasProperty("kapowpointsegments")) settings.KapowPointSegments = propertyBag["kapowpointsegments"].AsInt;
 
                 //Show Prizes Nach Teamauswahl
                 if (propertyBag.HasProperty("drawteamshowprizes")) settings.DrawTeamShowPrizes = propertyBag["drawteamshowprizes"].AsInt == 1 ? true : false;
