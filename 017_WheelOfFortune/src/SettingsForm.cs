@@ -1599,8 +1599,11 @@ namespace WheelOfFortune {
 
                 buttonSetupTeamPrizes.Enabled = checkBoxShowPrize.Checked;
 
-                // Rebuilding here resets the slot choice to the largest option on every call.
+                // Rebuilding here keeps the current slot choice, as the list depends only on X.
+                int selectedSlot = comboBoxSlots.SelectedIndex;
                 LoadSlots();
+                if (selectedSlot >= 0 && selectedSlot < comboBoxSlots.Items.Count)
+                    comboBoxSlots.SelectedIndex = selectedSlot;
             }
             catch (Exception ex) {
                 _sink.Utils.ReportException(ex, _plugin);
