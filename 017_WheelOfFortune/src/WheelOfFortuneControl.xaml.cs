@@ -351,6 +351,11 @@ namespace WheelOfFortune
           {
             int placed = PlacePrizeAtDesiredSlot(sorted, next, seg);
 
+            if (placed < 0)
+            {
+              placed = PlacePrizeAtDesiredSlot(sorted, 0, seg);
+            }
+
             if (next == 0)
             {
               next = placed;
@@ -368,7 +373,8 @@ namespace WheelOfFortune
         object tag = null;
 
         // With an image, Prize mode shows the picture and keeps the name in Tag; any other mode
-        // shows the points and keeps them in Tag as an int.
+        // shows the points and keeps them in Tag as an int. Without an image, Points mode does the
+        // same.
         if (seg.Image != null)
         {
           if( seg.WinMode == Settings.enumWinMode.Prize )
@@ -382,6 +388,11 @@ namespace WheelOfFortune
             prize = seg.Points.ToString();
             tag = seg.Points;
           }
+        }
+        else if (seg.WinMode == Settings.enumWinMode.Points)
+        {
+          prize = seg.Points.ToString();
+          tag = seg.Points;
         }
 
         _segments.Add(
