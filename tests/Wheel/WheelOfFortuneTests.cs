@@ -111,6 +111,40 @@ namespace Quiz.Tests.Wheel
     }
 
     [Fact]
+    public void WheelConfigurationSavedBeforeThePointsSettingsKeepsTheirDefaults()
+    {
+      using (var run = new QuizShowRun())
+      {
+        var seen = new List<string>();
+        run.Answer = form =>
+        {
+          if (form.GetType().Name != "SettingsForm")
+            return false;
+          return Later(form, () =>
+          {
+            seen.Add(Read(form));
+            Field<RadioButton>(form, "radioButtonDrawBonusPoints").Checked = true;
+            Field<Button>(form, "buttonOK").PerformClick();
+          });
+        };
+        run.Play(async () =>
+        {
+          IPlugin plugin = run.Plugin(WheelId);
+          run.Configure(plugin);
+          // the bag as an older version saved it, without the keys of the points and the player selection
+          var newer = new[] { "positivepoints", "negativepoints", "kapowpoints", "positivepointsegments", "negativepointsegments", "kapowpointsegments", "topx", "playerrankingthatstops", "drawteamshowprizes" };
+          var older = new TORVORIO.QX.Plugin.Settings.PropertyBag();
+          foreach (var pair in QuizShowRun.Field<Dictionary<string, string>>(run.Sink.LoadProperties(plugin), "_values").Where(p => !newer.Contains(p.Key)))
+            older[pair.Key].Set(pair.Value);
+          run.Sink.SaveProperties(plugin, older);
+          run.Configure(plugin);
+        });
+
+        Assert.Equal(new[] { "radioButtonDrawPrize radioSelectedPlay 10L 0L 0L 1L 1L", "radioButtonDrawBonusPoints radioSelectedPlay 10 0 0 1L 1L" }, seen);
+      }
+    }
+
+    [Fact]
     public void SetupPrizesStaysOpenForTooFewTooManyAlikeOrUnnamedPrizes()
     {
       using (var run = new QuizShowRun())
