@@ -121,6 +121,12 @@ namespace Quiz.Tests.Plugins
       {
         run.Answer = form =>
         {
+          if (form.GetType().FullName == "Karaoke.ConfigForm")
+          {
+            QuizShowRun.Field<TextBox>(form, "textBoxHeader").Text = "Sing!";
+            QuizShowRun.Field<Button>(form, "buttonOK").PerformClick();
+            return true;
+          }
           if (form.GetType().FullName != "Karaoke.SelectPlayerForm")
             return false;
           var list = QuizShowRun.Field<ListView>(form, "listViewPlayers");
@@ -131,12 +137,16 @@ namespace Quiz.Tests.Plugins
         };
         List<string> scores = null;
         bool watermark = false;
+        string header = null;
         run.Play(async () =>
         {
           IPlugin plugin = run.Plugin(KaraokeId);
+          run.Configure(plugin);
           run.Run(plugin);
           var screen = run.Form.Controls.Cast<Control>().Single(c => c.GetType().FullName == "Karaoke.KaraokeControl");
           watermark = screen.Visible && !QuizShowRun.Field<bool>(screen, "_qxl");
+          screen.Refresh();
+          header = QuizShowRun.Field<string>(screen, "_headerText");
           var start = run.Command("Start Voting");
           var end = run.Command("End Voting");
           Assert.False(end.Enabled);
@@ -156,6 +166,8 @@ namespace Quiz.Tests.Plugins
         // A +5 (keypad 1's last vote), B +3, F -3: the singer on keypad 2 gets 5, the others nothing
         Assert.Equal(new[] { "2: 5" }, scores);
         Assert.True(watermark);
+        // a header without the players' place is shown as it is
+        Assert.Equal("Sing!", header);
       }
     }
 
