@@ -233,5 +233,25 @@ namespace Quiz.Tests.Editor
         Assert.True(run.Form.IsDisposed);
       }
     }
+
+    [Fact]
+    public void ClosingANewQuizWithChangesAsksToSave()
+    {
+      using (var run = new EditorRun())
+      {
+        run.Form.Editor.MarkDirty();
+        run.Dialog = form => form.DialogResult = DialogResult.Cancel;
+
+        run.Answer = text => DialogResult.Cancel;
+        run.Form.Close();
+        Assert.Contains("New quiz", run.Messages.Single());
+        Assert.False(run.Form.IsDisposed);
+
+        run.Answer = text => DialogResult.No;
+        run.Form.Close();
+        Assert.Equal(2, run.Messages.Count);
+        Assert.True(run.Form.IsDisposed);
+      }
+    }
   }
 }
