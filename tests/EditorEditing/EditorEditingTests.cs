@@ -405,6 +405,26 @@ namespace Quiz.Tests.EditorEditing
     }
 
     [Fact]
+    public void TableEditInTheRowOfAnAudienceResponseSlideKeepsItsCorrectAnswer()
+    {
+      using (var run = new EditorRun(CopyOfExample))
+      {
+        var slide = run.Form.Editor[1];
+        string correct = slide.CorrectAnswer;
+        // The editor opens in the view last chosen; the type is set in the slide view.
+        Click(run.Get<ButtonItem>("buttonItemQuickViewGraphical"));
+        SelectSlide(run, 1);
+        Click(run.Get<ButtonItem>("buttonItemQuestionTypeAudienceResponse"));
+        Click(run.Get<ButtonItem>("buttonItemQuickViewTable"));
+        Assert.Equal("-", run.Form.Grid.Grid[2, 9].Value);
+
+        run.Form.Grid.Grid[2, 1].Value = "Which city is the capital of Australia?";
+        Assert.Equal("Which city is the capital of Australia?", slide.Question.Text);
+        Assert.Equal(correct, slide.CorrectAnswer);
+      }
+    }
+
+    [Fact]
     public void SixthSlideOfAnUnactivatedEditorIsRefusedWithItsMessageAddedOrPasted()
     {
       using (var run = new EditorRun(CopyOfExample))
