@@ -425,6 +425,21 @@ namespace Quiz.Tests.EditorEditing
     }
 
     [Fact]
+    public void FirstFillColourFromTheRibbonColoursTheSelectedSlideAndMarksTheQuizChanged()
+    {
+      using (var run = new EditorRun(CopyOfExample))
+      {
+        SelectSlide(run, 1);
+        var picker = run.Get<ColorPickerDropDown>("colorPickerDropDownFillColor1");
+        picker.SelectedColor = Color.Orange;
+        run.Dialog = form => form.DialogResult = DialogResult.OK;
+        Click(picker);
+        Assert.Equal(Color.Orange.ToArgb(), run.Form.Editor[1].GradientFill.Color1.ToArgb());
+        Assert.True(run.Form.Editor.Dirty);
+      }
+    }
+
+    [Fact]
     public void SixthSlideOfAnUnactivatedEditorIsRefusedWithItsMessageAddedOrPasted()
     {
       using (var run = new EditorRun(CopyOfExample))
