@@ -110,6 +110,11 @@ namespace Quiz.Tests.QuizShow
           var panel = ShowRun.Field<torsaNix.Screens.TeamControlPanel>(ShowRun.Quiz, "_teamControlPanel");
           var team = panel.SelectedTeam.Team;
           await ShowRun.Until(() => !panel.Busy);
+          // The shipped skin has no auto-scroll interval, so the scroll tool pages without a timer.
+          var scroll = ShowRun.Field<torsaNix.Helpers.BitmapToolbarData>(panel, "_scrollTool");
+          await ShowRun.Until(() => !scroll.BoundingBox.IsEmpty);
+          Assert.True(ShowRun.Field<torsaNix.Helpers.BitmapToolbar>(panel, "_toolbar").MouseDown(scroll.BoundingBox.Location + new System.Drawing.Size(1, 1)));
+          Assert.True(ShowRun.InQuizState(GameState.qsTeamControl));
           ShowRun.Key(Keys.Return);
           await ShowRun.Until(() => ShowRun.InQuizState(afterQuestion));
           Assert.Equal(2, team.Score);
