@@ -123,6 +123,37 @@ namespace Quiz.Tests.QuizShow
     }
 
     [Fact]
+    public void ALastManStandingVoteDropsTheGroupThatDidNotVoteAndTheEndScoresShowTheGroups()
+    {
+      using (var run = new ShowRun())
+      {
+        var store = new SlideStore();
+        var question = ShowRun.NewQuestion(store, "Capital of Australia?", 4, "Sydney", "Canberra", "Perth", "Darwin");
+        question.Type = Slide.SlideType.LastManStanding;
+        question.CorrectAnswer = "B";
+        store.Slides.Add(question);
+        string quiz = run.Write(store);
+        run.Play(quiz, async () =>
+        {
+          await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsCountDown));
+          ShowRun.Key(Keys.D1);
+          ShowRun.Key(Keys.NumPad2);
+          await ShowRun.Until(() => ShowRun.InQuizState(GameState.gsIdle) || ShowRun.InQuizState(GameState.gsTimeOut));
+          Assert.Equal(new[] { false, true }, new[] { ShowRun.Team(1).Excluded, ShowRun.Team(2).Excluded });
+
+          torsaNix.Helpers.SkinManager.Instance.ScoreScreenSkin.ShowMedals = false;
+          ShowRun.Key(Keys.Space);
+          await ShowRun.Until(() => ShowRun.Screens.State == Screens.gsEndScore);
+        }, "-quickstart", "-nosnapshot", run.Settings(() =>
+        {
+          iQSettings.Settings.Groups = new System.Collections.Specialized.StringCollection { "Mars", "Venus" };
+          iQSettings.Settings.GroupedKeypadsVotingMode = iQSettings.Settings.GroupedKeypadsVotingModeType.ModeGroupCommitWhenAllHaveVoted;
+        }));
+        torsaNix.Helpers.SkinManager.Instance.ScoreScreenSkin.ShowMedals = true;
+      }
+    }
+
+    [Fact]
     public void UnattendedRunPlaysTheWholeQuizWithTheEmulatorAndExitsWithCodeZero()
     {
       using (var run = new ShowRun())
@@ -275,6 +306,22 @@ namespace Quiz.Tests.QuizShow
           await ShowRun.Until(() => ShowRun.Screens.State == Screens.gsQuiz);
         }, "-quickstart", "-nosnapshot");
         Assert.Contains("clip.avi", run.Shown.Single());
+      }
+    }
+
+    [Fact]
+    public void AMissingWelcomeMovieStillOpensTheWelcomeScreen()
+    {
+      using (var run = new ShowRun())
+      {
+        var store = new SlideStore();
+        store.Slides.Add(ShowRun.NewQuestion(store, "Which planet is red?", 60));
+        string quiz = run.Write(store);
+        run.Play(quiz, async () =>
+        {
+          await ShowRun.Until(() => ShowRun.Screens.State == Screens.gsWelcome);
+        }, "-nosnapshot", run.Settings(() => iQSettings.Settings.WelcomeMovie = Path.Combine(run.ConfigHome, "intro.avi")));
+        Assert.Contains("intro.avi", run.Shown.Single());
       }
     }
   }

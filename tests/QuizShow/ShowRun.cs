@@ -63,6 +63,16 @@ namespace Quiz.Tests.QuizShow
 
     public static string ShippedSettings { get { return "-settingsfile=" + Path.Combine(AppPath, "quizshow.settings"); } }
 
+    /// <summary>The shipped settings with the changes made, as a -settingsfile option.</summary>
+    public string Settings(Action change)
+    {
+      iQSettings.Settings.Load(Path.Combine(AppPath, "quizshow.settings"), AppPath);
+      iQSettings.Settings.SettingsFile = Path.Combine(ConfigHome, "test.settings");
+      change();
+      iQSettings.Settings.Save();
+      return "-settingsfile=" + iQSettings.Settings.SettingsFile;
+    }
+
     public static QuizForm Form { get { return QuizForm.Instance; } }
 
     public static ScreenManager Screens
