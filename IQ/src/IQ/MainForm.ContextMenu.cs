@@ -18,7 +18,7 @@ namespace IQ
                 return slideEditorControl;
             }
         }
-#if false // repeat of ThumbNails in VELRATO/MainForm.cs, which returns thumbNailPanel1 (README: left out)
+#if false // repeat of ThumbNails in MainForm.Panes.cs, which returns thumbNailPanel1 (README: left out)
         public ThumbNailControl ThumbNails
         {
             get
@@ -246,7 +246,7 @@ namespace IQ
         }
 
 
-#if false // repeat of the delegate in MainForm.3.cs (README: left out)
+#if false // repeat of the delegate in MainForm.Document.cs (README: left out)
         delegate void invalidateCallback();
 #endif
 

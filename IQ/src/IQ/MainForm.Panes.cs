@@ -12,7 +12,7 @@ namespace IQ
 {
     public partial class MainForm : RibbonForm, IProgressNotify
     {
-#if false // repeats of the fields in MainForm.cs and of Editor in MainForm.10.cs (README: left out)
+#if false // repeats of the fields in MainForm.cs and of Editor in MainForm.ContextMenu.cs (README: left out)
         private ButtonItem buttonItemQuizSetup;
         private ButtonItem buttonItemToolsAnalyzer;
         private ButtonItem buttonItemToolsBuzzerTest;
