@@ -190,8 +190,8 @@ namespace WheelOfFortune.PieControls
 								if(String.IsNullOrWhiteSpace(segment.Name))
 									segment.Name = "???";
 
-								var CenXx = Math.Cos(startAngle2) * (this.Width / (double)3.5) + (this.Width / 2);
-								var CenYy = Math.Sin(startAngle2) * (this.Height / (double)3.5) + (this.Height / 2);
+								var labelX = Math.Cos(startAngle2) * (this.Width / (double)3.5) + (this.Width / 2);
+								var labelY = Math.Sin(startAngle2) * (this.Height / (double)3.5) + (this.Height / 2);
 
 								int threshold = 9;
 								int nameAsIntValue;
@@ -201,27 +201,27 @@ namespace WheelOfFortune.PieControls
 								bool isNameNumeric = nameAsIntValue != 0;
 								int fontSize = 24;
 
-								FrameworkElement tatatatatex;
+								FrameworkElement label;
 								if (isNameNumeric)
 								{
-									tatatatatex = new TextBlock();
+									label = new TextBlock();
 									if (segment.Color == System.Windows.Media.Colors.Black)
-									{ (tatatatatex as TextBlock).Foreground = System.Windows.Media.Brushes.White; }
-									(tatatatatex as TextBlock).Text = segment.Name;
-									(tatatatatex as TextBlock).FontSize = 12;
+									{ (label as TextBlock).Foreground = System.Windows.Media.Brushes.White; }
+									(label as TextBlock).Text = segment.Name;
+									(label as TextBlock).FontSize = 12;
 									if (!string.IsNullOrEmpty(segment.FontFamily))
 									{
-										(tatatatatex as TextBlock).FontFamily = new FontFamily(segment.FontFamily);
+										(label as TextBlock).FontFamily = new FontFamily(segment.FontFamily);
 									}
 								}
 								else
 								{
-									tatatatatex = new VerticalTextBlock(fontSize);
-									(tatatatatex as VerticalTextBlock).Text = segment.Name;
-									(tatatatatex as VerticalTextBlock).FontSize = 30;
+									label = new VerticalTextBlock(fontSize);
+									(label as VerticalTextBlock).Text = segment.Name;
+									(label as VerticalTextBlock).FontSize = 30;
 									if (!string.IsNullOrEmpty(segment.FontFamily))
 									{
-										(tatatatatex as VerticalTextBlock).FontFamily = new FontFamily(segment.FontFamily);
+										(label as VerticalTextBlock).FontFamily = new FontFamily(segment.FontFamily);
 									}
 								}
 
@@ -241,7 +241,7 @@ namespace WheelOfFortune.PieControls
 								verticalContainer.Height = 150;
 								verticalContainer.VerticalAlignment = System.Windows.VerticalAlignment.Top;
 								verticalContainer.StretchDirection = StretchDirection.Both;
-								verticalContainer.Child = tatatatatex;
+								verticalContainer.Child = label;
 
 								transformGroup = new TransformGroup();
 								var verticalRotation = new RotateTransform(rot);
@@ -254,8 +254,8 @@ namespace WheelOfFortune.PieControls
 
 								items.Add(verticalContainer);
 								canvas.Children.Add(verticalContainerBorder);
-								Canvas.SetLeft(verticalContainerBorder, CenXx);
-								Canvas.SetTop(verticalContainerBorder, CenYy);
+								Canvas.SetLeft(verticalContainerBorder, labelX);
+								Canvas.SetTop(verticalContainerBorder, labelY);
 								Panel.SetZIndex(verticalContainerBorder, 3);
 							}
 						}
