@@ -175,11 +175,11 @@ namespace IQ
             {
                 // The query runs lazily; Count() and First() below run it again over SelectedItems
                 // after the texts have changed.
-                var editors = from x in this.Editor.SelectedItems where x is IQLib.Interfaces.ITextItem select x as IQLib.Interfaces.ITextItem;
-                foreach (IQLib.Interfaces.ITextItem editor in editors)
+                var textItems = from x in this.Editor.SelectedItems where x is IQLib.Interfaces.ITextItem select x as IQLib.Interfaces.ITextItem;
+                foreach (IQLib.Interfaces.ITextItem textItem in textItems)
                 {
 
-                    string text = editor.Text;
+                    string text = textItem.Text;
                     // Empty or whitespace-only text is skipped and never assigned.
                     if (!string.IsNullOrWhiteSpace(text))
                     {
@@ -207,15 +207,15 @@ namespace IQ
 
                         // Assigns only when the text changed, so unchanged items are not written
                         // back.
-                        if (text != editor.Text)
-                            editor.Text = text;
+                        if (text != textItem.Text)
+                            textItem.Text = text;
                     }
                 }
                 // The side text box mirrors a single selected text item, and stays as it is when
                 // several are selected.
-                if (editors.Count() == 1)
+                if (textItems.Count() == 1)
                 {
-                    this.textBoxTextItem.Text = editors.First().Text;
+                    this.textBoxTextItem.Text = textItems.First().Text;
                 }
                 // Marks the document dirty even when no text changed.
                 this.Editor.MarkDirty();
