@@ -6,7 +6,7 @@ namespace iQSetup
 {
     /// <summary>
     /// Asks the name of a new group and the keypads that belong to it. The keypads must be
-    /// among the configured keypads (SetupForm.Validate), otherwise the dialog stays open.
+    /// among the configured keypads (SetupForm.ValidateKeypadString), otherwise the dialog stays open.
     /// </summary>
     public class AddGroupDialog : Form
     {
@@ -52,7 +52,7 @@ namespace iQSetup
 
         private void buttonOK_Click(object sender, EventArgs e)
         {
-            if (SetupForm.Validate(KeypadString))
+            if (SetupForm.ValidateKeypadString(KeypadString))
             {
                 DialogResult = DialogResult.OK;
             }

@@ -393,15 +393,15 @@ namespace iQSetup
                     break;
             }
 
-            int overlay1Top = radioBuzzerRF217.Top;
-            int overlayConstrolBottom = radioBuzzerNone.Bottom;
+            int firstRadioTop = radioBuzzerRF217.Top;
+            int lastRadioBottom = radioBuzzerNone.Bottom;
             // The picture slides between the top of the RF217 radio and the bottom of the None
             // radio, less its own height, so slot 11 sits flush with the bottom. For example, top
             // 100, bottom 400 and height 80 give 220 pixels, a step of 20, and CRS940 (slot 3)
             // lands at Top 160.
-            int transitionHeight = overlayConstrolBottom - overlay1Top - pictureBoxBuzzerSystem.Height;
+            int transitionHeight = lastRadioBottom - firstRadioTop - pictureBoxBuzzerSystem.Height;
             float step = transitionHeight / 11.0f;
-            int newTop = overlay1Top + (int)Math.Round(step * (idx));
+            int newTop = firstRadioTop + (int)Math.Round(step * (idx));
 
             // Animates Top over 300 ms with ease-in/ease-out instead of jumping, so the picture
             // glides to the newly chosen device.

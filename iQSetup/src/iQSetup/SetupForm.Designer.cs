@@ -140,7 +140,7 @@ namespace iQSetup
             this.labelRandomizePercentage = new System.Windows.Forms.Label();
             this.radioBuzzerNone = new iQSetup.ManualRadioButton();
             this.radioBuzzerKeyboard = new iQSetup.ManualRadioButton();
-            this.tt = new System.Windows.Forms.ToolTip(this.components);
+            this.welcomeTip = new System.Windows.Forms.ToolTip(this.components);
             this.buttonGenerateNames = new System.Windows.Forms.Button();
             this.namePrefix = new System.Windows.Forms.TextBox();
             this.label8 = new System.Windows.Forms.Label();
@@ -435,7 +435,7 @@ namespace iQSetup
             this.buttonActionDown.Visible = false;
 
             // Handlers.
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.SetupForm_Load);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.SetupForm_FormClosing);
             this.DragDrop += new System.Windows.Forms.DragEventHandler(this.SetupForm_DragDrop);
             this.DragEnter += new System.Windows.Forms.DragEventHandler(this.SetupForm_DragEnter);
@@ -503,7 +503,7 @@ namespace iQSetup
             this.SetAvatarDir.Click += new System.EventHandler(this.SetAvatarDir_Click);
 
             this.namePrefix.TextChanged += new System.EventHandler(this.namePrefix_TextChanged);
-            this.buttonGenerateNames.Click += new System.EventHandler(this.button4_Click);
+            this.buttonGenerateNames.Click += new System.EventHandler(this.buttonGenerateNames_Click);
             this.buttonImportReply.Click += new System.EventHandler(this.buttonImportReply_Click);
             this.buttonSaveToPDF.Click += new System.EventHandler(this.buttonSaveAsPDF_Click);
             this.buttonGroups.Click += new System.EventHandler(this.buttonGroups_Click);
@@ -521,7 +521,7 @@ namespace iQSetup
             this.radioIncorrectAnswer.CheckedChanged += new System.EventHandler(this.radioIncorrectAnswer_CheckedChanged);
             this.buttonPlay.Click += new System.EventHandler(this.buttonPlay_Click);
             this.buttonAdd.Click += new System.EventHandler(this.buttonAdd_Click);
-            this.checkDisableBuzzerSounds.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
+            this.checkDisableBuzzerSounds.CheckedChanged += new System.EventHandler(this.checkDisableBuzzerSounds_CheckedChanged);
             this.checkBox1.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged_1);
             this.buttonWelcomeTheme.Click += new System.EventHandler(this.buttonWelcomeTheme_Click);
             this.buttonNoWelcome.Click += new System.EventHandler(this.buttonNoWelcome_Click);

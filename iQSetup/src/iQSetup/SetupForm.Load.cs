@@ -52,7 +52,7 @@ namespace iQSetup
         /// is already listed in the configured KeypadString. A string that yields no ids is
         /// rejected.
         /// </summary>
-        public static bool Validate(string keypadstring)
+        public static bool ValidateKeypadString(string keypadstring)
         {
             System.Collections.Specialized.StringCollection singleKeypadsIds = iQSettings.Settings.GetDeviceIds(iQSettings.Settings.KeypadString);
 
@@ -99,7 +99,7 @@ namespace iQSetup
                 }
 
 
-                tt = new System.Windows.Forms.ToolTip();
+                welcomeTip = new System.Windows.Forms.ToolTip();
                 this.gridTeams.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                 this.gridTeams.ColumnsCount = 4;
                 this.gridTeams.FixedRows = 1;
@@ -268,8 +268,8 @@ namespace iQSetup
             // Each buzzer set serves four teams, so the set count is rounded up. For example, 9
             // team rows (10 grid rows minus the header) give 9 / 4 = 2.25, shown as 3.
             double nRawCount = ((gridTeams.RowsCount - 1.0) / 4.0);
-            int nTheRes = (int)(System.Math.Ceiling(nRawCount));
-            BuzzerSets.Text = this.buzzerText + " " + nTheRes;
+            int buzzerSetCount = (int)(System.Math.Ceiling(nRawCount));
+            BuzzerSets.Text = this.buzzerText + " " + buzzerSetCount;
         }
         private void InitComboTeams()
         {
@@ -590,13 +590,13 @@ namespace iQSetup
             // This is a one-shot timer. It is stopped and disposed on its first tick.
             _NoBuzzTooltipTimer.Stop();
             _NoBuzzTooltipTimer.Dispose();
-            tt.IsBalloon = true;
+            welcomeTip.IsBalloon = true;
             // The resource text stores line breaks as a literal backslash followed by n, which are
             // turned into real newlines here.
             string welcomeText = Resource1.TooltipWelcome.Replace("\\n", System.Environment.NewLine);
             // The balloon is placed at a fixed fraction of the form size, 13% across and 60% down,
             // and stays for 12 seconds.
-            tt.Show(welcomeText, this, (int)(this.Width * 0.13), (int)(this.Height * 0.6), 12000);
+            welcomeTip.Show(welcomeText, this, (int)(this.Width * 0.13), (int)(this.Height * 0.6), 12000);
         }
 
         /// <summary>
@@ -652,7 +652,7 @@ namespace iQSetup
         }
 
 
-        private void Form1_Load(object sender, System.EventArgs e)
+        private void SetupForm_Load(object sender, System.EventArgs e)
         {
             try
             {

@@ -98,7 +98,7 @@ namespace iQSetup
         /// Turning buzzer sounds off disables the sound grid, Add and Play. Turning them back on
         /// leaves Play to updateSoundUI, so it is not simply re-enabled.
         /// </summary>
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void checkDisableBuzzerSounds_CheckedChanged(object sender, EventArgs e)
         {
             gridSounds.Enabled = !checkDisableBuzzerSounds.Checked;
             buttonAdd.Enabled = !checkDisableBuzzerSounds.Checked;
@@ -607,7 +607,7 @@ namespace iQSetup
         /// the warning leave the previous system selected.
         /// </summary>
         private void handleRadioClick(object sender, EventArgs e) {
-            tt.Hide(this);
+            welcomeTip.Hide(this);
             HideSonyHelpTip();
             var r = (RadioButton)sender;
             if (!r.Checked)
@@ -685,7 +685,7 @@ namespace iQSetup
         /// Names every team "prefix n", where n is the grid row number. For example, prefix "Team"
         /// gives "Team 1", "Team 2" and so on. Existing names are overwritten.
         /// </summary>
-        private void button4_Click(object sender, EventArgs e)
+        private void buttonGenerateNames_Click(object sender, EventArgs e)
         {
             for (int i = 1; i < gridNamedTeams.Rows.Count; i++)
             {

@@ -657,7 +657,7 @@ namespace iQSetup
                     if (sender.Position.Column == 1)
                     {
                         string newName = _grid[sender.Position.Row, 1].DisplayText;
-                        if (!Validate(newName))
+                        if (!ValidateKeypadString(newName))
                         {
                             _grid[sender.Position.Row, 1] = new SourceGrid.Cells.Cell(string.Empty, typeof(string));
                         }

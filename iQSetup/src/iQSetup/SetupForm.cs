@@ -174,7 +174,7 @@ namespace iQSetup
         private System.Windows.Forms.Label labelRandomizePercentage;
         private System.Windows.Forms.RadioButton radioBuzzerNone;
         private System.Windows.Forms.RadioButton radioBuzzerKeyboard;
-        private System.Windows.Forms.ToolTip tt;
+        private System.Windows.Forms.ToolTip welcomeTip;
         private System.Windows.Forms.Button buttonGenerateNames;
         private System.Windows.Forms.TextBox namePrefix;
         private System.Windows.Forms.Label label8;
