@@ -827,17 +827,17 @@ namespace torsaNix.Screens
         {
             // The start button is hidden in fullscreen when the director is configured to show, or
             // whenever the director is open. In single-user mode it is never created.
-            bool doit = true;
+            bool showStartButton = true;
             if (_engine.InitStates.Mode == Brume.Brume.BRUME_FULLSCREEN)
             {
-                doit = !iQSettings.Settings.ShowDirector;
+                showStartButton = !iQSettings.Settings.ShowDirector;
             }
             if (_engine.IsDirectorOpen)
             {
-                doit = false;
+                showStartButton = false;
             }
 
-            if (doit)
+            if (showStartButton)
             {
                 int h = _engine.BrumeHeight;
 
@@ -1158,8 +1158,8 @@ namespace torsaNix.Screens
         private bool _bendScreen = false;
         private void BendScreen()
         {
-            BrumeVertex_PosNormTex1[] y = (BrumeVertex_PosNormTex1[])_movieScreen.Mesh.GetVertexBuffer(typeof(BrumeVertex_PosNormTex1));
-            if (y != null)
+            BrumeVertex_PosNormTex1[] vertices = (BrumeVertex_PosNormTex1[])_movieScreen.Mesh.GetVertexBuffer(typeof(BrumeVertex_PosNormTex1));
+            if (vertices != null)
             {
                 Random r = new Random();
                 float bottom = 0f;
@@ -1169,22 +1169,22 @@ namespace torsaNix.Screens
 
                 // The Z offset repeats every 22 vertices: vertex c gets sin(c·π/22). That is 0 at
                 // c=0, 1 at c=11 and about 0.14 at c=21.
-                const int STRORE = 22;
+                const int VerticesPerWave = 22;
 
-                for (int i = 0; i < y.Length; i++)
+                for (int i = 0; i < vertices.Length; i++)
                 {
-                    if (c == STRORE) c = 0;
+                    if (c == VerticesPerWave) c = 0;
                     float pi = (float)Math.PI;
-                    float speed = pi / (float)STRORE;
-                    float xz = (float)c * speed;
+                    float speed = pi / (float)VerticesPerWave;
+                    float angle = (float)c * speed;
                     // Top is top
-                    y[i].Position.Z = bottom + (float)((double)top * Math.Sin(xz));
+                    vertices[i].Position.Z = bottom + (float)((double)top * Math.Sin(angle));
 
 
                     c++;
                 }
 
-                _movieScreen.Mesh.SetVertexBuffer(y);
+                _movieScreen.Mesh.SetVertexBuffer(vertices);
                 _movieScreen.RenderStates.FillMode = BrumeRenderParams.enumFillMode.SOLID;
             }
         }
