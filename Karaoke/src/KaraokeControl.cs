@@ -247,11 +247,11 @@ namespace Karaoke
                 }
 
                 const int horzMargin = 20;
-                const int headerHeight = 6; 
+                const int headerDivisor = 6; 
     
                 // Example: a 600 px tall control gives top = 100, a header 120 px tall and a 400
                 // px block of rows.
-                int top = rc.Height / headerHeight;
+                int top = rc.Height / headerDivisor;
                 int height = rc.Height - 2 * top;
                 int width = rc.Width - 2 * horzMargin;
 
@@ -264,14 +264,14 @@ namespace Karaoke
 
                 Rectangle boundsRect = new Rectangle(horzMargin, headerRect.Bottom, width, height);
 
-                int killer = 5;
+                int gap = 5;
                 // Seven 5 px gaps: one above each of the six rows and one below the last. For 400
                 // px this gives (400 - 35) / 6 = 60 px per row, rounded down.
-                int buttonHeight = (boundsRect.Height - 7 * killer) / NumberOfButtons;
+                int buttonHeight = (boundsRect.Height - 7 * gap) / NumberOfButtons;
 
-                int labelTop = boundsRect.Top + killer;
-                int labelLeft = boundsRect.Left + killer;
-                int labelWidth = boundsRect.Width - 2 * killer;
+                int labelTop = boundsRect.Top + gap;
+                int labelLeft = boundsRect.Left + gap;
+                int labelWidth = boundsRect.Width - 2 * gap;
 
                 Rectangle labelRect = new Rectangle(labelLeft, labelTop, labelWidth, buttonHeight);
 
@@ -318,14 +318,14 @@ namespace Karaoke
                     e.Graphics.DrawImage(_labelImages[i], labelRect.Left, labelRect.Top);
 
                     Rectangle f = labelRect;
-                    f.Inflate(-killer, -killer);
+                    f.Inflate(-gap, -gap);
                     f.Offset(imageWidth + horzMargin, 0);
 
                     int pts = _settings.Points(i);
                     // "+#;-#" renders zero as an empty string, so zero is written out as "0".
                     _sink.Utils.DrawText(e.Graphics, f, String.Format("{0} ({1})", _settings.Title(i), pts != 0 ? pts.ToString("+#;-#") : "0"), _labelFont, foreground, Color.White, 255, StringAlignment.Near);
 
-                    labelRect.Offset(0, buttonHeight + killer);
+                    labelRect.Offset(0, buttonHeight + gap);
                 }
 
                 if (_voting || _afterVoting)
