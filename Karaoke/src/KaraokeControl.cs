@@ -39,11 +39,11 @@ namespace Karaoke
         /// One entry per keypad number, holding that keypad's latest key.
         /// </summary>
         private Dictionary<int, KeypadKey> _votes = new Dictionary<int, KeypadKey>();
-        private Bitmap[] _labelImages = new Bitmap[6];
+        private Bitmap[] _labelImages = new Bitmap[NumberOfButtons];
         private object _responseLock = new Object();
         private System.Windows.Forms.Timer _updateTimer = new System.Windows.Forms.Timer();
-        private float[] _percentages = new float[6];
-        private int[] _points = new int[6];
+        private float[] _percentages = new float[NumberOfButtons];
+        private int[] _points = new int[NumberOfButtons];
         StringFormat _nearFormat;
         StringFormat _centerFormat;
         StringFormat _farFormat;
