@@ -118,44 +118,44 @@ namespace IQ.Helpers {
                         slide.Style = Slide.SlideStyle.SlideStyle4;
                         slide.format(format);
                         Bitmap bm = IQLib.Utils.Thumbnail(slide, cThumbsWidth, cThumbsHeight);
-                        ButtonItem butt = new ButtonItem();
-                        butt.Image = bm;
-                        butt.Tag = format;
-                        butt.Tooltip = format.description();
-                        butt.Click += new EventHandler(designItem_Click);
-                        galleryContainer.SubItems.Add(butt);
+                        ButtonItem layoutButton = new ButtonItem();
+                        layoutButton.Image = bm;
+                        layoutButton.Tag = format;
+                        layoutButton.Tooltip = format.description();
+                        layoutButton.Click += new EventHandler(designItem_Click);
+                        galleryContainer.SubItems.Add(layoutButton);
 
-                        ButtonItem buttChange = new ButtonItem();
+                        ButtonItem changeLayoutButton = new ButtonItem();
                         // Both galleries share the same bitmap and formatter instance as image and
                         // tag.
-                        buttChange.Image = bm;
-                        buttChange.Tag = format;
-                        buttChange.Tooltip = format.description();
-                        buttChange.Click += new EventHandler(changeDesignItem_Click);
-                        galleryContainerChange.SubItems.Add(buttChange);
+                        changeLayoutButton.Image = bm;
+                        changeLayoutButton.Tag = format;
+                        changeLayoutButton.Tooltip = format.description();
+                        changeLayoutButton.Click += new EventHandler(changeDesignItem_Click);
+                        galleryContainerChange.SubItems.Add(changeLayoutButton);
 
                         // A category without a case here leaves the buttons ungrouped in both
                         // galleries.
                         switch (format.getCategory()) {
                             case LayoutCategory.CommonLayouts:
-                                galleryContainer.SetGalleryGroup(butt, commonLayouts);
-                                galleryContainerChange.SetGalleryGroup(buttChange, commonLayouts2);
+                                galleryContainer.SetGalleryGroup(layoutButton, commonLayouts);
+                                galleryContainerChange.SetGalleryGroup(changeLayoutButton, commonLayouts2);
                                 break;
                             case LayoutCategory.TwoAnswerLayouts:
-                                galleryContainer.SetGalleryGroup(butt, twoAnswerLayouts);
-                                galleryContainerChange.SetGalleryGroup(buttChange, twoAnswerLayouts2);
+                                galleryContainer.SetGalleryGroup(layoutButton, twoAnswerLayouts);
+                                galleryContainerChange.SetGalleryGroup(changeLayoutButton, twoAnswerLayouts2);
                                 break;
                             case LayoutCategory.ThreeAnswerLayouts:
-                                galleryContainer.SetGalleryGroup(butt, threeAnswerLayouts);
-                                galleryContainerChange.SetGalleryGroup(buttChange, threeAnswerLayouts2);
+                                galleryContainer.SetGalleryGroup(layoutButton, threeAnswerLayouts);
+                                galleryContainerChange.SetGalleryGroup(changeLayoutButton, threeAnswerLayouts2);
                                 break;
                             case LayoutCategory.FourAnswerLayouts:
-                                galleryContainer.SetGalleryGroup(butt, fiveAnswerLayouts);
-                                galleryContainerChange.SetGalleryGroup(buttChange, fiveAnswerLayouts2);
+                                galleryContainer.SetGalleryGroup(layoutButton, fiveAnswerLayouts);
+                                galleryContainerChange.SetGalleryGroup(changeLayoutButton, fiveAnswerLayouts2);
                                 break;
                             case LayoutCategory.SixAnswerLayouts:
-                                galleryContainer.SetGalleryGroup(butt, sixAnswerLayouts);
-                                galleryContainerChange.SetGalleryGroup(buttChange, sixAnswerLayouts2);
+                                galleryContainer.SetGalleryGroup(layoutButton, sixAnswerLayouts);
+                                galleryContainerChange.SetGalleryGroup(changeLayoutButton, sixAnswerLayouts2);
                                 break;
                         }
                     }
