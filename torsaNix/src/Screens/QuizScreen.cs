@@ -849,15 +849,15 @@ namespace torsaNix.Screens
         /// </summary>
         private Brume.BrumeSquareTextured CreateMultipleChoiceFeedback(string texture)
         {
-            var squr = new BrumeSquareTextured(_engine, Guid.NewGuid().ToString());
-            squr.RenderStates.Texture[0] = _engine.GetTexture(texture, 1);
-            squr.RenderStates.AlphaBlending = BrumeRenderParams.FilterLinear | BrumeRenderParams.FilterPoint |
+            var square = new BrumeSquareTextured(_engine, Guid.NewGuid().ToString());
+            square.RenderStates.Texture[0] = _engine.GetTexture(texture, 1);
+            square.RenderStates.AlphaBlending = BrumeRenderParams.FilterLinear | BrumeRenderParams.FilterPoint |
                                               BrumeRenderParams.AlphaBlend;
-            squr.RenderStates.UseOwnAmbientLight = true;
-            squr.RenderStates.AmbientLight = Color.White;
-            squr.RenderStates.Lighted = false;
-            squr.Size = 1;
-            return squr;
+            square.RenderStates.UseOwnAmbientLight = true;
+            square.RenderStates.AmbientLight = Color.White;
+            square.RenderStates.Lighted = false;
+            square.Size = 1;
+            return square;
         }
         #endregion Init
 
