@@ -437,13 +437,13 @@ namespace IQ
             w - iMargin * 2,
             h - iMargin * 2);
 
-        float skalaX = (float)to.Width / (float)rect.Width;
-        float skalaY = (float)to.Height / (float)rect.Height;
+        float scaleX = (float)to.Width / (float)rect.Width;
+        float scaleY = (float)to.Height / (float)rect.Height;
 
         Matrix m = new Matrix();
         m.Translate(to.Left, to.Top);
         g.Transform = m;
-        g.ScaleTransform(skalaX, skalaY);
+        g.ScaleTransform(scaleX, scaleY);
 
         using (Bitmap b = new Bitmap(rect.Width, rect.Height))
         {
@@ -1073,13 +1073,13 @@ namespace IQ
             _commandCut.Enabled = cutIsEnabled;
 
 
-            bool enableCaWand = false;
+            bool canSetCorrectAnswer = false;
             Question q = s as Question;
             if (q != null)
-                enableCaWand = q.IsAutoJudge;
+                canSetCorrectAnswer = q.IsAutoJudge;
 
-            _commandSetCorrectAnswer.Enabled = (enableCaWand && !s.IsHiddenCorrectAnswer);
-            _commandSetCorrectPicture.Enabled = (enableCaWand && !s.IsHiddenCorrectAnswer && s.AnswerCount == 0);
+            _commandSetCorrectAnswer.Enabled = (canSetCorrectAnswer && !s.IsHiddenCorrectAnswer);
+            _commandSetCorrectPicture.Enabled = (canSetCorrectAnswer && !s.IsHiddenCorrectAnswer && s.AnswerCount == 0);
         }
         catch { }
     }
