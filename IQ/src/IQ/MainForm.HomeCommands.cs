@@ -631,11 +631,11 @@ namespace IQ
 
 					// Takes the first number found in the text, so "12pt" gives 12; a leading
 					// minus sign is dropped by Math.Abs below.
-					var fontsizeregex = Regex.Match(text, @"[-+]?\d*\.\d+|\d+").Value;
+					var sizeText = Regex.Match(text, @"[-+]?\d*\.\d+|\d+").Value;
 					float size = 0;
 
 					// If no number is found the parse fails and nothing changes.
-					if (float.TryParse(fontsizeregex, out size))
+					if (float.TryParse(sizeText, out size))
 					{
 						size = Math.Abs(size);
 
