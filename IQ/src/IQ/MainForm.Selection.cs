@@ -588,11 +588,11 @@ namespace IQ
                     this.textBoxTextItem.Tag = null;
                 }
 
-                IQLib.SoundItem selecteSoundItem = selectedItem as IQLib.SoundItem;
-                if (selecteSoundItem != null)
+                IQLib.SoundItem selectedSoundItem = selectedItem as IQLib.SoundItem;
+                if (selectedSoundItem != null)
                 {
                     this.ribbonTabItemAudioTools.EnableAllItems();
-                    this.UpdateSoundRibbonTools(selecteSoundItem);
+                    this.UpdateSoundRibbonTools(selectedSoundItem);
                     this.ShowContextualTab(this.ribbonTabItemAudioTools);
                 }
                 else
