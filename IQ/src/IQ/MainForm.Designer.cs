@@ -640,7 +640,7 @@ namespace IQ
             this.toolStripStatusLabel = new DevComponents.DotNetBar.LabelItem();
             this.toolStripProgressBar = new DevComponents.DotNetBar.ProgressBarItem();
             this.labelItemFill = new DevComponents.DotNetBar.LabelItem();
-            this.currenPageLabel = new DevComponents.DotNetBar.LabelItem();
+            this.currentPageLabel = new DevComponents.DotNetBar.LabelItem();
             this.statusBar = new DevComponents.DotNetBar.Bar();
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);
             this.printDocument = new System.Drawing.Printing.PrintDocument();
@@ -1914,8 +1914,8 @@ namespace IQ
             this.toolStripStatusLabel.Name = "toolStripStatusLabel";
             this.toolStripProgressBar.Name = "toolStripProgressBar";
             this.labelItemFill.Name = "labelItemFill";
-            this.currenPageLabel.Name = "currenPageLabel";
-            this.statusBar.Items.AddRange(new DevComponents.DotNetBar.BaseItem[] { this.toolStripStatusLabel, this.toolStripProgressBar, this.labelItemFill, this.currenPageLabel });
+            this.currentPageLabel.Name = "currentPageLabel";
+            this.statusBar.Items.AddRange(new DevComponents.DotNetBar.BaseItem[] { this.toolStripStatusLabel, this.toolStripProgressBar, this.labelItemFill, this.currentPageLabel });
             this.statusBar.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.statusBar.Name = "statusBar";
             // the fields of the Question tab
@@ -1978,7 +1978,7 @@ namespace IQ
             this.labelItemFill.Text = "";
             this.toolStripStatusLabel.Visible = false;
             this.toolStripProgressBar.Visible = false;
-            this.currenPageLabel.Text = "1/1";
+            this.currentPageLabel.Text = "1/1";
             // printing
             this.printDocument.BeginPrint += new System.Drawing.Printing.PrintEventHandler(this.printDocument_BeginPrint);
             this.printDocument.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.printDocument_PrintPage);

@@ -480,8 +480,8 @@ namespace IQ
                     PropertyGrid.Enabled = true;
             }
 
-            currenPageLabel.Text = (nCurrent + 1).ToString() + "/" + size.ToString();
-            currenPageLabel.Refresh();
+            currentPageLabel.Text = (nCurrent + 1).ToString() + "/" + size.ToString();
+            currentPageLabel.Refresh();
 
             Question q = Editor.Slide as Question;
             if (q != null)

@@ -442,7 +442,7 @@ public partial class MainForm : RibbonForm, IProgressNotify
     /// <summary>
     /// Shows the page number while printing or previewing.
     /// </summary>
-    private DevComponents.DotNetBar.LabelItem currenPageLabel;
+    private DevComponents.DotNetBar.LabelItem currentPageLabel;
     private System.Windows.Forms.SplitContainer splitContainer2;
     /// <summary>
     /// Slide thumbnails. Refreshes of this panel are delayed by _thumbnailsDebounceTimer.
