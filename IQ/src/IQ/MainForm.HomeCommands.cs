@@ -755,10 +755,10 @@ namespace IQ
 		#region Insert
 		private void BindInsertCommands()
 		{
-			_commandInsertAudio.Executed += _insertAudioCommand_Executed ;
+			_commandInsertAudio.Executed += _commandInsertAudio_Executed ;
 			buttonItemInsertAudio.Command = _commandInsertAudio;
 
-			_commandInsertSpeech.Executed += _insertSpeechCommand_Executed;
+			_commandInsertSpeech.Executed += _commandInsertSpeech_Executed;
 			buttonItemInsertSpeech.Command = _commandInsertSpeech;
 
 			_commandInsertShape.Executed += _commandInsertShape_Executed;

@@ -869,7 +869,7 @@ namespace IQ
             }
         }
 
-        private void _insertSpeechCommand_Executed(object sender, EventArgs e)
+        private void _commandInsertSpeech_Executed(object sender, EventArgs e)
         {
             Question q = null;
 
@@ -899,7 +899,7 @@ namespace IQ
             }
         }
 
-        private void _insertAudioCommand_Executed(object sender, EventArgs e)
+        private void _commandInsertAudio_Executed(object sender, EventArgs e)
         {
             Question q = null;
             SoundItem sound = null;
