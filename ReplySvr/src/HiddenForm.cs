@@ -335,13 +335,13 @@ namespace ReplySvr
                         }
                     }));
         }
-        private delegate int HandserCountDelegate();
+        private delegate int HandsetCountDelegate();
 
         internal int HandsetCount()
         {
             if (this.InvokeRequired)
             {
-                return (int)this.Invoke(new HandserCountDelegate(this.HandsetCount));
+                return (int)this.Invoke(new HandsetCountDelegate(this.HandsetCount));
             }
             return _buzzerHAL.HandsetCount;
         }
