@@ -123,11 +123,11 @@ namespace torsaNix.Helpers
                             {
                                 _teams[counter].Avatar = (Bitmap)Image.FromFile(fullName);
                             }
-                            catch (Exception exx0)
+                            catch (Exception ex)
                             {
                                 _teams[counter].Avatar = null;
                                 Brume.BrumeLog.error(this, String.Format("Cannot load avatar '{0}'", fullName));
-                                Brume.BrumeLog.error(this, exx0.ToString());
+                                Brume.BrumeLog.error(this, ex.ToString());
                             }
                             _teams[counter].AvatarName = Path.GetFileName(fullName);
                         }
@@ -135,9 +135,9 @@ namespace torsaNix.Helpers
                     }
                 }
             }
-            catch (Exception exx1)
+            catch (Exception ex)
             {
-                Brume.BrumeLog.error(this, exx1.ToString());
+                Brume.BrumeLog.error(this, ex.ToString());
             }
         }
 
@@ -898,11 +898,11 @@ namespace torsaNix.Helpers
                 {
                     team.Avatar = (Bitmap)Image.FromFile(avatarPath);
                 }
-                catch (Exception exx2)
+                catch (Exception ex)
                 {
                     team.Avatar = null;
                     Brume.BrumeLog.error(this, String.Format("Cannot load avatar '{0}'", avatarPath));
-                    Brume.BrumeLog.error(this, exx2.ToString());
+                    Brume.BrumeLog.error(this, ex.ToString());
                 }
                 team.AvatarName = System.IO.Path.GetFileName(avatarPath);
             }
@@ -1184,9 +1184,9 @@ namespace torsaNix.Helpers
                     counter++;
                 }
             }
-            catch (Exception exx)
+            catch (Exception ex)
             {
-                Brume.BrumeLog.error(this, exx.ToString());
+                Brume.BrumeLog.error(this, ex.ToString());
             }
         }
 
