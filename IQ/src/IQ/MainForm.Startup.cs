@@ -80,7 +80,7 @@ namespace IQ
             // FileNew shows the graphical view, which stores itself as the chosen view.
             int selectedTab = Properties.Settings.Default.SelectedTab;
             FileNew();
-            if (selectedTab == 1)
+            if (selectedTab == (int)SelectedTab.GridTab)
             {
                 _commandViewModeTable.Execute();
             }

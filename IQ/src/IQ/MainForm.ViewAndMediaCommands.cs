@@ -164,9 +164,9 @@ namespace IQ
         private void _commandViewModeGraphical_Executed(object sender, EventArgs e)
         {
             try {
-                if (Properties.Settings.Default.SelectedTab != 0)
+                if (Properties.Settings.Default.SelectedTab != (int)SelectedTab.SlideEditorTab)
                 {
-                    Properties.Settings.Default.SelectedTab = 0;
+                    Properties.Settings.Default.SelectedTab = (int)SelectedTab.SlideEditorTab;
                     Properties.Settings.Default.Save();
                 }
 
@@ -187,9 +187,9 @@ namespace IQ
         private void _commandViewModeTable_Executed(object sender, EventArgs e)
         {
             try {
-                if (Properties.Settings.Default.SelectedTab != 1)
+                if (Properties.Settings.Default.SelectedTab != (int)SelectedTab.GridTab)
                 {
-                    Properties.Settings.Default.SelectedTab = 1;
+                    Properties.Settings.Default.SelectedTab = (int)SelectedTab.GridTab;
                     Properties.Settings.Default.Save();
                 }
 
