@@ -149,7 +149,7 @@ namespace torsaNix.Helpers
         /// </summary>
         private static BrumeAnimation MoveToFront(BrumeObject o)
         {
-            double dur = (double)1;
+            double dur = 1;
             BrumeAnimation anim = new BrumeAnimation();
             anim.Name = o.Name;
             anim.TotalTime = dur;
@@ -254,7 +254,7 @@ namespace torsaNix.Helpers
         /// </summary>
         private static BrumeAnimation RotateToFront(BrumeObject o)
         {
-            double dur = (double)1;
+            double dur = 1;
             BrumeAnimation anim = new BrumeAnimation();
             anim.Name = o.Name;
             anim.TotalTime = dur;
