@@ -190,8 +190,8 @@ namespace WheelOfFortune.PieControls
 								if(String.IsNullOrWhiteSpace(segment.Name))
 									segment.Name = "???";
 
-								var labelX = Math.Cos(startAngle2) * (this.Width / (double)3.5) + (this.Width / 2);
-								var labelY = Math.Sin(startAngle2) * (this.Height / (double)3.5) + (this.Height / 2);
+								var labelX = Math.Cos(startAngle2) * (this.Width / 3.5) + (this.Width / 2);
+								var labelY = Math.Sin(startAngle2) * (this.Height / 3.5) + (this.Height / 2);
 
 								int threshold = 9;
 								int nameAsIntValue;
