@@ -1161,7 +1161,6 @@ namespace torsaNix.Screens
             BrumeVertex_PosNormTex1[] vertices = (BrumeVertex_PosNormTex1[])_movieScreen.Mesh.GetVertexBuffer(typeof(BrumeVertex_PosNormTex1));
             if (vertices != null)
             {
-                Random r = new Random();
                 float bottom = 0f;
                 float top = 1f;
 
