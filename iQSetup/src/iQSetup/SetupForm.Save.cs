@@ -66,7 +66,7 @@ namespace iQSetup
                 iQSettings.Settings.RandomizeQuestions = checkBoxRandomize.Checked;
                 // short.Parse throws on an empty, non-numeric or out-of-range entry. The catch
                 // below then reports it, and this save stops before Settings.Save.
-                iQSettings.Settings.RandomizationPercentage = (int)short.Parse(textBoxRandomizePercentage.Text );
+                iQSettings.Settings.RandomizationPercentage = short.Parse(textBoxRandomizePercentage.Text );
 
                 iQSettings.Settings.ShowQuizMasterHelp = checkBoxShowHelp.Checked;
                 iQSettings.Settings.ShowDirector = checkBoxEnableDirector.Checked;

@@ -198,7 +198,7 @@ namespace iQSetup
                 this.gridEndOfQuestionActions[row, 0] = new SourceGrid.Cells.Cell(row.ToString(), typeof(string));
                 // The checkbox cell holds the action in its Tag so the value-changed controller
                 // can update the action object directly.
-                SourceGrid.Cells.CheckBox checkBox = new SourceGrid.Cells.CheckBox(null, (bool)action.ActionOn);
+                SourceGrid.Cells.CheckBox checkBox = new SourceGrid.Cells.CheckBox(null, action.ActionOn);
                 this.gridEndOfQuestionActions[row, 1] = checkBox;
                 this.gridEndOfQuestionActions[row, 2] = new SourceGrid.Cells.Cell(action.Description, typeof(string));
                 this.gridEndOfQuestionActions[row, 1].Tag = action;
