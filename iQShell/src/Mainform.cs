@@ -51,8 +51,8 @@ namespace iQShell
 		private Button buttonErase;
 		private Button buttonSetup;
 
-		int WM_KEYDOWN = 0x100;
-		int WM_KEYUP = 0x101;
+		const int WM_KEYDOWN = 0x100;
+		const int WM_KEYUP = 0x101;
 
 		QXC.LV _lv;
 		#endregion
