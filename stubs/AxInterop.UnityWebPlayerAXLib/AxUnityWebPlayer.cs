@@ -1,7 +1,7 @@
 // Stand-in for the Unity Web Player ActiveX control as AxImp wraps it (AxInterop.UnityWebPlayerAXLib.dll).
 // A plain Control (Mono's AxHost cannot create a window): the .unity3d content is not played. The control
 // records every SendMessage the plug-in makes and shows the latest ones; what the content would call back
-// (OnExternalCall) is raised by ExternalCall, from a test or a try.
+// (OnExternalCall) is raised by ExternalCall, from a test or by hand.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,6 +1,6 @@
 // Stands in for the native ODE library (ode.dll / libode) that the managed Ode wrapper calls: its
 // handle structs and the functions the wrapper uses. Plain: worlds, bodies, geoms, spaces and
-// joints keep the values set on them; no simulation or collision is computed (no job runs physics).
+// joints keep the values set on them; no simulation or collision is computed (Quiz Show adds no physics objects).
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;

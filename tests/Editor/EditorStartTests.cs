@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Quiz.Tests.Editor
 {
-  /// <summary>The editor's file jobs and the run of the show, each through MainForm as Program.Main starts it.</summary>
+  /// <summary>The editor's file commands and the run of the show, each through MainForm as Program.Main starts it.</summary>
   public class EditorStartTests
   {
     private static readonly string Example = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Examples", "GeneralKnowledge.qx");

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Quiz.Tests.EditorEditing
 {
-  /// <summary>The editor's slide editing jobs, each through MainForm's commands as the ribbon, the mouse and the dialogs run them.</summary>
+  /// <summary>The editor's slide editing features, each through MainForm's commands as the ribbon, the mouse and the dialogs run them.</summary>
   public class EditorEditingTests
   {
     private const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;

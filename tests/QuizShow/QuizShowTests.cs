@@ -13,7 +13,7 @@ using Screens = torsaNix.ScreenManager.Screens;
 namespace Quiz.Tests.QuizShow
 {
   /// <summary>
-  /// Quiz Show's jobs, each played through QuizForm and its ScreenManager with the keyboard buzzers
+  /// Quiz Show's features, each played through QuizForm and its ScreenManager with the keyboard buzzers
   /// of the shipped settings: digit keys buzz for keypads 1-4, the quiz master judges with Y and N.
   /// </summary>
   public class QuizShowTests

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Quiz.Tests.Setup
 {
-  /// <summary>Quiz Setup's jobs, each through SetupForm as Program.Main starts it.</summary>
+  /// <summary>Quiz Setup's features, each through SetupForm as Program.Main starts it.</summary>
   public class SetupFormTests
   {
     private static void SonyWired()
