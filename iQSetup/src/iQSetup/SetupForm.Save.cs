@@ -90,8 +90,8 @@ namespace iQSetup
 
                 
                 // The keypad string comes from the device text box for these buzzer types and from
-                // the keypad text box for every other type. This list differs from the one at line
-                // 100: it has no radioBuzzerReplyCRS940 entry.
+                // the keypad text box for every other type. This list differs from the one
+                // below that picks StoreFixedKeypads: it has no radioBuzzerReplyCRS940 entry.
                 if (radioBuzzerKeyboard.Checked || radioBuzzerRF217.Checked || radioBuzzerRF215.Checked || radioBuzzerRF317.Checked || radioBuzzerVirtualKeypads.Checked || radioBuzzerGamePort.Checked)
                 {
                     iQSettings.Settings.KeypadString = textBoxDeviceString.Text;
@@ -453,7 +453,7 @@ namespace iQSetup
                             AvatarDir.Text = folderBrowserDialog1.SelectedPath;
                             iQSettings.Settings.AvatarDir = AvatarDir.Text;
                             // The image list is refreshed before the avatar count is checked. The
-                            // check at line 392 depends on RefreshImageList having updated
+                            // avatar count check below depends on RefreshImageList having updated
                             // Settings.Avatars.
                             RefreshImageList(true);
 
