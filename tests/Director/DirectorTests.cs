@@ -27,12 +27,11 @@ namespace Quiz.Tests.Director
     /// <summary>The shipped settings with the director shown and the changes made, as a -settingsfile option.</summary>
     private static string Settings(ShowRun run, Action change)
     {
-      iQSettings.Settings.Load(Path.Combine(ShowRun.AppPath, "quizshow.settings"), ShowRun.AppPath);
-      iQSettings.Settings.SettingsFile = Path.Combine(run.ConfigHome, "test.settings");
-      iQSettings.Settings.ShowDirector = true;
-      change();
-      iQSettings.Settings.Save();
-      return "-settingsfile=" + iQSettings.Settings.SettingsFile;
+      return run.Settings(() =>
+      {
+        iQSettings.Settings.ShowDirector = true;
+        change();
+      });
     }
 
     /// <summary>Clicks a director button that is shown.</summary>
