@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Win32;
 using System.Collections.Specialized;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using System.Reflection;
@@ -955,6 +956,7 @@ namespace iQSettings
                             f = new FileStream(file, FileMode.Open);
 
                             BinaryFormatter b = new BinaryFormatter();
+                            b.Binder = new SettingsBinder();
 
                             // 3.4.2 introduced an internal versioning scheme to the settings file
                             short major = 0;
@@ -1191,6 +1193,24 @@ namespace iQSettings
                     }
 				}
 			}
+        }
+
+        /// <summary>
+        /// A settings file may name only the types that Save writes into it.
+        /// </summary>
+        private sealed class SettingsBinder : SerializationBinder
+        {
+            private static readonly Type[] _types = { typeof(StringCollection), typeof(System.Collections.ArrayList),
+                typeof(Dictionary<string, bool>), typeof(Dictionary<string, string>), typeof(KeyValuePair<string, bool>),
+                typeof(KeyValuePair<string, string>), EqualityComparer<string>.Default.GetType(), typeof(List<EndOfQuestionAction>) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type != null && (type.IsPrimitive || type.IsEnum || typeof(EndOfQuestionAction).IsAssignableFrom(type) || Array.IndexOf(_types, type) >= 0))
+                    return type;
+                throw new SerializationException(string.Format("A settings file does not hold the type '{0}'", typeName));
+            }
         }
 
         private static void LogException(Exception exc)
