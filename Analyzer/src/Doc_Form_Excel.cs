@@ -259,7 +259,7 @@ namespace Analyzer
                     sheet.Cell(row, colTotalF).Value = answerSummary["F"].ToString();
                     sheet.Cell(row, colTotalG).Value = answerSummary["G"].ToString();
                     sheet.Cell(row, colTotalG + 1).Value = answerSummary["R"].ToString();
-                    sheet.Cell(row, colTotalG + 2).Value = answerSummary[string.Empty].ToString();
+                    sheet.Cell(row, colActualTotalUnAnswered).Value = answerSummary[string.Empty].ToString();
 
                     int actualTotal = answerSummary["A"]
                         + answerSummary["B"]
@@ -270,7 +270,7 @@ namespace Analyzer
                         + answerSummary["G"]
                         + answerSummary["R"];
 
-                    sheet.Cell(row, colTotalG + 2).Value = actualTotal.ToString();
+                    sheet.Cell(row, colActualTotal).Value = actualTotal.ToString();
                 }
                 catch (Exception ex)
                 {

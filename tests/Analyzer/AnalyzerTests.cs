@@ -240,8 +240,8 @@ namespace Quiz.Tests.Analyzer
                         Assert.Equal("R", response.Cells[3, 8].Value);
                         // each team's answer, points and score: Red Foxes lost 50 on the second question
                         Assert.Equal(new[] { "A", "-50", "50" }, Enumerable.Range(5, 3).Select(c => response.Cells[3, c].Value));
-                        // totals A..G, unanswered (red button), responses of the second question
-                        Assert.Equal(new[] { "1", "0", "0", "1", "0", "0", "0", "1", "3" }, Enumerable.Range(17, 9).Select(c => response.Cells[3, c].Value));
+                        // totals A..G, unanswered (the red press is a response), responses of the second question
+                        Assert.Equal(new[] { "1", "0", "0", "1", "0", "0", "0", "0", "3" }, Enumerable.Range(17, 9).Select(c => response.Cells[3, c].Value));
 
                         Assert.Equal(new object[] { "1", "North", "250" }, Enumerable.Range(1, 3).Select(c => sheets["Demographic Scores"].Cells[2, c].Value));
                         ExcelWorksheet groups = sheets["Demographic Responses"];
