@@ -210,6 +210,33 @@ namespace Quiz.Tests.Director
       }
     }
 
+    /// <summary>A red press while the carousel turns by itself claims the team in front once it stops.</summary>
+    [Fact]
+    public void ARedPressWhileTheCarouselTurnsIsKeptUntilItStops()
+    {
+      using (var run = new ShowRun())
+      {
+        var store = new SlideStore();
+        store.Slides.Add(ShowRun.NewQuestion(store, "Which planet is red?", 60));
+        string quiz = run.Write(store);
+        run.Play(quiz, async () =>
+        {
+          await ShowRun.Until(() => ShowRun.Screens.State == Screens.gsWelcome);
+          ShowRun.Key(Keys.Space);
+          await ShowRun.Until(() => ShowRun.Screens.State == Screens.qsBuzzer);
+          var carousel = ShowRun.Field<torsaNix.Meshes.Carousel>(ShowRun.Screens.CurrentScreen, "_carousel");
+          await ShowRun.Until(() => carousel.Rotating);
+          ((HardwareDevice)ShowRun.Form.IBuzzerHAL).Press(2, new ButtonStates { Red = true });
+          await ShowRun.Until(() => TeamTracker.Instance.GetAllTeams().Any(t => t.Handset == 2 && !t.Excluded), 10);
+        }, "-nosnapshot", run.Settings(() =>
+        {
+          iQSettings.Settings.BuzzerSystem = Device.UDP_USB;
+          iQSettings.Settings.KeypadString = "1-4";
+          iQSettings.Settings.AutoAdvanceCarrousel = true;
+        }));
+      }
+    }
+
     [Fact]
     public void AMediaFileOfTheMediaFolderPlaysAndStopsFromTheMediaTab()
     {

@@ -299,8 +299,8 @@ namespace torsaNix.Screens
                 if (_assigned.Contains(nKeyPad))
                     return;
 
-                // Both -1 (after Reset) and 0 (after a rotation ends) mean no handset is pending.
-                // The latch stays set through the whole flip and is cleared only in
+                // Both -1 (after Reset) and 0 (after an assignment's rotation ends) mean no handset
+                // is pending. The latch stays set through the whole flip and is cleared only in
                 // _carousel_OnEndRotation.
                 if (_processHandset > 0)
                     return;
@@ -507,7 +507,8 @@ namespace torsaNix.Screens
         
         /// <summary>
         /// Runs after every rotation, including auto-advance ones, when _currentPanel is null.
-        /// Resetting _processHandset here is what lets the next handset be taken.
+        /// Resetting _processHandset after an assignment's rotation is what lets the next handset
+        /// be taken; a press latched during an auto-advance rotation stays for MoveScene.
         /// </summary>
         private void _carousel_OnEndRotation()
         {
@@ -516,9 +517,8 @@ namespace torsaNix.Screens
                 _carousel.RemovePanel(_currentPanel);
                 _engine.DestroyObject(_currentPanel.Mesh);
                 _currentPanel = null;                
+                _processHandset = 0;
             }
-
-            _processHandset = 0;
 
             if (HasIndicators)
                 ShowBuzzers();
