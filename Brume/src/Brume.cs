@@ -1590,7 +1590,7 @@ namespace Brume
                                         //Skinning must be computed here otherwise ray intersection will not be accurate
                                         #region If skinninginfo on object then do rendering for each attribute id
 
-                                        SkinningInfo skinningInfo = obj.MeshFrame.Geometry.skinningInfo;
+                                        SkinningInfo skinningInfo = geometry.skinningInfo;
 
                                         // Each skinned subset is tested in the space of the first
                                         // bone in its combination entry.
