@@ -332,7 +332,7 @@ namespace torsaNix
 
         public int Count(SoundCategory category)
         {
-            if(_sounds.ContainsKey(category))
+            if(!_silent && _sounds.ContainsKey(category))
             {
                 return _sounds[category].Count;
             }
@@ -518,7 +518,7 @@ namespace torsaNix
 
         internal bool IsPlaying(SoundCategory category)
         {
-            if(_silent)
+            if(_silent || !_sounds.ContainsKey(category))
             {
                 return false;
             }
