@@ -474,6 +474,9 @@ namespace IQ
             {
                 bool dirty = false;
                 IQLib.Slide q = MainForm.Instance.Editor[nSlide];
+                // Only question rows have cells beyond the slide number (see RefreshTable).
+                if (!(q is IQLib.Question))
+                    return dirty;
                 if (q.Question.Text != _grid[Row, 1].ToString())
                 {
                     dirty = true;
