@@ -170,7 +170,8 @@ namespace Quiz.Tests.Director
     }
     /// <summary>
     /// Keypads of the hardware stand-in need sign-on: numbered keypads get the grid (up to 100) or
-    /// the counter, the Sony buzzers the carousel of named teams, whose front team a red press claims.
+    /// the counter, the Sony buzzers the carousel of named teams, whose front team a red press claims,
+    /// also when it comes while the carousel turns.
     /// </summary>
     [Theory]
     [InlineData(Device.RTPG12, "1-4", "BuzzerSignOnScreen", 3)]
@@ -190,6 +191,14 @@ namespace Quiz.Tests.Director
           await ShowRun.Until(() => ShowRun.Screens.State == Screens.qsBuzzer);
           Assert.Equal(screen, ShowRun.Screens.CurrentScreen.GetType().Name);
           var hardware = (HardwareDevice)ShowRun.Form.IBuzzerHAL;
+          if (ShowRun.Screens.CurrentScreen is torsaNix.Screens.BuzzerAssignmentScreen carouselScreen)
+          {
+            // a single press while the carousel turns by itself is kept until the turn ends
+            var carousel = ShowRun.Field<torsaNix.Meshes.Carousel>(carouselScreen, "_carousel");
+            await ShowRun.Until(() => carousel.Rotating);
+            hardware.Press(2, new ButtonStates { Red = true });
+            await ShowRun.Until(() => TeamTracker.Instance.GetAllTeams().Any(t => t.Handset == 2 && !t.Excluded), 10);
+          }
           foreach (int keypad in new[] { 2, second })
           {
             // the carousel takes the next press once its panel has turned away
@@ -206,32 +215,6 @@ namespace Quiz.Tests.Director
         {
           iQSettings.Settings.BuzzerSystem = device;
           iQSettings.Settings.KeypadString = keypads;
-        }));
-      }
-    }
-
-    /// <summary>A red press while the carousel turns by itself claims the team in front once it stops.</summary>
-    [Fact]
-    public void ARedPressWhileTheCarouselTurnsIsKeptUntilItStops()
-    {
-      using (var run = new ShowRun())
-      {
-        var store = new SlideStore();
-        store.Slides.Add(ShowRun.NewQuestion(store, "Which planet is red?", 60));
-        string quiz = run.Write(store);
-        run.Play(quiz, async () =>
-        {
-          await ShowRun.Until(() => ShowRun.Screens.State == Screens.gsWelcome);
-          ShowRun.Key(Keys.Space);
-          await ShowRun.Until(() => ShowRun.Screens.State == Screens.qsBuzzer);
-          var carousel = ShowRun.Field<torsaNix.Meshes.Carousel>(ShowRun.Screens.CurrentScreen, "_carousel");
-          await ShowRun.Until(() => carousel.Rotating);
-          ((HardwareDevice)ShowRun.Form.IBuzzerHAL).Press(2, new ButtonStates { Red = true });
-          await ShowRun.Until(() => TeamTracker.Instance.GetAllTeams().Any(t => t.Handset == 2 && !t.Excluded), 10);
-        }, "-nosnapshot", run.Settings(() =>
-        {
-          iQSettings.Settings.BuzzerSystem = Device.UDP_USB;
-          iQSettings.Settings.KeypadString = "1-4";
           iQSettings.Settings.AutoAdvanceCarrousel = true;
         }));
       }
